@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HideMesh : MonoBehaviour {
+	void Awake()
+	{
+		gameObject.SetActiveRecursively(false);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using ObneTra;
+
+public class MobGuideStep : MonoBehaviour
+{
+}

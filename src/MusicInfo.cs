@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MusicInfo  {
+	
+	public string mMusicUrl;
+	public string mBattleMusicUrl;
+}
