@@ -52,7 +52,7 @@ public class CreateUI :  UiBase
             inputBoxPosition = new Vector2(534, 508);
         }
         mRoleName = string.Empty;
-        mCurJob = (int)RoleJob.RJ_EXPLORER;
+        mCurJob = (int)RoleJob.RJ_Frigate;
         mCurGender = (int)RoleGender.RG_MALE;
         // Name budget in the weighted units counted in OnGUI, and the UTF-8 byte limit checked in
         // OnPressStartBtn.

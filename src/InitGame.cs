@@ -615,6 +615,16 @@ public class InitGame : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// Once a frame: the network messages received since the last frame, then GameClient's
+	/// per-frame work.
+	/// </summary>
+	void Update()
+	{
+		UnityNetWork.Instance.MyProtocol.Update();
+		GameClient.Instance.Update();
+	}
+	
     void DownloadRes()
     {
         if (GameClient.Instance.isMob == false)

@@ -377,7 +377,7 @@ public class MobArenaUI : UiBase
 					// attacked by rank.
 					if(UIArenaManager.Instance.mArenaInfo.mArenaPoint <= 0)
 					{
-						GameClient.Instance.getUseGoldMoneyInfo(UseGoldMoneyTarget.UGMT_BuyArenaPoint);
+						GameClient.Instance.getUseGoldMoneyInfo(UseGoldMoneyTarget.UGMT_BuyArenaPoint, 0, 0);
 					}
 					else if(UIArenaManager.Instance.mFightCDTime > 0)
 					{
@@ -424,7 +424,7 @@ public class MobArenaUI : UiBase
 					UIManager.Instance.LastOpenFromArenaUI = "MobFormationUI";
 					break;
 				case "AddTiliBtn":
-					GameClient.Instance.getUseGoldMoneyInfo(UseGoldMoneyTarget.UGMT_BuyArenaPoint);
+					GameClient.Instance.getUseGoldMoneyInfo(UseGoldMoneyTarget.UGMT_BuyArenaPoint, 0, 0);
 					break;
 				}
 		}
@@ -455,7 +455,7 @@ public class MobArenaUI : UiBase
     {
          if (IsClickOk)
          {
-			GameClient.Instance.useGoldMoney(UseGoldMoneyTarget.UGMT_ClearArenaColddown);
+			GameClient.Instance.useGoldMoney(UseGoldMoneyTarget.UGMT_ClearArenaColddown, 0, 0);
          }
     }
 	
@@ -463,7 +463,7 @@ public class MobArenaUI : UiBase
     {
          if (IsClickOk)
          {
-			GameClient.Instance.useGoldMoney(UseGoldMoneyTarget.UGMT_BuyArenaPoint);
+			GameClient.Instance.useGoldMoney(UseGoldMoneyTarget.UGMT_BuyArenaPoint, 0, 0);
          }
     }
 	

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ObneTra;
 using UnityEngine;
-using ex2D.Detail;
 
 /// <summary>
 /// Chat window with five channel tabs, a popup for acting on a tapped player and a friends list.

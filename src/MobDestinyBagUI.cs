@@ -87,8 +87,8 @@ public class MobDestinyBagUI : UiBase
         base.OpenWindow();
 
         // Only requests the data here. mCurSelPage goes back to the first role.
-        GameClient.Instance.getDestinyBagData();
-        GameClient.Instance.getRoleDestinyDetail();
+        GameClient.Instance.getDestinyBagData(0);
+        GameClient.Instance.getRoleDestinyDetail(-1);
         mCurSelPage = 0;
 
         UIManager.Instance.mCanChangeDestiny = true;
@@ -275,7 +275,7 @@ public class MobDestinyBagUI : UiBase
 
         // Must equal the number of pages built above.
         tauch.PageCount = pagecount + 1;
-        tauch.UpdateCurSlot();
+        tauch.UpdateCurSlot(0, UnityEngine.Mathf.Abs(tauch.CurPage));
         GuidProcesser.instance.PostEvent(GuidProcesser.GuidEventType.ui_openfinish, name, gameObject);
     }
 
@@ -387,7 +387,7 @@ public class MobDestinyBagUI : UiBase
         // The role pages are reset to the start on every rebuild.
         mEquipTauch.PageCount = allspace;
         mEquipTauch.CurPage = 0;
-        mEquipTauch.SwitchToNextPage();
+        mEquipTauch.SwitchToNextPage(0);
         GuidProcesser.instance.PostEvent(GuidProcesser.GuidEventType.ui_openfinish, mEquipTauch.name, mEquipTauch.gameObject);
     }
 

@@ -1,6 +1,5 @@
 using ObneTra;
 using UnityEngine;
-using ex2D.Detail;
 
 /// <summary>
 /// Bug report window: the same keyboard input and length cap as chat, with reports sent on chat

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using ClientServerCommon;
 using Json;
 using ObneTra;
 using System.Collections.Generic;

@@ -227,7 +227,7 @@ public partial class MobStrengthUI : UiBase
     /// </summary>
     private RoleEquipment FindEquipByType(EquipmentPosition EquipType)
     {
-        if (EquipType < EquipmentPosition.EP_Weapon || EquipType > EquipmentPosition.EP_Charm)
+        if (EquipType < EquipmentPosition.EP_Weapon || EquipType > EquipmentPosition.EP_Statue)
         {
             return null;
         }
@@ -281,7 +281,7 @@ public partial class MobStrengthUI : UiBase
         // selected.
         if (m_CurSelEquipIndex == -1)
         {
-            for (int i = (int)EquipmentPosition.EP_Weapon; i <= (int)EquipmentPosition.EP_Charm; ++i)
+            for (int i = (int)EquipmentPosition.EP_Weapon; i <= (int)EquipmentPosition.EP_Statue; ++i)
             {
                 tEquipment = FindEquipByType((EquipmentPosition)i);
                 if (tEquipment != null)

@@ -494,7 +494,7 @@ public class MobTipsUI : UiBase
 			uint alljob = 0;
 			// This ORs every job's bit. An item whose limitation equals this full mask, or is 0,
 			// gets no job line, because every job may use it.
-			for (RoleJob j = RoleJob.RJ_Frigate; j < RoleJob.RJ_Max; j++)
+			for (RoleJob j = RoleJob.RJ_Frigate; j < RoleJob.RJ_COUNT; j++)
 			{
 				alljob |= (uint)RoleJobLimitationChecker.convert(j);
 			}
@@ -502,7 +502,7 @@ public class MobTipsUI : UiBase
 			if (item.mJobLimitation > 0 && item.mJobLimitation != alljob)
 			{
 				sLabel += "\n职业 ";
-				for (RoleJob j = RoleJob.RJ_Frigate; j < RoleJob.RJ_Max; j++)
+				for (RoleJob j = RoleJob.RJ_Frigate; j < RoleJob.RJ_COUNT; j++)
 				{
 					if (RoleJobLimitationChecker.check(j, item.mJobLimitation))
 					{

@@ -11,7 +11,7 @@ public class TouchHandler : MonoBehaviour {
 	// Use this for initialization
 	virtual public void Start () {
 		// In a fight, rays are cast through the fight camera, not the main one.
-		if (ObneTra.GameClient.Instance.MyDungeon.m_FightRender.FightState != ObneTra.FightRenderManager.eBattleTeamState.none)
+		if (ObneTra.GameClient.Instance.MyDungeon.m_FightRender.FightState != ObneTra.FightRender.FightRenderState.Exit)
 			mCamera = ObneTra.GameClient.Instance.MyDungeon.m_FightRender.CurFightCamera;
 		else
 			mCamera = Camera.mainCamera;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ObneTra;
 
 /// <summary>
 /// One role portrait on the training screen: grows by 1.1 when selected, and hovering selects it.

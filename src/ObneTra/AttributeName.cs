@@ -5,6 +5,17 @@ namespace ObneTra
     {
         public AttributeName() { }
         /// <summary>
+        /// Magic shop goods kinds: MONEY and GOLD are the codes of g_AttributeName, ITEM and EQUIP
+        /// come after its last entry.
+        /// </summary>
+        public enum AttrType_Ex
+        {
+            GMSHOP_AT_MONEY = 1,
+            GMSHOP_AT_GOLD = 2,
+            GMSHOP_AT_ITEM = 20,
+            GMSHOP_AT_EQUIP = 21,
+        }
+        /// <summary>
         /// Five grade names in order. Index by grade, starting at 0.
         /// </summary>
         public static string[] g_MoneyGradeName = new string[]

@@ -34,6 +34,7 @@ namespace ObneTra
         BT_Bag,
         BT_Store,
         BT_Destiny,
+        BT_CommonBag = BT_Bag,
     };
     /// <summary>
     /// Hour and minute fields are kept separately for the start and end of a boss event.
@@ -381,7 +382,11 @@ namespace ObneTra
         /// <summary>
         /// EP_Count is six, the number of real slots, and can size an equipment array.
         /// </summary>
-        EP_Count
+        EP_Count,
+        /// <summary>
+        /// The last real slot under the name the strengthen window uses.
+        /// </summary>
+        EP_Charm = EP_Statue
     };
     /// <summary>
     /// Attribute slots on equipment start at zero after Unknown at minus one; EST_Count is eleven.
@@ -950,7 +955,13 @@ namespace ObneTra
         RJ_Sniper,
         RJ_Ghost,
         RJ_Oracle,
-        RJ_COUNT//数目，注意
+        RJ_COUNT,//数目，注意
+        RJ_None = RJ_Unknown,
+        RJ_Max = RJ_COUNT,
+        /// <summary>
+        /// The job selected first in role creation.
+        /// </summary>
+        RJ_EXPLORER = RJ_Frigate
     };
     /// <summary>
     /// Each job is a single bit, so one value can allow several jobs. For example, Frigate plus

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Json;
 using System.Collections.Generic;
-using Google.ProtocolBuffers;
-using pelveto.protobuf;
 
 namespace ObneTra
 {
@@ -13,7 +11,7 @@ namespace ObneTra
         /// A guide event is posted before the result is checked, so it fires for failed equips as
         /// well as successful ones.
         /// </summary>
-        void onEquipDestiny(pelveto.protobuf.DestinySystem.EquipDestinyResult result)
+        void onEquipDestiny(EquipDestinyResult result)
         {
 
             GuidProcesser.instance.PostEvent(GuidProcesser.GuidEventType.star_equiped, string.Empty);
@@ -40,8 +38,8 @@ namespace ObneTra
                         // mCurSelPage indexes mRolesDetail, so the page must be inside the list's
                         // range.
                         getRoleDestinyDetail(destinyBagUi.mRolesDetail[destinyBagUi.mCurSelPage].mRoleIndex);
-                        getRoleDetailInfo(destinyBagUi.mRolesDetail[destinyBagUi.mCurSelPage].mRoleIndex);
-                        getDestinyBagData();
+                        getRoleDetailInfo(destinyBagUi.mRolesDetail[destinyBagUi.mCurSelPage].mRoleIndex, true);
+                        getDestinyBagData(0);
                         MessageBoxManager.Instance.MessageLabel("装备成功！");
                     }
                     break;
@@ -59,8 +57,8 @@ namespace ObneTra
                 {
                     MobDestinyBagUI destinyBagUi = UIManager.Instance.getwindowui("MobDestinyBagUI") as MobDestinyBagUI;
                     getRoleDestinyDetail(destinyBagUi.mRolesDetail[destinyBagUi.mCurSelPage].mRoleIndex);
-                    getRoleDetailInfo(destinyBagUi.mRolesDetail[destinyBagUi.mCurSelPage].mRoleIndex);
-                    getDestinyBagData();
+                    getRoleDetailInfo(destinyBagUi.mRolesDetail[destinyBagUi.mCurSelPage].mRoleIndex, true);
+                    getDestinyBagData(0);
                 }
             }
             else
@@ -309,7 +307,7 @@ namespace ObneTra
             if (result == DestroyDestinyResult.DDR_Ok)
             {
                 MessageBoxManager.Instance.MessageLabel("转化成功，获得" + ownDestinyFragment.ToString() + "点星力");
-                Instance.getDestinyBagData();
+                Instance.getDestinyBagData(0);
             }
             else if (result == DestroyDestinyResult.DDR_VipLevelLimitation)
             {
@@ -373,7 +371,7 @@ namespace ObneTra
                 // Only the common bag is reloaded after sorting. Other bag types are not refreshed
                 // here.
                 if (bagType == BagType.BT_CommonBag)
-                    getBagData();
+                    getBagData(0);
             }
             else if (result == SortBagResult.SBR_StillColddown)
             {
@@ -1098,7 +1096,7 @@ namespace ObneTra
         {
             if (info.mOk)
             {
-                getBagData();
+                getBagData(0);
             }
             else
             {

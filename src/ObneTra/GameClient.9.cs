@@ -4,9 +4,7 @@ using ObneTra;
 using ProtocolType = ObneTra.ProtocolType;
 using System.Text;
 using System.Collections.Generic;
-using Velbevex;
 using UnityEngine;
-using PathologicalGames;
 
 namespace ObneTra
 {
@@ -209,7 +207,7 @@ namespace ObneTra
 
                 if (mShowFightResultCallback.ContainsKey(handler.mResult.mCallback))
                 {
-                    mShowFightResultCallback[handler.mParam]();
+                    mShowFightResultCallback[handler.mResult.mCallback]();
                 }
             }
             

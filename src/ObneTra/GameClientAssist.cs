@@ -1,10 +1,5 @@
 using System.Runtime;
 using UnityEngine;
-using luaInterface;
-using C2s = ObneTra.Pb.C2S.Types;
-using S2c = ObneTra.Pb.S2C.Types;
-using msg = global::Garrotro.Protobuf.Lite;
-using Pb = global::Garrotro.Protobuf.Types;
 
 namespace ObneTra
 {

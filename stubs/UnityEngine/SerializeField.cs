@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine (headless): [SerializeField], marks a private field that a prefab stores.
+using System;
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class SerializeField : Attribute
+    {
+    }
+}
