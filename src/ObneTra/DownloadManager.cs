@@ -99,7 +99,7 @@ namespace ObneTra
 
             if (m_curWWW != null)
             {
-                if (m_curWWW.error == null && !m_curWWW.isDone)
+                if (!m_curWWW.isDone)
                 {
                     return;
                 }
