@@ -382,11 +382,7 @@ namespace ObneTra
         /// <summary>
         /// EP_Count is six, the number of real slots, and can size an equipment array.
         /// </summary>
-        EP_Count,
-        /// <summary>
-        /// The last real slot under the name the strengthen window uses.
-        /// </summary>
-        EP_Charm = EP_Statue
+        EP_Count
     };
     /// <summary>
     /// Attribute slots on equipment start at zero after Unknown at minus one; EST_Count is eleven.
@@ -955,13 +951,7 @@ namespace ObneTra
         RJ_Sniper,
         RJ_Ghost,
         RJ_Oracle,
-        RJ_COUNT,//数目，注意
-        RJ_None = RJ_Unknown,
-        RJ_Max = RJ_COUNT,
-        /// <summary>
-        /// The job selected first in role creation.
-        /// </summary>
-        RJ_EXPLORER = RJ_Frigate
+        RJ_COUNT//数目，注意
     };
     /// <summary>
     /// Each job is a single bit, so one value can allow several jobs. For example, Frigate plus

@@ -256,9 +256,9 @@ namespace ObneTra
 
 		public void StartCreateRole(string rolename, RoleJob job, byte gender)
 		{
-			// Only an empty name or RJ_None blocks the request. A null name passes this check and
+			// Only an empty name or RJ_Unknown blocks the request. A null name passes this check and
 			// then throws in GetBytes.
-			if (rolename!=string.Empty && job!=RoleJob.RJ_None)
+			if (rolename!=string.Empty && job!=RoleJob.RJ_Unknown)
 			{
 				// Layout: 1-byte packet type, 64-byte zero-padded UTF-8 name, job byte, gender
 				// byte, 67 bytes in all.

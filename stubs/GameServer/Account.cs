@@ -1,0 +1,174 @@
+// Stand-in for the game's servers (see Program.cs): one account's in-memory state.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    /// <summary>
+    /// An account: the main role's name and look, money and counters, roles, bags, formations,
+    /// friends and the rest the replies report. Bags are position → item: 0 bag, 1 store; the
+    /// destiny bag and the destiny draw list are kept apart.
+    /// </summary>
+    public class Account
+    {
+        public const int BAG_SIZE = 36;
+        public const int FORMATION_SIZE = 9;
+
+        public string mUser;
+        public int mPlayerIndex;
+        public bool mCreated;
+        public string mName = string.Empty;
+        public int mGender;
+        public int mJob;
+        public int mMoney = 10000;
+        public int mGoldMoney = 100;
+        public int mSophisticate = 1000;
+        public int mVitality = 100;
+        public int mCredit;
+        public int mMapID;
+        public float mMapX;
+        public float mMapY;
+        public int mGuideStep;
+        public int mVipLevel;
+        public int mBuyVitalityNum;
+        public int mBuyMoneyNum;
+        public int mArenaPoint = 15;
+        public int mArenaWinNum;
+        public int mDestinyFragment;
+        public int mDestinyStep = 1;
+        public string mFamily = string.Empty;
+        public int mMeritorious;
+        public List<Role> mRoles = new List<Role>();
+        public Dictionary<int, Item>[] mBags = { new Dictionary<int, Item>(), new Dictionary<int, Item>() };
+        public Dictionary<int, Item> mDestinyBag = new Dictionary<int, Item>();
+        public Dictionary<int, Item> mDestinyDraw = new Dictionary<int, Item>();
+        public List<Item> mRepurchase = new List<Item>();
+        public int mNextItemIndex = 1;
+        public int mNextRoleIndex = 1;
+        public int mCurFormationID;
+        // Formation ID → role index on each of the nine places (-1 = empty).
+        public SortedDictionary<int, int[]> mFormations = new SortedDictionary<int, int[]>();
+        public List<string> mFriends = new List<string>();
+        public List<string> mArenaRecords = new List<string>();
+        public bool mInPractice;
+        public int mPracticeExp;
+        public int mLoginDays = 1;
+        public bool[] mLoginAwardGot = new bool[7];
+        public bool[] mDailyAwardGot = new bool[10];
+        public HashSet<int> mGoalsGot = new HashSet<int>();
+        public bool mHasGift = true;
+        public HashSet<int> mPassedDungeons = new HashSet<int>();
+        public int mDungeonID;
+        public int mDungeonFight;
+        public int[] mManorLevel = { 1, 1, 1 };
+        public int mSkyTempleLayer = 1;
+        public int mSkyTempleTemple = 1;
+
+        public Role MainRole
+        {
+            get { return mRoles.Count > 0 ? mRoles[0] : null; }
+        }
+
+        public int Level
+        {
+            get { return MainRole != null ? MainRole.mLevel : 1; }
+        }
+
+        public Role FindRole(int roleIndex)
+        {
+            foreach (Role role in mRoles)
+            {
+                if (role.mRoleIndex == roleIndex)
+                {
+                    return role;
+                }
+            }
+            return null;
+        }
+
+        public int FreePosition(Dictionary<int, Item> bag)
+        {
+            for (int i = 0; i < BAG_SIZE; ++i)
+            {
+                if (!bag.ContainsKey(i))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Puts num of (type, id) into the bag, on a stack of the same kind for non-equipment
+        /// (type 6 and up), else on the first free place. Null when the bag is full.
+        /// </summary>
+        public Item AddItem(Dictionary<int, Item> bag, int type, int id, int num)
+        {
+            if (type >= 6)
+            {
+                foreach (Item same in bag.Values)
+                {
+                    if (same.mType == type && same.mID == id)
+                    {
+                        same.mNum += num;
+                        return same;
+                    }
+                }
+            }
+            int position = FreePosition(bag);
+            if (position < 0)
+            {
+                return null;
+            }
+            Item item = new Item(mNextItemIndex++, position, type, id, num);
+            bag[position] = item;
+            return item;
+        }
+
+        /// <summary>
+        /// The bag (0 or 1) holding the item with this index, or -1.
+        /// </summary>
+        public int FindBag(int itemIndex, out Item found)
+        {
+            for (int b = 0; b < mBags.Length; ++b)
+            {
+                foreach (Item item in mBags[b].Values)
+                {
+                    if (item.mItemIndex == itemIndex)
+                    {
+                        found = item;
+                        return b;
+                    }
+                }
+            }
+            found = null;
+            return -1;
+        }
+
+        public Item FindEquipped(int itemIndex)
+        {
+            foreach (Role role in mRoles)
+            {
+                foreach (Item item in role.mEquipments.Values)
+                {
+                    if (item.mItemIndex == itemIndex)
+                    {
+                        return item;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public static Item FindIn(Dictionary<int, Item> bag, int itemIndex)
+        {
+            foreach (Item item in bag.Values)
+            {
+                if (item.mItemIndex == itemIndex)
+                {
+                    return item;
+                }
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for the game's servers (see Program.cs): starts and stops both sides.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The stand-in as one object, for Program and for tests in-process: Start(httpPort, gamePort,
+    /// resDir) listens on 127.0.0.1 (port 0 = a free port; HttpPort/GamePort tell which), Stop()
+    /// closes everything.
+    /// </summary>
+    public class Server
+    {
+        public int HttpPort;
+        public int GamePort;
+        public string ResDir;
+        public World World;
+        // Seconds between the pings the server sends each connection.
+        public int PingSeconds = 30;
+
+        private Http mHttp;
+        private TcpListener mListener;
+
+        public void Start(int httpPort, int gamePort, string resDir)
+        {
+            ResDir = Path.GetFullPath(resDir);
+            World = new World(new Tables(ResDir));
+            mListener = new TcpListener(IPAddress.Loopback, gamePort);
+            mListener.Start();
+            GamePort = ((IPEndPoint)mListener.LocalEndpoint).Port;
+            mHttp = new Http(this);
+            HttpPort = mHttp.Start(httpPort);
+            Thread thread = new Thread(Accept);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        public void Stop()
+        {
+            mHttp.Stop();
+            mListener.Stop();
+            List<Session> sessions;
+            lock (World)
+            {
+                sessions = new List<Session>(World.mSessions);
+            }
+            foreach (Session session in sessions)
+            {
+                session.Close();
+            }
+        }
+
+        private void Accept()
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient client = mListener.AcceptTcpClient();
+                    new Session(this, client).Start();
+                }
+            }
+            catch (SocketException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+    }
+}
