@@ -8,8 +8,8 @@ namespace Host
     /// </summary>
     public class Options
     {
-        public int GamePort = 9300;
-        public int HttpPort = 9301;
+        public int GamePort = 8888;
+        public int HttpPort = 8880;
         public string DataPath = "data";
         public string ResourcesRoot = "res/Resources";
         public string Account = "test";

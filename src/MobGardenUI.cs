@@ -217,11 +217,8 @@ public class MobGardenUI : UiBase
                     string str = "[e5f3f2]黑铁制造中[-][ffd130](" + rate.ToString() + "%)[-]\n";
                     str += "[ffd130]" + value.mProductivity.ToString() + "/" + value.mProductivityLimitation.ToString() + "[-]\n";
                     mIronNumLabel.text = str;
-                    mIronCDLabel.text = GetBuildCDTimeString(mIronCDTime);
+                    mIronCDLabel.text = GetBuildCDTimeString(value.mTimeLeft);
                 }
-                // The counter is stored after the label is built, so the label above uses the
-                // previous counter value. On the first display that value is 0 and the label is
-                // empty until the next one-second tick.
                 mIronCDTime = value.mTimeLeft;
 
 
@@ -245,7 +242,7 @@ public class MobGardenUI : UiBase
                     string str = "[e5f3f2]炽羽制造中[-][ffd130](" + rate.ToString() + "%)[-]\n";
                     str += "[ffd130]" + value.mProductivity.ToString() + "/" + value.mProductivityLimitation.ToString() + "[-]\n";
                     mFeatherNumLabel.text = str;
-                    mFeatherCDLabel.text = GetBuildCDTimeString(mFeatherCDTime);
+                    mFeatherCDLabel.text = GetBuildCDTimeString(value.mTimeLeft);
                 }
                 mFeatherCDTime = value.mTimeLeft;
 
@@ -271,7 +268,7 @@ public class MobGardenUI : UiBase
                     string str = "[e5f3f2]冰晶制造中[-][ffd130](" + rate.ToString() + "%)[-]\n";
                     str += "[ffd130]" + value.mProductivity.ToString() + "/" + value.mProductivityLimitation.ToString() + "[-]\n";
                     mCrystalNumLabel.text = str;
-                    mCrystalCDLabel.text = GetBuildCDTimeString(mCrystalCDTime);
+                    mCrystalCDLabel.text = GetBuildCDTimeString(value.mTimeLeft);
                 }
                 mCrystalCDTime = value.mTimeLeft;
 
@@ -584,7 +581,7 @@ public class MobGardenUI : UiBase
                     string str = "[e5f3f2]黑铁制造中[-][ffd130](" + rate.ToString() + "%)[-]\n";
                     str += "[ffd130]" + value.mProductivity.ToString() + "/" + value.mProductivityLimitation.ToString() + "[-]\n";
                     mIronNumLabel.text = str;
-                    mIronCDLabel.text = GetBuildCDTimeString(mIronCDTime);
+                    mIronCDLabel.text = GetBuildCDTimeString(value.mTimeLeft);
                 }
                 mIronCDTime = value.mTimeLeft;
 
@@ -608,7 +605,7 @@ public class MobGardenUI : UiBase
                     string str = "[e5f3f2]炽羽制造中[-][ffd130](" + rate.ToString() + "%)[-]\n";
                     str += "[ffd130]" + value.mProductivity.ToString() + "/" + value.mProductivityLimitation.ToString() + "[-]\n";
                     mFeatherNumLabel.text = str;
-                    mFeatherCDLabel.text = GetBuildCDTimeString(mFeatherCDTime);
+                    mFeatherCDLabel.text = GetBuildCDTimeString(value.mTimeLeft);
                 }
                 mFeatherCDTime = value.mTimeLeft;
 
@@ -634,7 +631,7 @@ public class MobGardenUI : UiBase
                     string str = "[e5f3f2]冰晶制造中[-][ffd130](" + rate.ToString() + "%)[-]\n";
                     str += "[ffd130]" + value.mProductivity.ToString() + "/" + value.mProductivityLimitation.ToString() + "[-]\n";
                     mCrystalNumLabel.text = str;
-                    mCrystalCDLabel.text = GetBuildCDTimeString(mCrystalCDTime);
+                    mCrystalCDLabel.text = GetBuildCDTimeString(value.mTimeLeft);
                 }
                 mCrystalCDTime = value.mTimeLeft;
 

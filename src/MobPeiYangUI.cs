@@ -186,10 +186,8 @@ public class MobPeiYangUI : UiBase
 					DisableOkBtn();
 					DisplayCurRoleInfo();
 				}
-				// These read m_curRoleIndex, which this class never changes, while paging moves
-				// mCurSelPage.
-				mBtnLeft.clickEnabled = m_curRoleIndex > 0;
-				mBtnRight.clickEnabled = m_curRoleIndex < mTrainInfo.mCTrainInfo.Count - 1;
+				mBtnLeft.clickEnabled = mCurSelPage > 0;
+				mBtnRight.clickEnabled = mCurSelPage < mTrainInfo.mCTrainInfo.Count - 1;
 			}
 			break;
 		case "right":
@@ -201,8 +199,8 @@ public class MobPeiYangUI : UiBase
 					DisableOkBtn();
 					DisplayCurRoleInfo();
 				}
-				mBtnLeft.clickEnabled = m_curRoleIndex > 0;
-				mBtnRight.clickEnabled = m_curRoleIndex < mTrainInfo.mCTrainInfo.Count - 1;
+				mBtnLeft.clickEnabled = mCurSelPage > 0;
+				mBtnRight.clickEnabled = mCurSelPage < mTrainInfo.mCTrainInfo.Count - 1;
 			}
 			break;
 		}

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Script of the scene object "NoDestory", which lives for the whole game. It moves the download
-/// queue on every frame and hands each downloaded settings table to its loader.
+/// queue (and a waiting map) on every frame and hands each downloaded settings table to its loader.
 /// </summary>
 public class NoDestory : MonoBehaviour
 {
@@ -20,6 +20,7 @@ public class NoDestory : MonoBehaviour
     void Update()
     {
         DownloadManager.Instance.Update();
+        SceneManager.Instance.Update();
     }
 
     /// <summary>

@@ -107,20 +107,23 @@ namespace ObneTra
                 return;
             }
             mIsDungeon = false;
+            GameClient.Instance.ReloadDungonNM();
             GameClient.Instance.RemoveAllFighters();
             GameClient.Instance.RemoveAllObjects();
             SceneManager.Instance.StartLoadMap(GameClient.Instance.MyAccount.mMapID, eInitMapType.City);
         }
 
         /// <summary>
-        /// DAT_Enemy puts enemy id at (x, y); the player walks to it to fight.
+        /// DAT_Enemy puts enemy id at (x, y) and starts it: it patrols and chases a player who comes
+        /// near; reaching the player (or the player reaching it) starts the fight.
         /// </summary>
         public void onDungeonAction(DungeonActionType type, int id, int x, int y)
         {
             if (type == DungeonActionType.DAT_Enemy && EnemyTable.Instance.mEnemies.ContainsKey(id))
             {
                 TEnemy enemy = EnemyTable.Instance.mEnemies[id];
-                GameClient.Instance.mActorManager.AddActor(id, enemy.mName, new Vector2(x, y), EActorType.E_DungeonNpc);
+                GameObject enemyObj = GameClient.Instance.mActorManager.AddActor(id, enemy.mName, new Vector2(x, y), EActorType.E_DungeonNpc);
+                enemyObj.SendMessage("StartAction");
                 NpcDynamicLoader.LoadActorRes(EActorType.E_DungeonNpc, id, enemy.mName, enemy.mModelUrl);
             }
         }

@@ -37,6 +37,10 @@ namespace ObneTra
         private eInitMapType mLoadingMapType = eInitMapType.City;
         private GameObject mMapRoot;
         private List<LayerInfo> mLayers = new List<LayerInfo>();
+        // A map that arrived after the account but before the account's detail, which
+        // GameClient.onMapLoaded spawns the player from; Update shows it once the detail is in.
+        private string mWaitingMapName;
+        private Object mWaitingMap;
 
         public int CurMapID
         {
@@ -132,6 +136,12 @@ namespace ObneTra
             {
                 return;
             }
+            if (GameClient.Instance.MyAccount != null && GameClient.Instance.MyMainRole == null)
+            {
+                mWaitingMapName = name;
+                mWaitingMap = obj;
+                return;
+            }
             mLoadingMapID = -1;
 
             if (mMapRoot != null)
@@ -153,6 +163,16 @@ namespace ObneTra
 
             GameClient.Instance.onMapLoaded();
             GameClient.Instance.MyDungeon.onMapLoaded(mapID);
+            // A map entered from the queue leaves it; the next queued map loads in its turn.
+            List<MapQueueInfo> queue = GameClient.Instance.mMapQueue;
+            if (queue.Count > 0 && queue[0].mMapId == mapID)
+            {
+                queue.RemoveAt(0);
+                if (queue.Count > 0)
+                {
+                    GameClient.Instance.reloadMap(queue[0].mMapId, queue[0].mOtherPlayer);
+                }
+            }
 
             if (mapID == LOGIN_MAP_ID)
             {
@@ -168,6 +188,19 @@ namespace ObneTra
             {
                 // A fight's own map keeps the windows hidden.
                 UIManager.Instance.OpenUi(UIManager.MAINUI_NAME, true);
+            }
+        }
+
+        /// <summary>
+        /// Once a frame (NoDestory): shows a waiting map when the account's detail is in.
+        /// </summary>
+        public void Update()
+        {
+            if (mWaitingMapName != null && GameClient.Instance.MyMainRole != null)
+            {
+                string name = mWaitingMapName;
+                mWaitingMapName = null;
+                OnMapDownloaded(name, mWaitingMap, eDownloadResType.T_GameObject, 100);
             }
         }
 

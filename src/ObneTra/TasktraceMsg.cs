@@ -76,8 +76,9 @@ namespace ObneTra
         }
 
         /// <summary>
-        /// Link text "{type}text{value}" of the one-key task: its trace text, else a link to the
-        /// NPC it goes to (end NPC of a current task, start NPC of a can-accept task); null if none.
+        /// Link text "{type:value}text{-}" of the one-key task (LinkTextParser's form): its trace
+        /// text, else a link to the NPC it goes to (end NPC of a current task, start NPC of a
+        /// can-accept task); null if none.
         /// </summary>
         public string CurOneKeyTaskMessage
         {
@@ -90,11 +91,11 @@ namespace ObneTra
                 }
                 if (mCurTaskDict.ContainsKey(taskId))
                 {
-                    return "{Npc}" + mCurTaskDict[taskId].mName + "{" + mCurTaskDict[taskId].mEndNpc + "}";
+                    return "{Npc:" + mCurTaskDict[taskId].mEndNpc + "}" + mCurTaskDict[taskId].mName + "{-}";
                 }
                 if (mCanAcceptDict.ContainsKey(taskId))
                 {
-                    return "{Npc}" + mCanAcceptDict[taskId].mName + "{" + mCanAcceptDict[taskId].mStartNpc + "}";
+                    return "{Npc:" + mCanAcceptDict[taskId].mStartNpc + "}" + mCanAcceptDict[taskId].mName + "{-}";
                 }
                 return null;
             }

@@ -8,7 +8,7 @@ namespace GameServer
     /// friends and the rest the replies report. Bags are position → item: 0 bag, 1 store; the
     /// destiny bag and the destiny draw list are kept apart.
     /// </summary>
-    public class Account
+    internal class Account
     {
         public const int BAG_SIZE = 36;
         public const int FORMATION_SIZE = 9;
@@ -48,7 +48,17 @@ namespace GameServer
         // Formation ID → role index on each of the nine places (-1 = empty).
         public SortedDictionary<int, int[]> mFormations = new SortedDictionary<int, int[]>();
         public List<string> mFriends = new List<string>();
-        public List<string> mArenaRecords = new List<string>();
+        // Arena records: other side's name → (time, attacked, won, rank after).
+        public List<KeyValuePair<string, int[]>> mArenaRecords = new List<KeyValuePair<string, int[]>>();
+        public int mArenaBestRank;
+        public List<int> mPassiveSkills = new List<int>();
+        // Role index → the command, blood, wise a CTrain offers until it is applied.
+        public Dictionary<int, int[]> mCTrainPending = new Dictionary<int, int[]>();
+        public int mCTrainRole;
+        public System.DateTime[] mManorTime = { System.DateTime.Now, System.DateTime.Now, System.DateTime.Now };
+        public int[] mManorStock = new int[3];
+        public int mManorTradingLevel = 1;
+        public System.DateTime mPracticeStart;
         public bool mInPractice;
         public int mPracticeExp;
         public int mLoginDays = 1;

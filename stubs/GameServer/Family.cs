@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class Family
+    internal class Family
     {
         public string mName;
         public string mMaster;

@@ -19,7 +19,7 @@ namespace GameServer
     ///   /res/&lt;path&gt;   a file of res/; /res/resEdition.unity3D is the version list built from res/
     ///       ("path\tMD5" a line; res/Resources is read locally by the client and not listed)
     /// </summary>
-    public class Http
+    internal class Http
     {
         public const string VERSION_LIST = "resEdition.unity3D";
 
@@ -103,6 +103,15 @@ namespace GameServer
         private byte[] Answer(string path, Dictionary<string, string> args, ref int status)
         {
             string http = "http://127.0.0.1:" + mServer.HttpPort + "/";
+            // The client adds a texture-format folder that it picks from the device (InitGame.Awake);
+            // every format gets the same files.
+            foreach (string format in new string[] { "IP_L/", "QS_L/", "RGBA16/", "RGBA32/" })
+            {
+                if (path.StartsWith("/res/" + format))
+                {
+                    path = "/res/" + path.Substring(5 + format.Length);
+                }
+            }
             if (path.StartsWith("/static/Android/") && path.EndsWith(".txt"))
             {
                 return Encoding.UTF8.GetBytes("1.0," + http + ",0");
@@ -110,7 +119,7 @@ namespace GameServer
             if (path == "/static/serverlist.txt" || path == "/static/serverlist.txt2")
             {
                 string list = "id\tname\thost\tport\twebapi\tstate\tminVersion\n" +
-                    "1\t本地服务器\t127.0.0.1\t" + mServer.GamePort + "\t" + http + "\t1\t\n";
+                    "1\t本地服务器\t127.0.0.1\t" + mServer.GamePort + "\t" + http + "\t0\t\n";
                 return Encoding.UTF8.GetBytes(list);
             }
             if (path == "/loginex")

@@ -7,7 +7,7 @@ namespace GameServer
     /// Wire layout (the client's Item and RoleEquipment): i32 itemIndex; i16 position; i32 type;
     /// i32 id; i32 num; u8 count + that many SubItem (i32 type, i32 id, u8 0); u8 0 elements.
     /// </summary>
-    public class Item
+    internal class Item
     {
         public int mItemIndex;
         public int mPosition;

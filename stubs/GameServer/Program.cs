@@ -2,14 +2,17 @@
 // (update note, server lists, resource files with their version list), the web sign-in
 // (loginex) and the game server (the TCP game protocol, framed [i32 LE length][payload], byte 0
 // of the payload = code). It keeps plain in-memory state and answers what the client asks; it is
-// not the game's server and has no game rules beyond what a reply needs.
+// not the game's server and has no game rules beyond what a reply needs. Tests start it
+// in-process with GameServer.Server (Start(httpPort, gamePort, resDir), port 0 = a free port).
+// Requests with no reply: Logout, DropItem, GetSceneList, GetMapInfo (the client has no reply for
+// them) and the text requests listed in SessionText.cs; tasks are empty (no task table in res/).
 //   dotnet run --project stubs/GameServer -- --http-port 8880 --game-port 8888 --res res
 using System;
 using System.Threading;
 
 namespace GameServer
 {
-    public class Program
+    internal class Program
     {
         public static void Main(string[] args)
         {

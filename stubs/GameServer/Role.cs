@@ -7,7 +7,7 @@ namespace GameServer
     /// The main role has role ID 0 (the client finds it so); recruited roles carry their
     /// rolenormal table ID. Stats come from the role's rolenormal row.
     /// </summary>
-    public class Role
+    internal class Role
     {
         // The stat columns of rolenormal in the order the client's Role reads them.
         public static readonly string[] STATS = { "Command", "Blood", "Wise", "MaxLife", "InitMorale", "AttackPsy", "AttackSki",

@@ -18,7 +18,7 @@ namespace GameServer
         public int HttpPort;
         public int GamePort;
         public string ResDir;
-        public World World;
+        internal World World;
         // Seconds between the pings the server sends each connection.
         public int PingSeconds = 30;
 

@@ -9,7 +9,7 @@ namespace GameServer
     /// The tables read as the client reads them (header line, '\r' and '"' dropped, rows on '\n',
     /// cells on '\t'); each row is kept as column name → cell. A missing file gives no rows.
     /// </summary>
-    public class Tables
+    internal class Tables
     {
         public static readonly string[] ITEM_FILES = { "itemweapon", "itemhull", "itemkeel", "itemsailpaddle", "itemarmor",
             "itemstatue", "itemconsumable", "itemdestiny", "itemcommandimmortality", "itembloodimmortality",

@@ -10,7 +10,7 @@ namespace GameServer
     /// A text message: [u8 50][i16 n][n bytes of values]; the first value is the name. A value is
     /// an int [u8 0][i32] or a string [u8 1][i16 UTF-8 byte count][UTF-8].
     /// </summary>
-    public class Text
+    internal class Text
     {
         public const int CODE = 50;
 

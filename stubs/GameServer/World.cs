@@ -8,7 +8,7 @@ namespace GameServer
     /// Accounts (by user name), the identify codes the web sign-in gave out, the connected
     /// sessions and the families. Every session handles its requests under a lock on this object.
     /// </summary>
-    public class World
+    internal class World
     {
         public Tables mTables;
         public Dictionary<string, Account> mAccounts = new Dictionary<string, Account>();
@@ -81,6 +81,10 @@ namespace GameServer
 
         public Session Online(Account account)
         {
+            if (account == null)
+            {
+                return null;
+            }
             foreach (Session session in mSessions)
             {
                 if (session.mAccount == account)

@@ -9,7 +9,7 @@ namespace GameServer
     /// One message: byte 0 = code, then the values in the order the client reads them
     /// (little-endian numbers, bool = u8, names = 64 bytes UTF-8 zero padded, str = i32 count + UTF-8).
     /// </summary>
-    public class Writer
+    internal class Writer
     {
         private MemoryStream mStream = new MemoryStream();
 

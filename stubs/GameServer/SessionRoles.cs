@@ -1,0 +1,572 @@
+// Stand-in for the game's servers (see Program.cs): roles, skills, formations, training, destiny.
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    internal partial class Session
+    {
+        private const int RECRUIT_MONEY = 1000, MAX_ROLES = 8, SKILL_SOPHISTICATE = 100, TRAIN_SOPHISTICATE = 10,
+            TRAIN_GOLD = 2, TRAIN_MAX = 100, DESTINY_UPGRADE_FRAGMENTS = 10;
+
+        private bool HandleRoles(Code code, Reader r)
+        {
+            Account a = mAccount;
+            switch (code)
+            {
+                case Code.GetTavernInfo:
+                {
+                    List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
+                    foreach (Dictionary<string, string> row in TavernRoles())
+                    {
+                        if (FindRoleByID(Tables.Int(row, "ID")) == null)
+                        {
+                            rows.Add(row);
+                        }
+                    }
+                    Writer w = new Writer((int)code).I32(a.mCredit).I16(rows.Count);
+                    foreach (Dictionary<string, string> row in rows)
+                    {
+                        w.I32(Tables.Int(row, "ID")).U8(Tables.Int(row, "Job")).Bool(false).I32(RECRUIT_MONEY).I32(0).I32(0).I32(0).I32(0).I32(0);
+                    }
+                    Send(w);
+                    return true;
+                }
+                case Code.RecruitRole:
+                {
+                    // 0 unknown role or already in the team, 1 ok, 2 team full, 3 not enough money.
+                    int roleID = r.I32();
+                    Dictionary<string, string> row = Tables.Find(mTables.mRoles, "ID", roleID);
+                    int result = 1;
+                    if (row == null || !TavernRoles().Contains(row) || FindRoleByID(roleID) != null)
+                    {
+                        result = 0;
+                    }
+                    else if (a.mRoles.Count >= MAX_ROLES)
+                    {
+                        result = 2;
+                    }
+                    else if (a.mMoney < RECRUIT_MONEY)
+                    {
+                        result = 3;
+                    }
+                    else
+                    {
+                        Change(MAT_MONEY, ref a.mMoney, -RECRUIT_MONEY);
+                        a.mRoles.Add(new Role(a.mNextRoleIndex++, roleID, Tables.Int(row, "Job"), row));
+                    }
+                    Send(new Writer((int)code).I32(result).I32(roleID));
+                    return true;
+                }
+                case Code.DismissRole:
+                {
+                    int roleID = r.I32();
+                    Role role = FindRoleByID(roleID);
+                    int result = role == null ? 0 : role.mRoleID == 0 ? 4 : role.mEquipments.Count > 0 ? 2 : role.mDestiny.Count > 0 ? 3 : 1;
+                    if (result == 1)
+                    {
+                        a.mRoles.Remove(role);
+                        foreach (int[] places in a.mFormations.Values)
+                        {
+                            for (int i = 0; i < places.Length; ++i)
+                            {
+                                if (places[i] == role.mRoleIndex)
+                                {
+                                    places[i] = -1;
+                                }
+                            }
+                        }
+                    }
+                    Send(new Writer((int)code).U8(result).I32(roleID));
+                    return true;
+                }
+                case Code.GetSkillInfo:
+                {
+                    Role main = a.MainRole;
+                    int next = NextLevel(mTables.mSkills, main.mSkillID);
+                    Send(new Writer((int)code).I32(main.mSkillID).I32(next).Bool(next != 0).I32(main.mLevel).I32(SKILL_SOPHISTICATE));
+                    return true;
+                }
+                case Code.UpgradeSkill:
+                {
+                    Role main = a.MainRole;
+                    int old = main.mSkillID;
+                    int next = NextLevel(mTables.mSkills, old);
+                    int result = next == 0 ? 5 : a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1;
+                    if (result == 1)
+                    {
+                        Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
+                        main.mSkillID = next;
+                    }
+                    Send(new Writer((int)code).U8(result).I32(old).I32(main.mSkillID));
+                    return true;
+                }
+                case Code.GetUpgradeSkillColddown:
+                    Send(new Writer((int)code).Bool(true).I32(0));
+                    return true;
+                case Code.GetPassiveSkillInfo:
+                {
+                    Writer w = new Writer((int)code).I32(a.mPassiveSkills.Count);
+                    foreach (int id in a.mPassiveSkills)
+                    {
+                        int next = NextLevel(mTables.mPassiveSkills, id);
+                        w.I32(id).I32(next).Bool(next != 0).I32(Tables.Int(Tables.Find(mTables.mPassiveSkills, "ID", id), "LevelLimitation"))
+                            .I32(SKILL_SOPHISTICATE);
+                    }
+                    Send(w);
+                    return true;
+                }
+                case Code.UpgradePassiveSkill:
+                {
+                    int old = r.I32();
+                    int index = a.mPassiveSkills.IndexOf(old);
+                    int next = NextLevel(mTables.mPassiveSkills, old);
+                    int result = index < 0 ? 3 : next == 0 ? 5 : a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1;
+                    if (result == 1)
+                    {
+                        Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
+                        a.mPassiveSkills[index] = next;
+                    }
+                    Send(new Writer((int)code).U8(result).I32(old).I32(result == 1 ? next : old));
+                    return true;
+                }
+                case Code.GetFormationInfo:
+                {
+                    int[] current = a.mFormations[a.mCurFormationID];
+                    List<int> placed = new List<int>();
+                    for (int i = 0; i < current.Length; ++i)
+                    {
+                        if (current[i] != -1)
+                        {
+                            placed.Add(i);
+                        }
+                    }
+                    Writer w = new Writer((int)code).I32(a.mCurFormationID).I16(placed.Count).I16(a.mFormations.Count);
+                    foreach (int place in placed)
+                    {
+                        w.I32(current[place]).I32(place);
+                    }
+                    foreach (int id in a.mFormations.Keys)
+                    {
+                        WriteFormation(w, id);
+                    }
+                    Send(w);
+                    return true;
+                }
+                case Code.SetCurFormation:
+                {
+                    int id = r.I32();
+                    bool ok = a.mFormations.ContainsKey(id);
+                    if (ok)
+                    {
+                        a.mCurFormationID = id;
+                    }
+                    Send(new Writer((int)code).Bool(ok).I32(id));
+                    return true;
+                }
+                case Code.PlaceRoleInFormation:
+                {
+                    // The role goes to the place; a role already there takes the role's old place.
+                    int roleIndex = r.I32();
+                    int id = r.I32();
+                    int place = r.I32();
+                    Dictionary<string, string> row = Tables.Find(mTables.mFormations, "ID", id);
+                    bool ok = a.mFormations.ContainsKey(id) && a.FindRole(roleIndex) != null && place >= 0 &&
+                        place < Account.FORMATION_SIZE && row["Pos" + place] != string.Empty;
+                    int srcPlace = -1;
+                    int dstRole = -1;
+                    if (ok)
+                    {
+                        int[] places = a.mFormations[id];
+                        srcPlace = System.Array.IndexOf(places, roleIndex);
+                        dstRole = places[place];
+                        places[place] = roleIndex;
+                        if (srcPlace >= 0)
+                        {
+                            places[srcPlace] = dstRole;
+                        }
+                    }
+                    Send(new Writer((int)code).Bool(ok).I32(id).I32(roleIndex).I32(srcPlace).I32(dstRole).I32(place));
+                    return true;
+                }
+                case Code.UpgradeFormation:
+                {
+                    int old = r.I32();
+                    int next = NextLevel(mTables.mFormations, old);
+                    int result = !a.mFormations.ContainsKey(old) ? 3 : next == 0 ? 5
+                        : Tables.Int(Tables.Find(mTables.mFormations, "ID", next), "LevelLimitation") > a.Level ? 4
+                        : a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1;
+                    if (result == 1)
+                    {
+                        Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
+                        a.mFormations[next] = a.mFormations[old];
+                        a.mFormations.Remove(old);
+                        if (a.mCurFormationID == old)
+                        {
+                            a.mCurFormationID = next;
+                        }
+                    }
+                    Writer w = new Writer((int)code).U8(result).I32(old).I32(result == 1 ? next : old);
+                    WriteFormation(w, result == 1 ? next : old);
+                    Send(w);
+                    return true;
+                }
+                case Code.GetTrainInfo:
+                {
+                    Writer w = new Writer((int)code).I32(a.mRoles.Count);
+                    foreach (Role role in a.mRoles)
+                    {
+                        WriteTrainInfo(w, role);
+                    }
+                    Send(w);
+                    return true;
+                }
+                case Code.GetSingleTrainInfo:
+                {
+                    Role role = a.FindRole(r.I32()) ?? a.MainRole;
+                    Writer w = new Writer((int)code);
+                    WriteTrainInfo(w, role);
+                    Send(w);
+                    return true;
+                }
+                case Code.Train:
+                {
+                    // TrainResultType: 1 ok, 5 not enough sophisticate, 6 not enough gold, 7 at the maximum.
+                    int roleIndex = r.I32();
+                    int property = r.U8();
+                    bool useGold = r.U8() == 1;
+                    Role role = a.FindRole(roleIndex);
+                    int result = role == null || property > 2 ? 0 : role.mTrained[property] >= TRAIN_MAX ? 7
+                        : useGold ? (a.mGoldMoney < TRAIN_GOLD ? 6 : 1) : (a.mSophisticate < TRAIN_SOPHISTICATE ? 5 : 1);
+                    if (result == 1)
+                    {
+                        if (useGold)
+                        {
+                            Change(MAT_GOLD, ref a.mGoldMoney, -TRAIN_GOLD);
+                        }
+                        else
+                        {
+                            Change(MAT_SOPHISTICATE, ref a.mSophisticate, -TRAIN_SOPHISTICATE);
+                        }
+                        role.mTrained[property]++;
+                    }
+                    Send(new Writer((int)code).I32(roleIndex).U8(result));
+                    return true;
+                }
+                case Code.Reincarnation:
+                    // No reincarnation level in res/: every role is below it.
+                    Send(new Writer((int)code).I32(r.I32()).U8(2));
+                    return true;
+                case Code.GetCTrainInfo:
+                {
+                    Role role = a.FindRole(r.I32()) ?? a.MainRole;
+                    int[] pending = CTrainPending(role);
+                    Writer w = new Writer((int)code).U8(1).I32(role.mRoleIndex).I32(role.mRoleID).I32(SKILL_SOPHISTICATE)
+                        .I32(role.mStats["Command"]).I32(role.mStats["Blood"]).I32(role.mStats["Wise"])
+                        .I32(pending[0]).I32(pending[1]).I32(pending[2]).I32(TRAIN_MAX).I32(TRAIN_MAX).I32(TRAIN_MAX)
+                        .I32(role.mTrained[0]).I32(role.mTrained[1]).I32(role.mTrained[2]);
+                    w.U8(2).I32(0).I32(TRAIN_GOLD).I32(1).I32(TRAIN_GOLD * 5);
+                    Send(w);
+                    return true;
+                }
+                case Code.CTrain:
+                {
+                    // RoleCTrainResult: 1 ok, 2 not enough sophisticate, 3 not enough gold, 4 at the maximum.
+                    Role role = a.FindRole(r.I32()) ?? a.MainRole;
+                    bool useGold = r.U8() == 1;
+                    int[] pending = CTrainPending(role);
+                    int result = role.mTrained[0] >= TRAIN_MAX ? 4 : useGold ? (a.mGoldMoney < TRAIN_GOLD ? 3 : 1)
+                        : (a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1);
+                    if (result == 1)
+                    {
+                        if (useGold)
+                        {
+                            Change(MAT_GOLD, ref a.mGoldMoney, -TRAIN_GOLD);
+                        }
+                        else
+                        {
+                            Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
+                        }
+                        for (int i = 0; i < 3; ++i)
+                        {
+                            pending[i] = System.Math.Min(TRAIN_MAX, role.mTrained[i] + 1);
+                        }
+                        a.mCTrainRole = role.mRoleIndex;
+                    }
+                    Send(new Writer((int)code).U8(result).I32(role.mRoleIndex).I32(pending[0]).I32(pending[1]).I32(pending[2]));
+                    return true;
+                }
+                case Code.ApplyCTrainResult:
+                {
+                    Role role = a.FindRole(a.mCTrainRole) ?? a.MainRole;
+                    int[] pending = CTrainPending(role);
+                    System.Array.Copy(pending, role.mTrained, 3);
+                    Send(new Writer((int)code).I32(role.mRoleIndex).I32(role.mTrained[0]).I32(role.mTrained[1]).I32(role.mTrained[2]));
+                    return true;
+                }
+            }
+            return HandleDestiny(code, r);
+        }
+
+        /// <summary>
+        /// The roles a tavern offers: the rolenormal rows that are neither a job's first row (the
+        /// main role's template) nor an enemy (named in an enemies slot).
+        /// </summary>
+        private List<Dictionary<string, string>> TavernRoles()
+        {
+            List<Dictionary<string, string>> roles = new List<Dictionary<string, string>>();
+            HashSet<string> enemies = new HashSet<string>();
+            foreach (Dictionary<string, string> enemy in mTables.mEnemies)
+            {
+                for (int i = 0; i < Account.FORMATION_SIZE; ++i)
+                {
+                    enemies.Add(enemy["Slot" + i].Split(',')[0]);
+                }
+            }
+            foreach (Dictionary<string, string> row in mTables.mRoles)
+            {
+                if (Tables.Find(mTables.mRoles, "Job", Tables.Int(row, "Job")) != row && !enemies.Contains(row["ID"]))
+                {
+                    roles.Add(row);
+                }
+            }
+            return roles;
+        }
+
+        private Role FindRoleByID(int roleID)
+        {
+            foreach (Role role in mAccount.mRoles)
+            {
+                if (role.mRoleID == roleID)
+                {
+                    return role;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The ID of the row with the same Name and the next Level (skills, passive skills,
+        /// formations), or 0.
+        /// </summary>
+        private static int NextLevel(List<Dictionary<string, string>> rows, int id)
+        {
+            Dictionary<string, string> row = Tables.Find(rows, "ID", id);
+            if (row != null)
+            {
+                foreach (Dictionary<string, string> next in rows)
+                {
+                    if (next["Name"] == row["Name"] && Tables.Int(next, "Level") == Tables.Int(row, "Level") + 1)
+                    {
+                        return Tables.Int(next, "ID");
+                    }
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// FormationInfo: id, level, attack priority, 9 × i32 role index, 9 × u8 locked (no order
+        /// number in the table), 9 × u8 order, 9 × u8 eye.
+        /// </summary>
+        private void WriteFormation(Writer w, int id)
+        {
+            Dictionary<string, string> row = Tables.Find(mTables.mFormations, "ID", id);
+            w.I32(id).I32(Tables.Int(row, "Level")).I32(Tables.Int(row, "AttackPriority"));
+            foreach (int role in mAccount.mFormations[id])
+            {
+                w.I32(role);
+            }
+            for (int i = 0; i < Account.FORMATION_SIZE; ++i)
+            {
+                w.Bool(row["Pos" + i] == string.Empty);
+            }
+            for (int i = 0; i < Account.FORMATION_SIZE; ++i)
+            {
+                w.U8(Tables.Int(row, "Pos" + i));
+            }
+            for (int i = 0; i < Account.FORMATION_SIZE; ++i)
+            {
+                w.U8(0);
+            }
+        }
+
+        private void WriteTrainInfo(Writer w, Role role)
+        {
+            w.I32(role.mRoleID).I32(role.mStats["Command"]).I32(role.mStats["Blood"]).I32(role.mStats["Wise"])
+                .I32(role.mTrained[0]).I32(role.mTrained[1]).I32(role.mTrained[2]).I32(TRAIN_MAX);
+            for (int i = 0; i < 3; ++i)
+            {
+                w.Bool(role.mTrained[i] >= TRAIN_MAX);
+            }
+            w.I32(TRAIN_SOPHISTICATE).I32(TRAIN_SOPHISTICATE).I32(TRAIN_SOPHISTICATE).I32(100).I32(100).I32(100)
+                .I32(TRAIN_GOLD).I32(TRAIN_GOLD).I32(TRAIN_GOLD);
+        }
+
+        private int[] CTrainPending(Role role)
+        {
+            int[] pending;
+            if (!mAccount.mCTrainPending.TryGetValue(role.mRoleIndex, out pending))
+            {
+                pending = (int[])role.mTrained.Clone();
+                mAccount.mCTrainPending[role.mRoleIndex] = pending;
+            }
+            return pending;
+        }
+
+        private bool HandleDestiny(Code code, Reader r)
+        {
+            Account a = mAccount;
+            switch (code)
+            {
+                case Code.GetDestinyBagData:
+                {
+                    int bagIdx = r.U8();
+                    Dictionary<int, Item> bag = bagIdx == 1 ? a.mDestinyDraw : a.mDestinyBag;
+                    Writer w = new Writer((int)code).I32(bagIdx).I32(bag.Count);
+                    WriteItems(w, bag);
+                    Send(w);
+                    return true;
+                }
+                case Code.GetComposeInfo:
+                    Send(new Writer((int)code).I32(a.mDestinyStep).I32(DestinyMoney()));
+                    return true;
+                case Code.ComposeDestiny:
+                {
+                    // Draws the next destiny of the destiny table into the draw list (bag 1).
+                    int money = DestinyMoney();
+                    int result = a.mMoney < money ? 2 : a.FreePosition(a.mDestinyDraw) < 0 ? 0 : 1;
+                    int itemID = 0;
+                    if (result == 1)
+                    {
+                        List<Dictionary<string, string>> rows = mTables.mItems[7];
+                        itemID = rows.Count > 0 ? Tables.Int(rows[(a.mDestinyStep - 1) % rows.Count], "ID") : 1;
+                        Change(MAT_MONEY, ref a.mMoney, -money);
+                        a.AddItem(a.mDestinyDraw, 7, itemID, 1);
+                        a.mDestinyStep = a.mDestinyStep % 5 + 1;
+                    }
+                    Send(new Writer((int)code).U8(result).I32(itemID).I32(a.mDestinyStep).I32(DestinyMoney()));
+                    return true;
+                }
+                case Code.PickupDestiny:
+                {
+                    int itemIdx = r.I32();
+                    bool all = r.U8() == 0;
+                    bool ok = false;
+                    foreach (Item item in new List<Item>(a.mDestinyDraw.Values))
+                    {
+                        int position = a.FreePosition(a.mDestinyBag);
+                        if ((all || item.mItemIndex == itemIdx) && position >= 0)
+                        {
+                            a.mDestinyDraw.Remove(item.mPosition);
+                            item.mPosition = position;
+                            a.mDestinyBag[position] = item;
+                            ok = true;
+                        }
+                    }
+                    Send(new Writer((int)code).Bool(ok).I32(itemIdx));
+                    return true;
+                }
+                case Code.DestroyDestiny:
+                {
+                    int itemIdx = r.I32();
+                    r.U8();
+                    Item item = Account.FindIn(a.mDestinyDraw, itemIdx);
+                    Dictionary<int, Item> bag = item != null ? a.mDestinyDraw : a.mDestinyBag;
+                    item = item ?? Account.FindIn(a.mDestinyBag, itemIdx);
+                    if (item != null)
+                    {
+                        bag.Remove(item.mPosition);
+                        Change(MAT_FRAGMENTS, ref a.mDestinyFragment, 10);
+                    }
+                    Send(new Writer((int)code).U8(item != null ? 1 : 0).I32(itemIdx).I32(a.mDestinyFragment));
+                    return true;
+                }
+                case Code.UpgradeDestiny:
+                {
+                    int itemIdx = r.I32();
+                    int result = a.mDestinyFragment < DESTINY_UPGRADE_FRAGMENTS ? 2 : 1;
+                    if (result == 1)
+                    {
+                        Change(MAT_FRAGMENTS, ref a.mDestinyFragment, -DESTINY_UPGRADE_FRAGMENTS);
+                    }
+                    Send(new Writer((int)code).U8(result).I32(itemIdx));
+                    return true;
+                }
+                case Code.GetUpgradeDestinyInfo:
+                    Send(new Writer((int)code).I32(r.I32()));
+                    return true;
+                case Code.EquipDestiny:
+                {
+                    // EquipDestinyResult: 1 ok, 2 the role has this destiny, 3 bad position.
+                    Item item = Account.FindIn(a.mDestinyBag, r.I32());
+                    Role role = a.FindRole(r.I32());
+                    int position = r.U8();
+                    int result = item == null || role == null ? 0 : position >= 8 ? 3 : 1;
+                    if (result == 1)
+                    {
+                        foreach (KeyValuePair<int, Item> on in role.mDestiny)
+                        {
+                            if (on.Key != position && on.Value.mID == item.mID)
+                            {
+                                result = 2;
+                            }
+                        }
+                    }
+                    if (result == 1)
+                    {
+                        int bagPosition = item.mPosition;
+                        a.mDestinyBag.Remove(bagPosition);
+                        Item old;
+                        if (role.mDestiny.TryGetValue(position, out old))
+                        {
+                            old.mPosition = bagPosition;
+                            a.mDestinyBag[bagPosition] = old;
+                        }
+                        item.mPosition = position;
+                        role.mDestiny[position] = item;
+                    }
+                    Send(new Writer((int)code).U8(result));
+                    return true;
+                }
+                case Code.UnequipDestiny:
+                {
+                    Role role = a.FindRole(r.I32());
+                    int position = r.U8();
+                    int bagPosition = a.FreePosition(a.mDestinyBag);
+                    bool ok = role != null && role.mDestiny.ContainsKey(position) && bagPosition >= 0;
+                    if (ok)
+                    {
+                        Item item = role.mDestiny[position];
+                        role.mDestiny.Remove(position);
+                        item.mPosition = bagPosition;
+                        a.mDestinyBag[bagPosition] = item;
+                    }
+                    Send(new Writer((int)code).Bool(ok));
+                    return true;
+                }
+                case Code.GetRoleDestinyDetail:
+                {
+                    Role one = a.FindRole(r.I32());
+                    List<Role> roles = one != null ? new List<Role> { one } : a.mRoles;
+                    Writer w = new Writer((int)code).I32(roles.Count);
+                    foreach (Role role in roles)
+                    {
+                        w.I32(role.mRoleIndex).U8(8).U8(role.mDestiny.Count);
+                        foreach (Item item in role.mDestiny.Values)
+                        {
+                            item.Write(w);
+                        }
+                    }
+                    Send(w);
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private int DestinyMoney()
+        {
+            return 1000 * mAccount.mDestinyStep;
+        }
+    }
+}

@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using ObneTra;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Tests that drive the game share one engine and the game's singletons, so they run one at a time.
+    /// </summary>
+    [CollectionDefinition("Game", DisableParallelization = true)]
+    public class GameCollection
+    {
+    }
+
+    /// <summary>
+    /// One game run in-process: the server stand-in on free ports, the host's first scene with a temp
+    /// data folder, and the host's commands. Dispose stops both and clears the engine and the singletons.
+    /// </summary>
+    public class GameFixture : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+
+        public GameServer.Server Server;
+        public Host.Scene Scene;
+        public Host.Commands Commands;
+        public string DataDir;
+
+        public GameFixture(string account = "tester", string password = "a")
+        {
+            Clear();
+            Server = new GameServer.Server();
+            Server.Start(0, 0, Path.Combine(Root, "res"));
+            DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Host.Options o = new Host.Options();
+            o.GamePort = Server.GamePort;
+            o.HttpPort = Server.HttpPort;
+            o.DataPath = DataDir;
+            o.ResourcesRoot = Path.Combine(Root, "res", "Resources");
+            o.Account = account;
+            o.Password = password;
+            Scene = Host.Scene.Create(o);
+            Commands = new Host.Commands(Scene);
+        }
+
+        public void Click(string name)
+        {
+            Commands.Click(name);
+            Scene.RunFrame();
+        }
+
+        public void Type(string text)
+        {
+            Commands.Type(text);
+            Scene.RunFrame();
+        }
+
+        public string Show()
+        {
+            return Commands.Show();
+        }
+
+        /// <summary>
+        /// Runs frames until cond holds (true) or the time is up (false).
+        /// </summary>
+        public bool RunUntil(Func<bool> cond, double seconds)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!cond())
+            {
+                if (DateTime.UtcNow > end)
+                {
+                    return false;
+                }
+                Scene.RunFrame();
+                Thread.Sleep(2);
+            }
+            return true;
+        }
+
+        public void Frames(double seconds)
+        {
+            RunUntil(() => false, seconds);
+        }
+
+        /// <summary>
+        /// The window of that name while it is shown, else null.
+        /// </summary>
+        public T Window<T>(string name) where T : UiBase
+        {
+            UiBase ui = UIManager.Instance.getwindowui(name);
+            return ui != null && ui.visible ? ui as T : null;
+        }
+
+        public void Dispose()
+        {
+            UnityNetWork.Instance.StopNetWork();
+            Server.Stop();
+            Clear();
+            try
+            {
+                Directory.Delete(DataDir, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Empties the scene and drops every singleton of the game (a static field of its own class's
+        /// type), so the next game starts fresh.
+        /// </summary>
+        private static void Clear()
+        {
+            Engine.Reset();
+            foreach (Type t in typeof(InitGame).Assembly.GetTypes())
+            {
+                if (t.IsGenericTypeDefinition)
+                {
+                    continue;
+                }
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (f.FieldType == t && !f.IsLiteral && !f.IsInitOnly)
+                    {
+                        f.SetValue(null, null);
+                    }
+                }
+            }
+        }
+
+        private static string FindRoot([CallerFilePath] string path = "")
+        {
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(path), "..", ".."));
+        }
+    }
+}
