@@ -29,8 +29,10 @@ namespace GameServer
         public float mMapY;
         public int mGuideStep;
         public int mVipLevel;
-        public int mBuyVitalityNum;
-        public int mBuyMoneyNum;
+        // Purchases left today (vitality, money, practice speed-ups).
+        public int mBuyVitalityNum = 3;
+        public int mBuyMoneyNum = 3;
+        public int mBuyPracticeNum = 3;
         public int mArenaPoint = 15;
         public int mArenaWinNum;
         public int mDestinyFragment;
@@ -66,12 +68,14 @@ namespace GameServer
         public bool[] mDailyAwardGot = new bool[10];
         public HashSet<int> mGoalsGot = new HashSet<int>();
         public bool mHasGift = true;
+        // The one task of the stand-in (Session.TASK_*): 0 can accept, 1 accepted, 2 completed, 3 handed in.
+        public int mTaskState;
         public HashSet<int> mPassedDungeons = new HashSet<int>();
         public int mDungeonID;
         public int mDungeonFight;
         public int[] mManorLevel = { 1, 1, 1 };
         public int mSkyTempleLayer = 1;
-        public int mSkyTempleTemple = 1;
+        public int mSkyTempleTemple;
 
         public Role MainRole
         {

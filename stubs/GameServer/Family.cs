@@ -20,5 +20,7 @@ namespace GameServer
         public HashSet<string> mMoneyGot = new HashSet<string>();
         // The six learning places: member name or null.
         public string[] mLearners = new string[6];
+        // Member name → blood offerings to the family boss.
+        public Dictionary<string, int> mJx = new Dictionary<string, int>();
     }
 }

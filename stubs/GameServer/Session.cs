@@ -276,6 +276,7 @@ namespace GameServer
             a.AddItem(a.mBags[0], 0, 1, 1);
             a.AddItem(a.mBags[0], 6, 2, 5);
             a.AddItem(a.mBags[0], 14, 1, 2);
+            a.AddItem(a.mDestinyBag, 7, 1, 1);
             mWorld.mArena.Add(a.mPlayerIndex);
         }
 
@@ -293,6 +294,7 @@ namespace GameServer
             {
                 EnterPresence();
             }
+            PushTask();
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace GameServer
 {
     internal partial class Session
     {
-        private const int STRENGTHEN_MONEY = 100;
+        private const int STRENGTHEN_MONEY = 100, COMBINE_IRON = 2, COMBINE_GOLD = 10;
 
         private bool HandleItems(Code code, Reader r)
         {
@@ -14,10 +14,21 @@ namespace GameServer
             {
                 case Code.GetBagData:
                 {
+                    // Bag and store: one entry per open slot, an empty one with item index -1.
                     int bagType = r.U8();
                     Dictionary<int, Item> bag = bagType < a.mBags.Length ? a.mBags[bagType] : a.mDestinyBag;
-                    Writer w = new Writer((int)code).U8(bagType).I16(bag.Count);
-                    WriteItems(w, bag);
+                    Writer w = new Writer((int)code).U8(bagType).I16(bagType < a.mBags.Length ? Account.BAG_SIZE : bag.Count);
+                    if (bagType < a.mBags.Length)
+                    {
+                        for (int i = 0; i < Account.BAG_SIZE; ++i)
+                        {
+                            (bag.ContainsKey(i) ? bag[i] : new Item(-1, i, -1, -1, 0)).Write(w);
+                        }
+                    }
+                    else
+                    {
+                        WriteItems(w, bag);
+                    }
                     Send(w);
                     return true;
                 }
@@ -232,10 +243,30 @@ namespace GameServer
                     return true;
                 case Code.CombineItem:
                 {
-                    // No combine recipe table in res/: every combination is invalid.
+                    // No recipe table in res/: equipment (type, id) becomes (type, id + 1) for COMBINE_IRON iron
+                    // (material 1), or for gold, COMBINE_GOLD a missing iron. ItemCombineResult: 1 ok,
+                    // 3 main item invalid, 4 not enough gold, 5 not enough material.
                     int main = r.I32();
                     int combine = r.I32();
-                    Send(new Writer((int)code).U8(2).I32(main).I32(combine));
+                    bool useGold = r.U8() == 2;
+                    Item item = FindAnyItem(main);
+                    Item iron = IronOf(a);
+                    int missing = System.Math.Max(0, COMBINE_IRON - (iron != null ? iron.mNum : 0));
+                    int result = item == null || item.mType > 5 || mTables.Item(item.mType, item.mID + 1) == null ? 3
+                        : missing == 0 ? 1 : !useGold ? 5 : a.mGoldMoney < missing * COMBINE_GOLD ? 4 : 1;
+                    if (result == 1)
+                    {
+                        if (missing > 0)
+                        {
+                            Change(MAT_GOLD, ref a.mGoldMoney, -missing * COMBINE_GOLD);
+                        }
+                        if (iron != null && (iron.mNum -= COMBINE_IRON - missing) <= 0)
+                        {
+                            a.mBags[0].Remove(iron.mPosition);
+                        }
+                        item.mID++;
+                    }
+                    Send(new Writer((int)code).U8(result).I32(main).I32(combine));
                     return true;
                 }
                 case Code.GetCombineItemInfo:
@@ -245,7 +276,16 @@ namespace GameServer
                     Item item = FindAnyItem(main);
                     int type = item != null ? item.mType : 0;
                     int id = item != null ? item.mID : 0;
-                    Send(new Writer((int)code).Bool(false).I32(main).I32(combine).I32(type).I32(id).I32(type).I32(id).I32(0).U8(0));
+                    bool can = item != null && type <= 5 && mTables.Item(type, id + 1) != null;
+                    Item iron = IronOf(a);
+                    int have = iron != null ? iron.mNum : 0;
+                    Writer w = new Writer((int)code).Bool(can).I32(main).I32(combine).I32(type).I32(id).I32(type).I32(can ? id + 1 : id)
+                        .I32(System.Math.Max(0, COMBINE_IRON - have) * COMBINE_GOLD).U8(can ? 1 : 0);
+                    if (can)
+                    {
+                        w.I32(1).I32(COMBINE_IRON).I32(have).I32(1001);
+                    }
+                    Send(w);
                     return true;
                 }
                 case Code.SortBag:
@@ -287,6 +327,21 @@ namespace GameServer
             Item item;
             mAccount.FindBag(itemIndex, out item);
             return item ?? mAccount.FindEquipped(itemIndex);
+        }
+
+        /// <summary>
+        /// The iron (material 1) in the bag, or null.
+        /// </summary>
+        private static Item IronOf(Account a)
+        {
+            foreach (Item item in a.mBags[0].Values)
+            {
+                if (item.mType == 12 && item.mID == 1)
+                {
+                    return item;
+                }
+            }
+            return null;
         }
 
         /// <summary>

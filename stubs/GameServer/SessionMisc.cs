@@ -6,7 +6,7 @@ namespace GameServer
 {
     internal partial class Session
     {
-        private const int PRACTICE_SECONDS = 3600, GOLD_PRICE = 10;
+        private const int PRACTICE_SECONDS = 3600, PRACTICE_BUYS = 3, GOLD_PRICE = 10;
         private static int ms_orderSerial = 1;
 
         private bool HandleMisc(Code code, Reader r, byte[] data)
@@ -21,7 +21,7 @@ namespace GameServer
                 {
                     int seconds = a.mInPractice ? (int)(DateTime.Now - a.mPracticeStart).TotalSeconds : 0;
                     Send(new Writer((int)code).Bool(a.mInPractice).I32(Math.Max(0, PRACTICE_SECONDS - seconds)).I32(PracticeExperience())
-                        .I32(3).I32(3));
+                        .I32(a.mBuyPracticeNum).I32(PRACTICE_BUYS));
                     return true;
                 }
                 case Code.Practice:
@@ -123,7 +123,8 @@ namespace GameServer
         /// <summary>
         /// UseGoldMoneyTarget: 1 vitality +20, 2 money +1000, 3 practice, 5 destiny step to the
         /// top, 6 hero dungeon reset, 7 arena cooldown, 8 one arena point; each costs 10 gold.
-        /// UseGoldMoneyResult: 1 ok, 3 not enough gold, 5 invalid (4 bag slots: the bag is fixed).
+        /// UseGoldMoneyResult: 1 ok, 3 not enough gold, 4 no purchases left today (1, 2, 3), 5 invalid
+        /// (4 bag slots: the bag is fixed).
         /// </summary>
         private int UseGoldMoney(int target)
         {
@@ -131,6 +132,10 @@ namespace GameServer
             if (target < 1 || target > 8 || target == 4)
             {
                 return 5;
+            }
+            if ((target == 1 && a.mBuyVitalityNum <= 0) || (target == 2 && a.mBuyMoneyNum <= 0) || (target == 3 && a.mBuyPracticeNum <= 0))
+            {
+                return 4;
             }
             if (a.mGoldMoney < GOLD_PRICE)
             {
@@ -141,11 +146,14 @@ namespace GameServer
             {
                 case 1:
                     Change(MAT_VITALITY, ref a.mVitality, 20);
-                    Change(MAT_BUY_VITALITY, ref a.mBuyVitalityNum, 1);
+                    Change(MAT_BUY_VITALITY, ref a.mBuyVitalityNum, -1);
                     break;
                 case 2:
                     Change(MAT_MONEY, ref a.mMoney, 1000);
-                    Change(MAT_BUY_MONEY, ref a.mBuyMoneyNum, 1);
+                    Change(MAT_BUY_MONEY, ref a.mBuyMoneyNum, -1);
+                    break;
+                case 3:
+                    a.mBuyPracticeNum--;
                     break;
                 case 5:
                     a.mDestinyStep = 5;

@@ -6,7 +6,7 @@ namespace GameServer
     internal partial class Session
     {
         private const int RECRUIT_MONEY = 1000, MAX_ROLES = 8, SKILL_SOPHISTICATE = 100, TRAIN_SOPHISTICATE = 10,
-            TRAIN_GOLD = 2, TRAIN_MAX = 100, DESTINY_UPGRADE_FRAGMENTS = 10;
+            TRAIN_GOLD = 2, TRAIN_MAX = 100, DESTINY_UPGRADE_FRAGMENTS = 10, CTRAIN_MONEY = 100;
 
         private bool HandleRoles(Code code, Reader r)
         {
@@ -258,24 +258,30 @@ namespace GameServer
                     return true;
                 case Code.GetCTrainInfo:
                 {
-                    Role role = a.FindRole(r.I32()) ?? a.MainRole;
-                    int[] pending = CTrainPending(role);
-                    Writer w = new Writer((int)code).U8(1).I32(role.mRoleIndex).I32(role.mRoleID).I32(SKILL_SOPHISTICATE)
-                        .I32(role.mStats["Command"]).I32(role.mStats["Blood"]).I32(role.mStats["Wise"])
-                        .I32(pending[0]).I32(pending[1]).I32(pending[2]).I32(TRAIN_MAX).I32(TRAIN_MAX).I32(TRAIN_MAX)
-                        .I32(role.mTrained[0]).I32(role.mTrained[1]).I32(role.mTrained[2]);
+                    // Role index -1: every role. Per role: base, trained (applied), maximum, offered (not applied).
+                    Role one = a.FindRole(r.I32());
+                    List<Role> roles = one != null ? new List<Role> { one } : a.mRoles;
+                    Writer w = new Writer((int)code).U8(roles.Count);
+                    foreach (Role role in roles)
+                    {
+                        int[] pending = CTrainPending(role);
+                        w.I32(role.mRoleIndex).I32(role.mRoleID).I32(CTRAIN_MONEY)
+                            .I32(role.mStats["Command"]).I32(role.mStats["Blood"]).I32(role.mStats["Wise"])
+                            .I32(role.mTrained[0]).I32(role.mTrained[1]).I32(role.mTrained[2]).I32(TRAIN_MAX).I32(TRAIN_MAX).I32(TRAIN_MAX)
+                            .I32(pending[0]).I32(pending[1]).I32(pending[2]);
+                    }
                     w.U8(2).I32(0).I32(TRAIN_GOLD).I32(1).I32(TRAIN_GOLD * 5);
                     Send(w);
                     return true;
                 }
                 case Code.CTrain:
                 {
-                    // RoleCTrainResult: 1 ok, 2 not enough sophisticate, 3 not enough gold, 4 at the maximum.
+                    // RoleCTrainResult: 1 ok, 2 not enough silver (the client's "没有足够的银币"), 3 not enough gold, 4 at the maximum.
                     Role role = a.FindRole(r.I32()) ?? a.MainRole;
                     bool useGold = r.U8() == 1;
                     int[] pending = CTrainPending(role);
                     int result = role.mTrained[0] >= TRAIN_MAX ? 4 : useGold ? (a.mGoldMoney < TRAIN_GOLD ? 3 : 1)
-                        : (a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1);
+                        : (a.mMoney < CTRAIN_MONEY ? 2 : 1);
                     if (result == 1)
                     {
                         if (useGold)
@@ -284,7 +290,7 @@ namespace GameServer
                         }
                         else
                         {
-                            Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
+                            Change(MAT_MONEY, ref a.mMoney, -CTRAIN_MONEY);
                         }
                         for (int i = 0; i < 3; ++i)
                         {
@@ -468,17 +474,38 @@ namespace GameServer
                 }
                 case Code.DestroyDestiny:
                 {
+                    // Index -1 converts every destiny of the bag the option names: 1-3 green, blue, purple
+                    // (quality option + 1), 0 and 4 (the ones not worn) all.
                     int itemIdx = r.I32();
-                    r.U8();
-                    Item item = Account.FindIn(a.mDestinyDraw, itemIdx);
-                    Dictionary<int, Item> bag = item != null ? a.mDestinyDraw : a.mDestinyBag;
-                    item = item ?? Account.FindIn(a.mDestinyBag, itemIdx);
-                    if (item != null)
+                    int option = r.U8();
+                    List<Item> items = new List<Item>();
+                    if (itemIdx == -1)
                     {
-                        bag.Remove(item.mPosition);
-                        Change(MAT_FRAGMENTS, ref a.mDestinyFragment, 10);
+                        foreach (Item each in a.mDestinyBag.Values)
+                        {
+                            if (option == 0 || option == 4 || Tables.Int(mTables.Item(7, each.mID), "Quality") == option + 1)
+                            {
+                                items.Add(each);
+                            }
+                        }
                     }
-                    Send(new Writer((int)code).U8(item != null ? 1 : 0).I32(itemIdx).I32(a.mDestinyFragment));
+                    else
+                    {
+                        Item one = Account.FindIn(a.mDestinyDraw, itemIdx) ?? Account.FindIn(a.mDestinyBag, itemIdx);
+                        if (one != null)
+                        {
+                            items.Add(one);
+                        }
+                    }
+                    foreach (Item item in items)
+                    {
+                        (a.mDestinyDraw.ContainsValue(item) ? a.mDestinyDraw : a.mDestinyBag).Remove(item.mPosition);
+                    }
+                    if (items.Count > 0)
+                    {
+                        Change(MAT_FRAGMENTS, ref a.mDestinyFragment, 10 * items.Count);
+                    }
+                    Send(new Writer((int)code).U8(items.Count > 0 ? 1 : 0).I32(itemIdx).I32(a.mDestinyFragment));
                     return true;
                 }
                 case Code.UpgradeDestiny:
@@ -501,6 +528,15 @@ namespace GameServer
                     Item item = Account.FindIn(a.mDestinyBag, r.I32());
                     Role role = a.FindRole(r.I32());
                     int position = r.U8();
+                    if (position == 255 && role != null)
+                    {
+                        // The bag's equip button sends -1: the first free place.
+                        position = 0;
+                        while (role.mDestiny.ContainsKey(position))
+                        {
+                            position++;
+                        }
+                    }
                     int result = item == null || role == null ? 0 : position >= 8 ? 3 : 1;
                     if (result == 1)
                     {

@@ -9,7 +9,7 @@ namespace GameServer
     {
         // ChatType of S2C_Chat.
         private const int CHAT_NORMAL = 0, CHAT_MSG = 2, CHAT_PRIVATE = 4, CHAT_PRIVATESELF = 5;
-        private const int FAMILY_MONEY = 10000, FAMILY_MAX = 20, FRIEND_MAX = 50;
+        private const int FAMILY_MONEY = 1000, FAMILY_MAX = 20, FRIEND_MAX = 50;
         // FamilyOperationResult.
         private const int FOR_OK = 1, FOR_HAS_FAMILY = 2, FOR_NO_MEMBER = 4, FOR_APPLICATION_EXISTS = 5, FOR_MAX_MEMBER = 6,
             FOR_NO_MONEY = 9, FOR_NO_FAMILY = 11, FOR_PERMISSION = 12, FOR_NOT_EXISTS = 13, FOR_NAME_INVALID = 14,
@@ -66,10 +66,10 @@ namespace GameServer
                     return true;
                 case Code.PickupManorProductivity:
                 {
-                    // PickupManorProductivityResult: 1 ok, 2 nothing produced yet.
+                    // PickupManorProductivityResult: 1 ok, 2 the production run is not finished.
                     int playerIndex = r.I32();
                     int type = r.U8();
-                    int got = type < 3 ? ManorProductivity(type) : 0;
+                    int got = type < 3 && ManorTimeLeft(type) == 0 ? ManorProductivity(type) : 0;
                     if (got > 0)
                     {
                         a.mManorStock[type] = Math.Min(ManorCapacity(type), a.mManorStock[type] + got);
@@ -194,6 +194,14 @@ namespace GameServer
             return Math.Min(ManorLimit(type), minutes * mAccount.mManorLevel[type] * 10);
         }
 
+        /// <summary>
+        /// Seconds until the production run is full (ManorProductivity reaches the limit).
+        /// </summary>
+        private int ManorTimeLeft(int type)
+        {
+            return Math.Max(0, 600 - (int)(DateTime.Now - mAccount.mManorTime[type]).TotalSeconds);
+        }
+
         private void SendManorInfo(int playerIndex)
         {
             Account a = mAccount;
@@ -204,7 +212,7 @@ namespace GameServer
             {
                 int level = a.mManorLevel[type];
                 w.U8(type).I16(level).I32(ManorProductivity(type)).I32(ManorLimit(type)).I32(level * 10).I32(60)
-                    .I32(a.mManorStock[type]).I32(ManorCapacity(type)).I32(0).I32(level * 1000).I32(level * 10).I32(10).I32(0)
+                    .I32(a.mManorStock[type]).I32(ManorCapacity(type)).I32(0).I32(level * 1000).I32(level * 10).I32(10).I32(ManorTimeLeft(type))
                     .I32((level + 1) * 100).I32((level + 1) * 10).I32(60).I32((level + 1) * 500).I32(10).I32(10).I32(15).I32(20).I32(0);
             }
             w.Bool(true).I16(a.mManorTradingLevel).I32(1000).I32(0).I32(0).I32(0).I32(10).I32(0).I32(a.mManorTradingLevel * 1000).I32(10);
@@ -239,8 +247,9 @@ namespace GameServer
                     int begin = r.I32();
                     List<Family> families = new List<Family>(mWorld.mFamilies.Values);
                     families.Sort((x, y) => y.mLevel != x.mLevel ? y.mLevel - x.mLevel : y.mExperience - x.mExperience);
-                    int count = Math.Max(0, Math.Min(10, families.Count - begin));
-                    Writer w = new Writer((int)code).I32(FAMILY_MONEY).I32(0).I16(1).I32(begin).I32(10).I32(count);
+                    // Six a page, as the client's list shows them; maxNum is the number of families.
+                    int count = Math.Max(0, Math.Min(6, families.Count - begin));
+                    Writer w = new Writer((int)code).I32(FAMILY_MONEY).I32(0).I16(1).I32(begin).I32(families.Count).I32(count);
                     for (int i = begin; i < begin + count; ++i)
                     {
                         Family one = families[i];
@@ -264,7 +273,7 @@ namespace GameServer
                     int begin = r.I32();
                     List<string> members = f != null ? f.mMembers : new List<string>();
                     int count = Math.Max(0, Math.Min(FAMILY_MAX, members.Count - begin));
-                    Writer w = new Writer((int)code).I32(begin).I32(FAMILY_MAX).I32(count);
+                    Writer w = new Writer((int)code).I32(begin).I32(members.Count).I32(count);
                     for (int i = begin; i < begin + count; ++i)
                     {
                         Account m = mWorld.FindByName(members[i]);
@@ -290,7 +299,7 @@ namespace GameServer
                     int begin = r.I32();
                     List<string> names = new List<string>(f != null ? f.mApplications.Keys : new List<string>());
                     int count = Math.Max(0, Math.Min(FAMILY_MAX, names.Count - begin));
-                    Writer w = new Writer((int)code).I32(begin).I32(FAMILY_MAX).I32(count);
+                    Writer w = new Writer((int)code).I32(begin).I32(names.Count).I32(count);
                     for (int i = begin; i < begin + count; ++i)
                     {
                         Account m = mWorld.FindByName(names[i]);

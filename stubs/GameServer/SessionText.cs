@@ -8,12 +8,15 @@ namespace GameServer
     {
         // The client's daily activities: how many times each counts (DailyAwardInfo.g_dailyActionNumber).
         private static readonly int[] DAILY_MAX = { 20, 20, 1, 2, 2, 2, 1, 5, 5, 2, 2, 5, 1, 5, 1, 1, 1, 1, 10, 2 };
-        private const int LOGIN_AWARD_DAYS = 7, GOAL_LEVEL = 10, GOAL_MONEY = 1000, SKY_TEMPLE_LAYERS = 9;
+        private const int LOGIN_AWARD_DAYS = 7, GOAL_LEVEL = 10, GOAL_MONEY = 1000;
+        // The VIP gift board (ServerInfoType 3): VIP and single top-up gifts, items as [type, id, num].
+        private const string VIP_BOARD = "{\"Vip\":[{\"Title\":\"VIP1\",\"Description\":\"充值成为VIP1之后，可以获得：额外400元宝\",\"Items\":[]}]," +
+            "\"Single\":[{\"Title\":\"1000元宝\",\"Description\":\"单次充值1000元宝以上，还能获得：额外100元宝\",\"Items\":[]}]}";
 
         /// <summary>
         /// Answers by name. Not answered (no reply any job needs or no data in res/): the nine
         /// tasks (C2S_Nine*), the magic-shop refresh and buy, boss fight "Join", heroes-fight
-        /// sign-up and souls, family and boss fights, friend PK.
+        /// souls, boss fights, friend PK.
         /// </summary>
         private void HandleText(List<object> v)
         {
@@ -90,7 +93,7 @@ namespace GameServer
                 case "C2S_GetServerInfo":
                 {
                     int type = (int)v[1];
-                    Send(new Text("S2C_GetServerInfo").Add(type).Add(type == 1 ? "欢迎来到本地服务器。这是游戏服务器的替身，只保存内存中的数据。" : string.Empty));
+                    Send(new Text("S2C_GetServerInfo").Add(type).Add(type == 1 ? "欢迎来到本地服务器。这是游戏服务器的替身，只保存内存中的数据。" : type == 3 ? VIP_BOARD : string.Empty));
                     break;
                 }
                 case "C2S_ActiveCode":
@@ -144,6 +147,53 @@ namespace GameServer
                     Send(AddLearners(new Text("S2C_FamilyLearn").Add(result).Add(Full(f)), f));
                     break;
                 }
+                case "C2S_FamilyFight":
+                {
+                    // The family boss: enemy 1, then enemy 2, each beaten by 10 blood offerings of the
+                    // members. The first single offering is free, the others cost GOLD_PRICE each.
+                    Family f = MyFamily();
+                    string cmd = (string)v[1];
+                    if (f == null)
+                    {
+                        break;
+                    }
+                    int own;
+                    f.mJx.TryGetValue(a.mName, out own);
+                    int count = cmd.EndsWith("10") ? 10 : 1;
+                    int gold = own == 0 && count == 1 ? 0 : GOLD_PRICE * count;
+                    if (cmd == "getJx" || cmd == "getJx10")
+                    {
+                        Send(new Text("S2C_FamilyFight").Add("nedGold").Add(gold));
+                        break;
+                    }
+                    if (cmd == "getTop")
+                    {
+                        Text top = new Text("S2C_FamilyFight").Add("topinfp").Add(f.mJx.Count);
+                        foreach (KeyValuePair<string, int> jx in f.mJx)
+                        {
+                            top.Add(jx.Key).Add(jx.Value);
+                        }
+                        Send(top);
+                        break;
+                    }
+                    if ((cmd == "jx" || cmd == "jx10") && a.mGoldMoney >= gold)
+                    {
+                        Change(MAT_GOLD, ref a.mGoldMoney, -gold);
+                        f.mJx[a.mName] = own += count;
+                    }
+                    int total = 0;
+                    foreach (int n in f.mJx.Values)
+                    {
+                        total += n;
+                    }
+                    Text t = new Text("S2C_FamilyFight").Add(total >= 20 ? "over" : "info");
+                    if (total < 20)
+                    {
+                        t.Add(total < 10 ? 1 : 2).Add(total < 10 ? 2 : 0).Add(total / 10 + 1).Add(2).Add(total % 10).Add(10).Add(1000).Add(10);
+                    }
+                    Send(t.Add(own * 100).Add(own));
+                    break;
+                }
                 case "C2S_BossFightTime":
                     if ((string)v[1] == "GetTime")
                     {
@@ -151,7 +201,12 @@ namespace GameServer
                     }
                     break;
                 case "C2S_CheckHeroesFight":
-                    Send(new Text("S2C_CheckHeroesFight").Add("Check").Add(0).Add(0).Add(0).Add(0));
+                    // The client shows these four as the fight's daily begin and end (hour, minute).
+                    Send(new Text("S2C_CheckHeroesFight").Add("Check").Add(20).Add(0).Add(21).Add(0));
+                    break;
+                case "C2S_JoinHeroesFight":
+                    // "SignUp": 1 signed up, 2 below level 40.
+                    Send(new Text("S2C_JoinHeroesFight").Add("SignUp").Add(a.Level >= 40 ? 1 : 2));
                     break;
                 case "C2S_GetHeroesFightDesc":
                     Send(new Text("S2C_GetHeroesFightDesc").Add("Desc").Add(1).Add("群英战每天20:00开放，报名后自动参战。"));
@@ -165,45 +220,80 @@ namespace GameServer
                     Send(new Text("S2C_MagicShopInfo").Add(GOLD_PRICE).Add(1).Add(10).Add(0).Add(3600).Add(0).Add(-1));
                     break;
                 case "C2S_GetSkyTempleInfo":
+                    // Halls count from 0 (10: the layer is passed); no mysterious hall (-1).
                     Send(new Text("S2C_GetSkyTempInfo").Add("Info").Add(1).Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple)
-                        .Add(SKY_TEMPLE_LAYERS).Add(10).Add(0).Add(1).Add(GOLD_PRICE).Add(0).Add(0).Add(a.mName).Add(a.mSkyTempleLayer)
-                        .Add(a.mSkyTempleTemple));
+                        .Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple).Add(0).Add(1).Add(GOLD_PRICE).Add(-1).Add(0).Add(a.mName)
+                        .Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple));
                     break;
                 case "C2S_GetSkyTempleReward":
                     Send(new Text("S2C_GetSkyTempleReward").Add("Reward").Add(1).Add(10 * (int)v[2]).Add(0));
                     break;
                 case "C2S_SkyTempleFight":
                 {
-                    // The player wins the temple and moves to the next; sophisticate + 10 × layer.
+                    // The current hall: the player wins (sophisticate + 10 × layer), moves on and
+                    // the fight is pushed; a passed hall: 3 (the client offers the sweep).
                     int layer = (int)v[2];
-                    Change(MAT_SOPHISTICATE, ref a.mSophisticate, 10 * layer);
-                    if (layer == a.mSkyTempleLayer && (int)v[3] == a.mSkyTempleTemple && a.mSkyTempleTemple < 10)
+                    int temple = (int)v[3];
+                    int result = layer == a.mSkyTempleLayer && temple == a.mSkyTempleTemple && temple < 10 ? 1
+                        : layer == a.mSkyTempleLayer && temple < a.mSkyTempleTemple ? 3 : -1;
+                    Text t = new Text("S2C_FightSkyTemple").Add("Fight").Add(result);
+                    if (result != 1)
                     {
-                        a.mSkyTempleTemple++;
+                        Send(t);
+                        break;
                     }
-                    Send(new Text("S2C_FightSkyTemple").Add("Fight").Add(1).Add(1).Add(a.mSophisticate).Add(layer).Add((int)v[3]).Add(0).Add(0).Add(0));
+                    Change(MAT_SOPHISTICATE, ref a.mSophisticate, 10 * layer);
+                    a.mSkyTempleTemple++;
+                    Send(t.Add(1).Add(10 * layer).Add(layer).Add(temple).Add(0).Add(0).Add(0));
+                    Dictionary<string, string> enemy = null;
+                    foreach (Dictionary<string, string> row in mTables.mSkyTemples)
+                    {
+                        if (Tables.Int(row, "Layer") == layer && Tables.Int(row, "Temple") == temple)
+                        {
+                            enemy = Tables.Find(mTables.mEnemies, "ID", Tables.Int(row, "EnemyID"));
+                        }
+                    }
+                    Writer w = new Writer((int)Code.S2C_SkyTempleFight);
+                    WriteFight(w, a.mName, TeamOf(a), enemy != null ? enemy["Name"] : string.Empty, EnemyTeam(enemy), true);
+                    Send(w);
                     break;
                 }
                 case "C2S_SkyTempleUpstairs":
                 {
-                    int result = a.mSkyTempleLayer < SKY_TEMPLE_LAYERS ? 1 : 2;
+                    // 1 up to the next layer of skytempleenemy, 6 at the top one, -1 layer not passed.
+                    int top = 0;
+                    foreach (Dictionary<string, string> row in mTables.mSkyTemples)
+                    {
+                        top = Math.Max(top, Tables.Int(row, "Layer"));
+                    }
+                    int result = a.mSkyTempleTemple < 10 ? -1 : a.mSkyTempleLayer >= top ? 6 : 1;
                     if (result == 1)
                     {
                         a.mSkyTempleLayer++;
-                        a.mSkyTempleTemple = 1;
+                        a.mSkyTempleTemple = 0;
                     }
                     Send(new Text("S2C_SkyTempleUpstairs").Add("Upstairs").Add(result).Add(a.mSkyTempleLayer));
                     break;
                 }
                 case "C2S_RefreshSkyTemple":
-                    a.mSkyTempleTemple = 1;
-                    Send(new Text("S2C_RefreshSkyTemple").Add("Refresh").Add(1).Add(a.mSkyTempleLayer));
+                {
+                    // Back to the first hall for GOLD_PRICE gold: 9 already there, 8 not enough gold.
+                    int result = a.mSkyTempleTemple == 0 ? 9 : a.mGoldMoney < GOLD_PRICE ? 8 : 1;
+                    if (result == 1)
+                    {
+                        Change(MAT_GOLD, ref a.mGoldMoney, -GOLD_PRICE);
+                        a.mSkyTempleTemple = 0;
+                    }
+                    Send(new Text("S2C_RefreshSkyTemple").Add("Refresh").Add(result).Add(-1));
                     break;
+                }
                 case "C2S_GetSkyTempleGift":
                     Send(new Text("S2C_GetSkyTempleGift").Add("Gift").Add(-1));
                     break;
                 case "C2S_FarmSkyTemple":
-                    Send(new Text("S2C_FarmSkyTemple").Add("Farm").Add(-1));
+                    // Halls are passed one at a time here, so there is never a passed hall above the
+                    // current one to sweep: 4.
+                    Send(new Text("S2C_FarmSkyTemple").Add("Farm").Add(4));
                     break;
                 case "C2S_FightSTMysterious":
                     Send(new Text("S2C_FightSTMysterious").Add("FightMysterious").Add(-1));

@@ -73,13 +73,28 @@ namespace GameServer
                 {
                     // Each talk NPC has one entry; choosing it opens its talk (S2C_OpenMenu).
                     mMenuNpc = r.I32();
-                    Send(new Writer((int)code).I16(1).Name("交谈"));
+                    bool task = mMenuNpc == TASK_NPC && (a.mTaskState == 0 || a.mTaskState == 2);
+                    Writer w = new Writer((int)code).I16(task ? 2 : 1).Name("交谈");
+                    Send(task ? w.Name(TASK_NAME) : w);
                     return true;
                 }
                 case Code.ClickMenu:
                 {
                     Dictionary<string, string> npc = Tables.Find(mTables.mTalkNpcs, "ID", mMenuNpc);
                     int index = r.I16();
+                    if (index == 1 && mMenuNpc == TASK_NPC && (a.mTaskState == 0 || a.mTaskState == 2))
+                    {
+                        Send(new Writer((int)code).Bool(true));
+                        a.mTaskState++;
+                        if (a.mTaskState == 3)
+                        {
+                            Send(new Writer((int)Code.S2C_NotifyTaskOver).I32(TASK_ID));
+                            Change(MAT_MONEY, ref a.mMoney, TASK_MONEY);
+                            GainExperience(TASK_EXPERIENCE);
+                        }
+                        PushTask();
+                        return true;
+                    }
                     Send(new Writer((int)code).Bool(npc != null && index == 0));
                     if (npc != null && index == 0)
                     {
@@ -89,15 +104,49 @@ namespace GameServer
                     return true;
                 }
                 case Code.GetTaskList:
-                    // There is no task table in res/: both lists are empty.
-                    Send(new Writer((int)code).U8(r.U8()).I16(0));
+                {
+                    // TaskList: u8 type (0 current, 1 can accept), i16 count, TaskInfo or TaskCanAcceptInfo.
+                    int type = r.U8();
+                    bool current = type == 0 && (a.mTaskState == 1 || a.mTaskState == 2);
+                    bool canAccept = type == 1 && a.mTaskState == 0;
+                    Writer w = new Writer((int)code).U8(type).I16(current || canAccept ? 1 : 0);
+                    if (current)
+                    {
+                        w.I32(TASK_ID).I16(1).Name(TASK_NAME).Bool(a.mTaskState == 2).I32(TASK_NPC);
+                    }
+                    else if (canAccept)
+                    {
+                        w.I32(TASK_ID).I16(1).Name(TASK_NAME).I16(0).I32(TASK_NPC);
+                    }
+                    Send(w);
                     return true;
+                }
                 case Code.GetTaskExtraInfo:
-                    Send(new Writer((int)code).Bool(false));
+                {
+                    // TaskExtraInfo: id, description(256), start and end NPC, detail(256), money, gold,
+                    // vitality, credit, sophisticate, experience, i16 reward items.
+                    bool ok = r.I32() == TASK_ID;
+                    Writer w = new Writer((int)code).Bool(ok);
+                    if (ok)
+                    {
+                        w.I32(TASK_ID).Fixed(TASK_NAME, 256).I32(TASK_NPC).I32(TASK_NPC).Fixed("清剿海盗营地后回复城主。", 256)
+                            .I32(TASK_MONEY).I32(0).I32(0).I32(0).I32(0).I32(TASK_EXPERIENCE).I16(0);
+                    }
+                    Send(w);
                     return true;
+                }
                 case Code.CancelTask:
-                    Send(new Writer((int)code).Bool(false).I32(r.I32()));
+                {
+                    int id = r.I32();
+                    bool ok = id == TASK_ID && a.mTaskState == 1;
+                    Send(new Writer((int)code).Bool(ok).I32(id));
+                    if (ok)
+                    {
+                        a.mTaskState = 0;
+                        PushTask();
+                    }
                     return true;
+                }
                 case Code.GetDungeonList:
                 {
                     Dictionary<string, string> map = Tables.Find(mTables.mMaps, "ID", r.I32());
@@ -113,7 +162,7 @@ namespace GameServer
                     foreach (int id in ids)
                     {
                         int result = EnterDungeonResult(id);
-                        w.I32(id).Bool(result == 1 || result == 3);
+                        w.I32(id).Bool(result == 1 || result == 2);
                     }
                     Send(w);
                     return true;
@@ -194,6 +243,46 @@ namespace GameServer
             return false;
         }
 
+        // The stand-in's one task: accepted from and handed in to talk NPC 1, done by clearing dungeon 1001.
+        private const int TASK_ID = 1, TASK_NPC = 1, TASK_DUNGEON = 1001, TASK_MONEY = 500, TASK_EXPERIENCE = 100;
+        private const string TASK_NAME = "海盗来袭";
+
+        /// <summary>
+        /// Tells the client where the task stands: can accept (S2C_NotifyTaskCanAccept), accepted
+        /// (S2C_NotifyTaskAccepted and the trace link to the dungeon) or completed (also
+        /// S2C_NotifyTaskCompleted, the trace links back to the NPC); nothing once handed in.
+        /// </summary>
+        private void PushTask()
+        {
+            Account a = mAccount;
+            if (a.mTaskState == 0)
+            {
+                Send(new Writer((int)Code.S2C_NotifyTaskCanAccept).I32(TASK_ID).Name(TASK_NAME).I32(1).I32(TASK_NPC));
+                return;
+            }
+            if (a.mTaskState == 3)
+            {
+                return;
+            }
+            Send(new Writer((int)Code.S2C_NotifyTaskAccepted).I32(TASK_ID).Name(TASK_NAME).I32(1).I32(TASK_NPC));
+            TraceTask();
+        }
+
+        /// <summary>
+        /// S2C_TaskNotify with the task's trace link; S2C_NotifyTaskCompleted when it is completed.
+        /// </summary>
+        private void TraceTask()
+        {
+            Account a = mAccount;
+            string trace = a.mTaskState == 1 ? "{Dungeon:" + TASK_DUNGEON + "}清剿海盗营地{-}" : "{Npc:" + TASK_NPC + "}回复城主{-}";
+            byte[] text = System.Text.Encoding.UTF8.GetBytes(trace);
+            Send(new Writer((int)Code.S2C_TaskNotify).I32(TASK_ID).U8(0).I16(text.Length).Bytes(text));
+            if (a.mTaskState == 2)
+            {
+                Send(new Writer((int)Code.S2C_NotifyTaskCompleted).I32(TASK_ID));
+            }
+        }
+
         /// <summary>
         /// MapPlayerInfo: i32 index, name, family name, u8 status, u8 job, u8 gender, i32 wrap,
         /// f32 x, f32 y, i32 hull item ID.
@@ -252,8 +341,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// EnterDungeonResult: 0 failed (no such dungeon or below its level), 1 ok, 3 not enough
-        /// vitality, 4 the dungeon before it not passed.
+        /// EnterDungeonResult: 0 failed (no such dungeon or below its level), 1 ok, 2 not enough
+        /// vitality, 3 the dungeon before it not passed.
         /// </summary>
         private int EnterDungeonResult(int id)
         {
@@ -264,9 +353,9 @@ namespace GameServer
             }
             if (row["PreDungeon"] != string.Empty && !mAccount.mPassedDungeons.Contains(Tables.Int(row, "PreDungeon")))
             {
-                return 4;
+                return 3;
             }
-            return mAccount.mVitality < Tables.Int(row, "Vitality") ? 3 : 1;
+            return mAccount.mVitality < Tables.Int(row, "Vitality") ? 2 : 1;
         }
 
         /// <summary>
@@ -339,6 +428,11 @@ namespace GameServer
             {
                 a.mPassedDungeons.Add(a.mDungeonID);
                 Reward(row);
+                if (a.mDungeonID == TASK_DUNGEON && a.mTaskState == 1)
+                {
+                    a.mTaskState = 2;
+                    TraceTask();
+                }
             }
             else
             {
@@ -433,14 +527,16 @@ namespace GameServer
 
         /// <summary>
         /// ArenaInfo: rank, best rank, wins, arena points, cooldown, reward time, own and other
-        /// reward (rank, credit, money), top three, the five ranked just above, the last records.
+        /// reward (rank, credit, money), top three, the five ranked just above and the player, the
+        /// last records. Ranks go out zero-based (the client shows rank + 1); record times as
+        /// seconds ago.
         /// </summary>
         private void SendArenaInfo()
         {
             Account a = mAccount;
             int rank = mWorld.mArena.IndexOf(a.mPlayerIndex) + 1;
-            Writer w = new Writer((int)Code.GetArenaInfo).I32(rank).I32(a.mArenaBestRank == 0 ? rank : a.mArenaBestRank)
-                .I32(a.mArenaWinNum).I32(a.mArenaPoint).I32(0).I32(0).I32(rank).I32(100).I32(1000).I32(1).I32(500).I32(5000);
+            Writer w = new Writer((int)Code.GetArenaInfo).I32(rank - 1).I32((a.mArenaBestRank == 0 ? rank : a.mArenaBestRank) - 1)
+                .I32(a.mArenaWinNum).I32(a.mArenaPoint).I32(0).I32(0).I32(rank - 1).I32(100).I32(1000).I32(0).I32(500).I32(5000);
             int top = Math.Min(3, mWorld.mArena.Count);
             w.U8(top);
             for (int i = 0; i < top; ++i)
@@ -448,15 +544,16 @@ namespace GameServer
                 WriteArenaPlayer(w, i + 1);
             }
             int first = Math.Max(1, rank - 5);
-            w.U8(rank - first);
-            for (int i = first; i < rank; ++i)
+            w.U8(rank - first + 1);
+            for (int i = first; i <= rank; ++i)
             {
                 WriteArenaPlayer(w, i);
             }
             w.U8(a.mArenaRecords.Count);
             foreach (KeyValuePair<string, int[]> record in a.mArenaRecords)
             {
-                w.I32(record.Value[0]).Bool(record.Value[1] == 1).Bool(record.Value[2] == 1).Name(record.Key).I32(record.Value[3]);
+                w.I32((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() - record.Value[0]).Bool(record.Value[1] == 1).Bool(record.Value[2] == 1)
+                    .Name(record.Key).I32(record.Value[3] - 1);
             }
             Send(w);
         }
@@ -464,16 +561,17 @@ namespace GameServer
         private void WriteArenaPlayer(Writer w, int rank)
         {
             Account p = mWorld.FindByIndex(mWorld.mArena[rank - 1]);
-            w.I32(p.mPlayerIndex).I32(rank).Name(p.mName).I32(p.Level).U8(p.mJob).U8(p.mGender);
+            w.I32(p.mPlayerIndex).I32(rank - 1).Name(p.mName).I32(p.Level).U8(p.mJob).U8(p.mGender);
         }
 
         /// <summary>
         /// The attacker always wins (one arena point); a better rank is swapped. Both sides get a
-        /// record.
+        /// record. The client sends the zero-based rank it was given.
         /// </summary>
         private void AttackArena(int rank)
         {
             Account a = mAccount;
+            rank++;
             Writer w = new Writer((int)Code.AttackArenaPlayer);
             if (rank < 1 || rank > mWorld.mArena.Count || a.mArenaPoint <= 0 || mWorld.mArena[rank - 1] == a.mPlayerIndex)
             {

@@ -23,6 +23,7 @@ namespace GameServer
         public List<Dictionary<string, string>> mSkills;
         public List<Dictionary<string, string>> mPassiveSkills;
         public List<Dictionary<string, string>> mTalkNpcs;
+        public List<Dictionary<string, string>> mSkyTemples;
         // Item type (the file's index in ITEM_FILES) → rows.
         public List<Dictionary<string, string>>[] mItems = new List<Dictionary<string, string>>[ITEM_FILES.Length];
 
@@ -37,6 +38,7 @@ namespace GameServer
             mSkills = Load(Path.Combine(dir, "skills_c.unity3D"));
             mPassiveSkills = Load(Path.Combine(dir, "passiveskills.unity3D"));
             mTalkNpcs = Load(Path.Combine(dir, "talknpc.unity3D"));
+            mSkyTemples = Load(Path.Combine(dir, "skytempleenemy.unity3D"));
             for (int i = 0; i < ITEM_FILES.Length; ++i)
             {
                 mItems[i] = Load(Path.Combine(dir, "items", ITEM_FILES[i] + ".unity3D"));

@@ -29,10 +29,17 @@ namespace Game.Tests
         public Host.Scene Scene;
         public Host.Commands Commands;
         public string DataDir;
+        private StringWriter mLog = new StringWriter();
+        private TextWriter mOldOut;
+        private TextWriter mOldError;
 
         public GameFixture(string account = "tester", string password = "a")
         {
             Clear();
+            mOldOut = Console.Out;
+            mOldError = Console.Error;
+            Console.SetOut(TextWriter.Synchronized(mLog));
+            Console.SetError(TextWriter.Synchronized(mLog));
             Server = new GameServer.Server();
             Server.Start(0, 0, Path.Combine(Root, "res"));
             DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -62,6 +69,14 @@ namespace Game.Tests
         public string Show()
         {
             return Commands.Show();
+        }
+
+        /// <summary>
+        /// What the game and the server printed so far (the log).
+        /// </summary>
+        public string Log
+        {
+            get { return mLog.ToString(); }
         }
 
         /// <summary>
@@ -101,6 +116,8 @@ namespace Game.Tests
             UnityNetWork.Instance.StopNetWork();
             Server.Stop();
             Clear();
+            Console.SetOut(mOldOut);
+            Console.SetError(mOldError);
             try
             {
                 Directory.Delete(DataDir, true);
@@ -111,8 +128,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Empties the scene and drops every singleton of the game (a static field of its own class's
-        /// type), so the next game starts fresh.
+        /// Empties the scene and renews every singleton of the game (a static field of its own class's
+        /// type): one made lazily is dropped, one made by its field initializer is made again.
         /// </summary>
         private static void Clear()
         {
@@ -125,13 +142,26 @@ namespace Game.Tests
                 }
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (f.FieldType == t && !f.IsLiteral && !f.IsInitOnly)
+                    if (f.FieldType != t || f.IsLiteral || f.IsInitOnly)
                     {
-                        f.SetValue(null, null);
+                        continue;
                     }
+                    if (s_eager == null)
+                    {
+                        RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                        if (f.GetValue(null) != null && !typeof(UnityEngine.Object).IsAssignableFrom(t))
+                        {
+                            s_eagerFound.Add(f);
+                        }
+                    }
+                    f.SetValue(null, s_eagerFound.Contains(f) ? Activator.CreateInstance(t, true) : null);
                 }
             }
+            s_eager = s_eagerFound;
         }
+
+        private static System.Collections.Generic.HashSet<FieldInfo> s_eager;
+        private static System.Collections.Generic.HashSet<FieldInfo> s_eagerFound = new System.Collections.Generic.HashSet<FieldInfo>();
 
         private static string FindRoot([CallerFilePath] string path = "")
         {

@@ -1,0 +1,250 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using ObneTra;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs 15–20: destiny, stones, tavern, formation, chat (and bug feedback), friends.
+    /// </summary>
+    [Collection("Main")]
+    public class JobsCTests
+    {
+        private MainGame mMain;
+
+        public JobsCTests(MainGame main)
+        {
+            mMain = main;
+        }
+
+        private GameFixture Home()
+        {
+            GameFixture game = mMain.Home();
+            MessageBoxManager.Instance.mNotes.Clear();
+            return game;
+        }
+
+        private static bool Noted(string text)
+        {
+            return MessageBoxManager.Instance.mNotes.Contains(text);
+        }
+
+        [Fact]
+        public void DestinyBagListsTheStarsAndConvertsThem()
+        {
+            GameFixture game = Home();
+            game.Click("0Destiny");
+            MobDestinyBagUI bag = null;
+            Assert.True(game.RunUntil(() => (bag = game.Window<MobDestinyBagUI>("MobDestinyBagUI")) != null
+                && bag.mItems.Count == 1 && bag.mRolesDetail.Count == 1, 10), game.Show());
+            // A new account starts with one 天狼星 (destiny 1) in its bag.
+            Assert.Equal(1, bag.mItems[0].mID);
+
+            game.Click("changeexpbtn");
+            Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
+            game.Click("okBtn");
+            Assert.True(game.RunUntil(() => Noted("转化成功，获得10点星力") && bag.mItems.Count == 0, 5), game.Show());
+            Assert.Equal(10, GameClient.Instance.MyAccount.mDestinyFragmentNum);
+            Assert.True(UIManager.Instance.mCanChangeDestiny);
+        }
+
+        [Fact]
+        public void DestinyObservingAndColourConvertingAreLockedAtLevelOne()
+        {
+            GameFixture game = Home();
+            game.Click("0Destiny");
+            Assert.True(game.RunUntil(() => game.Window<MobDestinyBagUI>("MobDestinyBagUI") != null, 10), game.Show());
+
+            game.Click("getBtn");
+            game.Frames(0.3);
+            Assert.True(Noted("等级不足25级，无法观星。"), game.Show());
+            Assert.Null(game.Window<MobGetDestinyUI>("MobGetDestinyUI"));
+            Assert.NotNull(game.Window<MobDestinyBagUI>("MobDestinyBagUI"));
+
+            game.Click("changegreenbtn");
+            game.Frames(0.3);
+            Assert.True(Noted("一键转化需要VIP1或者40级以上才能使用"), game.Show());
+            Assert.Null(game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME));
+        }
+
+        [Fact]
+        public void StoneGoesIntoWornEquipmentAndComesOut()
+        {
+            GameFixture game = Home();
+            game.Click("-1Stone");
+            Assert.True(game.RunUntil(() => game.Window<MobStoneUI>("MobStoneUI") != null && ItemManager.Instance.MyBag != null, 10), game.Show());
+            if (GameClient.Instance.MyMainRole.mEquipments.Count == 0)
+            {
+                // The stones go into worn equipment: the main role puts on the new account's weapon.
+                Item weapon = ItemManager.Instance.MyBag.mItems.Values.First(i => i.mType == (int)ItemType.IT_Weapon && i.mItemIndex != -1);
+                GameClient.Instance.equipItem(weapon.mItemIndex, GameClient.Instance.MyMainRole.mRoleIndex);
+                game = Home();
+                game.Click("-1Stone");
+            }
+            MobStoneUI ui = null;
+            Assert.True(game.RunUntil(() => (ui = game.Window<MobStoneUI>("MobStoneUI")) != null && ui.mEquipLabel.text.Contains("仙石 0"), 10), game.Show());
+
+            game.Click("equip_0");
+            Assert.True(game.RunUntil(() => ui.mCurEquipInfo != null && ui.mBagLabel.text.Contains("0. [ffffff]红晶石"), 5), game.Show());
+            game.Click("stone_0");
+            Assert.True(game.RunUntil(() => ui.mStoneLabel.text == "0. [ffffff]红晶石[-]\n" && ui.mEquipLabel.text.Contains("仙石 1"), 5), game.Show());
+            game.Click("slot_0");
+            Assert.True(game.RunUntil(() => ui.mStoneLabel.text == string.Empty && ui.mCurEquipInfo.mSubItems.Count == 0, 5), game.Show());
+        }
+
+        [Fact]
+        public void TavernRecruitsAPartnerOnlyOnce()
+        {
+            GameFixture game = Home();
+            int roleID = new[] { 11, 12, 13, 14, 15 }.First(id => GameClient.Instance.MyPlayer.mRoles.All(r => r.mRoleID != id));
+            string joined = "【" + RoleTable.Instance.mRoleInfo[roleID].mName + "】加入了您的队伍！";
+            int money = GameClient.Instance.MyAccount.mMoney;
+            game.Click("3zhaomu");
+            Assert.True(game.RunUntil(() => game.Window<InitMobEmployUI>("MobEmployUI") != null, 10), game.Show());
+
+            game.Click("Ok_" + roleID);
+            Assert.True(game.RunUntil(() => Noted(joined) && GameClient.Instance.MyPlayer.mRoles.Any(r => r.mRoleID == roleID), 5), game.Show());
+            Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney == money - 1000, 5), game.Show());
+
+            // The partner is in the party now: the server turns a second recruit down.
+            game.Click("Ok_" + roleID);
+            Assert.True(game.RunUntil(() => Noted("系统繁忙，请稍后再试。"), 5), game.Show());
+            Assert.Equal(money - 1000, GameClient.Instance.MyAccount.mMoney);
+        }
+
+        [Fact]
+        public void FormationInUseIsSwitchedAndSwitchedBack()
+        {
+            GameFixture game = Home();
+            game.Click("2buzhen");
+            MobFormationUI ui = null;
+            Assert.True(game.RunUntil(() => (ui = game.Window<MobFormationUI>("MobFormationUI")) != null && ui.mFormationLabel.text.Contains("(使用中)"), 10), game.Show());
+            Formation formation = GameClient.Instance.MyPlayer.CurFormation;
+            int used = formation.mFormations.FindIndex(f => f.mFormationID == formation.mCurFormationID);
+            int other = (used + 1) % formation.mFormations.Count;
+            int otherID = formation.mFormations[other].mFormationID;
+
+            game.Click("formation_" + other);
+            game.Click("useBtn");
+            string name = FormationTable.Instance.mFormations[otherID].mName;
+            Assert.True(game.RunUntil(() => Noted("使用【" + name + "】成功！") && GameClient.Instance.MyPlayer.CurFormation.mCurFormationID == otherID, 5), game.Show());
+            Assert.Contains(other + ". " + name + " Lv1 (使用中)", ui.mFormationLabel.text);
+
+            // Using the formation already in use sends nothing.
+            int notes = MessageBoxManager.Instance.mNotes.Count;
+            game.Click("useBtn");
+            game.Frames(0.3);
+            Assert.Equal(notes, MessageBoxManager.Instance.mNotes.Count);
+
+            game.Click("formation_" + used);
+            game.Click("useBtn");
+            Assert.True(game.RunUntil(() => GameClient.Instance.MyPlayer.CurFormation.mCurFormationID == formation.mFormations[used].mFormationID, 5), game.Show());
+        }
+
+        [Fact]
+        public void ChatLineGoesOutAndComesBackOnTheWorldChannel()
+        {
+            GameFixture game = Home();
+            game.Click("chatBtn");
+            Assert.True(game.RunUntil(() => game.Window<MobChatUI>("MobChatUI") != null, 10), game.Show());
+            game.Click("textbg");
+            game.Type("hello world");
+            game.Frames(0.2);
+            game.Click("enterBtn");
+            Assert.True(game.RunUntil(() => MobChatManager.Instance.mWorldMessage.Any(m => m.mPlayerName == "Tester" && m.mMessage == "hello world"), 5), game.Show());
+            Assert.Contains("[ffd130]Tester[-] hello world", game.Show());
+        }
+
+        [Fact]
+        public void BugReportReachesTheServer()
+        {
+            GameFixture game = Home();
+            game.Click("settingsBtn");
+            Assert.True(game.RunUntil(() => game.Window<MobSettingsUI>("MobSettingsUI") != null, 10), game.Show());
+            game.Click("feedbackBtn");
+            Assert.True(game.RunUntil(() => game.Window<MobFeedbackBugUI>("MobFeedbackBugUI") != null, 10), game.Show());
+            game.Click("textbg");
+            game.Type("the map flickers");
+            game.Frames(0.2);
+            game.Click("enterBtn");
+            Assert.True(game.RunUntil(() => game.Log.Contains("feedback from Tester: the map flickers"), 5), game.Log);
+        }
+
+        [Fact]
+        public void FriendIsAddedAndListedButNotTwiceNorSelfNorUnknown()
+        {
+            GameFixture game = Home();
+            string friend = OtherPlayer(game);
+            game.Click("friend");
+            MobFriendUI ui = null;
+            Assert.True(game.RunUntil(() => (ui = game.Window<MobFriendUI>("MobFriendUI")) != null && ui.mFriendList != null, 10), game.Show());
+            int count = ui.mFriendList.Count;
+
+            Add(game, friend);
+            Assert.True(game.RunUntil(() => Noted("你已成功关注了" + friend + "！") && ui.mFriendList.Count == count + 1, 5), game.Show());
+            Assert.Contains("(上限[-][ffd130]" + (count + 1) + "/50", ui.mListInfoLabel.text);
+            Assert.Equal(friend, ui.mFriendList.First(f => f.mIsOnline).mName);
+
+            Add(game, friend);
+            Add(game, "Tester");
+            Add(game, "Nobody");
+            Assert.True(game.RunUntil(() => Noted("无法重复关注好友！") && Noted("你无法关注你自己！") && Noted("未找到你要关注的玩家！"), 5), game.Show());
+            Assert.Equal(count + 1, ui.mFriendList.Count);
+        }
+
+        private static void Add(GameFixture game, string name)
+        {
+            game.Click("textbg");
+            game.Type(name);
+            game.Frames(0.1);
+            game.Click("addBtn");
+        }
+
+        // Request codes C2S_Login and C2S_Create.
+        private const byte LOGIN = 1, CREATE = 3;
+        private static GameServer.Server ms_otherServer;
+        private static TcpClient ms_other;
+
+        /// <summary>
+        /// A second player to befriend: signed in and created over the game's own protocol, kept online.
+        /// </summary>
+        private static string OtherPlayer(GameFixture game)
+        {
+            const string NAME = "FriendC";
+            if (ms_otherServer != game.Server)
+            {
+                string code = new HttpClient().GetStringAsync("http://127.0.0.1:" + game.Server.HttpPort + "/loginex?username=friendC&password=pw").Result;
+                ms_other = new TcpClient("127.0.0.1", game.Server.GamePort);
+                NetworkStream s = ms_other.GetStream();
+                Send(s, LOGIN, code, 128);
+                Send(s, CREATE, NAME, 64, 1, 0);
+                byte[] head = new byte[4];
+                byte[] body;
+                do
+                {
+                    s.ReadExactly(head);
+                    body = new byte[BitConverter.ToInt32(head, 0)];
+                    s.ReadExactly(body);
+                }
+                while (body[0] != CREATE);
+                Assert.Equal(1, BitConverter.ToInt32(body, 1));
+                ms_otherServer = game.Server;
+            }
+            return NAME;
+        }
+
+        private static void Send(NetworkStream s, byte code, string text, int size, params byte[] tail)
+        {
+            byte[] body = new byte[1 + size + tail.Length];
+            body[0] = code;
+            Encoding.UTF8.GetBytes(text).CopyTo(body, 1);
+            tail.CopyTo(body, 1 + size);
+            s.Write(BitConverter.GetBytes(body.Length));
+            s.Write(body);
+        }
+    }
+}
