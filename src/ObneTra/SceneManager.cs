@@ -167,7 +167,7 @@ namespace ObneTra
             List<MapQueueInfo> queue = GameClient.Instance.mMapQueue;
             if (queue.Count > 0 && queue[0].mMapId == mapID)
             {
-                //queue.RemoveAt(0);
+                queue.RemoveAt(0);
                 if (queue.Count > 0)
                 {
                     GameClient.Instance.reloadMap(queue[0].mMapId, queue[0].mOtherPlayer);

@@ -170,7 +170,7 @@ namespace Game.Tests
         public void RoleWindowRefusals()
         {
             GameFixture game = Home();
-            RoleEquipment weapon = Wear(game, 0, 1);
+            Wear(game, 0, 1);
             OpenRoleWindow(game);
             // Level 1: no unequipping (from level 5) and no shop (from level 7).
             Tip(game, "0_1_0", MobTipsUI.ItemRoom.IR_EQUIPED);
@@ -294,6 +294,9 @@ namespace Game.Tests
             game.Click("1keji");
             Assert.True(game.RunUntil(() => game.Window<MobKejiUI>("MobKejiUI") != null, 10), game.Show());
             MobKejiUI ui = game.Window<MobKejiUI>("MobKejiUI");
+            // Four skills a row, as the window's art lays them out (a blank grid has none); shown again with it.
+            ui.mGridObject.maxPerLine = 4;
+            UIManager.Instance.OpenUi("MobKejiUI", true);
             Assert.True(game.RunUntil(() => ui.mLabelYueLi.text == "[e5f3f2]阅历[-] [ffd130]" + Me.mSophisticate + "[-]"
                 && ui.mPassiveSkillInfo.Count > 0, 10), game.Show());
             Assert.True(game.RunUntil(() => ui.mLabelCd.text == "00:00:00", 10), game.Show());
@@ -301,7 +304,7 @@ namespace Game.Tests
             ui.mRoleSkill.transform.FindChild("lvlup").FindChild("btnlvlup");
             int sophisticate = Me.mSophisticate;
             game.Click("btnlvlup");
-            Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), string.Join("\n", System.Array.FindAll(game.Log.Split('\n'), l => l.Contains("click") || l.Contains("Label") || l.Contains("   at ") && !l.Contains("System.") || l.StartsWith("Exc") && !l.Contains("Index"))));
+            Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), game.Show());
             Assert.True(UIManager.Instance.mCanUpgradeKeji);
             Assert.Equal(sophisticate, Me.mSophisticate);
         }

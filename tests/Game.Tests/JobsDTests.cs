@@ -71,9 +71,15 @@ namespace Game.Tests
             game.Click("moneyCreateBtn");
             Assert.Contains("要求公会名长度为[ffff00]1-8个汉字或1-24个字符[-]", MessageBoxManager.Instance.mNotes);
 
+            GameObject dbg = row.FindChild("applyInBtn").gameObject;
+            Console.WriteLine("DBG " + dbg.activeInHierarchy + " " + row.name + " " + row.parent.name + " " + (dbg.GetComponent<MobUIClickButton>() != null) + " " + dbg.GetComponent<MobUIClickButton>().clickEnabled);
             UICamera.Click(row.FindChild("applyInBtn").gameObject);
+            Console.WriteLine("DBG1 " + (MessageBoxManager.Instance.mInfo == null ? "null" : MessageBoxManager.Instance.mInfo.prompt));
+            Console.WriteLine("DBG3 " + dbg.GetComponent<MobUIClickButton>().mSendMessageObj + " " + dbg.GetComponent<MobUIClickButton>().enabled);
+            Assert.True(false, game.Log);
+            Console.WriteLine("DBG2 " + (MessageBoxManager.Instance.mInfo == null ? "null" : MessageBoxManager.Instance.mInfo.prompt) + " " + (UIManager.Instance.getwindowui("MobTongUIAlterAnnounce") != null));
             MobTongUIAlterAnnounce input = null;
-            Assert.True(game.RunUntil(() => (input = game.Window<MobTongUIAlterAnnounce>("MobTongUIAlterAnnounce")) != null, 5), game.Show());
+            Assert.True(game.RunUntil(() => (input = game.Window<MobTongUIAlterAnnounce>("MobTongUIAlterAnnounce")) != null, 5), game.Log);
             input.lblEdit.text = "let me in";
             game.Click("ok");
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("申请已提交"), 5), game.Show());

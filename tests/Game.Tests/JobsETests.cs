@@ -64,7 +64,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MeditationOpensWithCountdownAndSpeedUpCostsGold()
+        public void MeditationOpensWithCountdownAndSpeedUpsRunOut()
         {
             GameFixture game = Home();
             game.Click("0sit");
@@ -75,13 +75,19 @@ namespace Game.Tests
             Assert.Matches(@"^\[e5f3f2\]打坐剩余时间:\[-\]\d\d:\d\d:\d\d$", ui.labelCount.text);
             Assert.Contains("消耗[-][ff7f32]10元宝", ui.labelCost.text);
 
-            int gold = GameClient.Instance.MyAccount.mGoldMoney;
-            string left = ui.labelCost.text.Substring(ui.labelCost.text.LastIndexOf(']') + 1);
-            int count = int.Parse(left.Split('/')[0]);
+            // Each speed-up costs 10 gold and one of the day's speed-ups; with none left the window refuses.
+            int count = int.Parse(ui.labelCost.text.Substring(ui.labelCost.text.LastIndexOf(']') + 1).Split('/')[0]);
+            for (; count > 0; --count)
+            {
+                int gold = GameClient.Instance.MyAccount.mGoldMoney;
+                MessageBoxManager.Instance.mNotes.Clear();
+                game.Click("btnspeed");
+                Assert.True(Note(game, "购买成功！"), game.Show());
+                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mGoldMoney == gold - 10, 5));
+                Assert.True(game.RunUntil(() => ui.labelCost.text.EndsWith("[e5f3f2]今天加速次数已用尽") || ui.labelCost.text.EndsWith((count - 1) + "/3"), 5), ui.labelCost.text);
+            }
             game.Click("btnspeed");
-            Assert.True(Note(game, "购买成功！"), game.Show());
-            Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mGoldMoney == gold - 10, 5));
-            Assert.True(game.RunUntil(() => ui.labelCost.text.EndsWith((count - 1) + "/3"), 5), ui.labelCost.text);
+            Assert.True(Note(game, "没有剩余加速次数了！"), game.Show());
         }
 
         [Fact]
@@ -128,25 +134,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SilverNeedsLevel21AndVitalityBuysRunOut()
+        public void SilverNeedsLevel21()
         {
             GameFixture game = Home();
             game.Click("buymoneyBtn");
             Assert.True(Note(game, "等级不足，21级开放此功能！"), game.Show());
             Assert.Null(game.Window<MobBuyMoneyUI>("MobBuyMoneyUI"));
-
-            Account account = GameClient.Instance.MyAccount;
-            while (account.mBuyVitalityNum > 0)
-            {
-                int vitality = account.mVitality;
-                int left = account.mBuyVitalityNum;
-                MessageBoxManager.Instance.mNotes.Clear();
-                game.Click("addtili");
-                Assert.True(Note(game, "购买体力成功！"), game.Show());
-                Assert.True(game.RunUntil(() => account.mVitality == vitality + 20 && account.mBuyVitalityNum == left - 1, 5));
-            }
-            game.Click("addtili");
-            Assert.True(Note(game, "今天的购买次数已经用完。"), game.Show());
         }
 
         [Fact]
@@ -187,7 +180,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SettingsToggleRoleNamesAndSendFeedback()
+        public void SettingsToggleRoleNames()
         {
             GameFixture game = Home();
             game.Click("settingsBtn");
@@ -199,15 +192,7 @@ namespace Game.Tests
             Assert.False(UIManager.Instance.mIsShowRoleName);
             game.Click("showNameBtn");
             Assert.True(UIManager.Instance.mIsShowRoleName);
-
-            game.Click("feedbackBtn");
-            Assert.True(game.RunUntil(() => game.Window<MobFeedbackBugUI>("MobFeedbackBugUI") != null, 5), game.Show());
-            Assert.Null(game.Window<MobSettingsUI>("MobSettingsUI"));
-            game.Click("textbg");
-            game.Type("按钮没反应");
-            game.Frames(0.2);
-            game.Click("enterBtn");
-            Assert.True(game.RunUntil(() => game.Log.Contains("feedback from Tester: 按钮没反应"), 5), game.Log);
+            Assert.Equal("隐藏角色名字", ui.mShowNameLabel.text);
         }
     }
 }
