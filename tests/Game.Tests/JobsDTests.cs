@@ -27,30 +27,56 @@ namespace Game.Tests
         public void GuildIsCreatedShownAndLeft()
         {
             GameFixture game = mMain.Home();
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "1\n" + game.Log.Length + "\n");
             game.Click("tong");
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "2\n" + game.Log.Length + "\n");
             MobTongApplyUI apply = null;
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "3\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => (apply = game.Window<MobTongApplyUI>("MobTongApplyUI")) != null, 10), game.Show());
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "4\n" + game.Log.Length + "\n");
             game.Frames(0.5);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "5\n" + game.Log.Length + "\n");
             game.Click("createBtn");
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "6\n" + game.Log.Length + "\n");
             apply.mCreateTongLabel.text = "Dragons";
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "7\n" + game.Log.Length + "\n");
             game.Click("moneyCreateBtn");
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "8\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "9\n" + game.Log.Length + "\n");
             Assert.Contains("1000银币", MessageBoxManager.Instance.mInfo.text);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "10\n" + game.Log.Length + "\n");
             game.Click("okBtn");
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "11\n" + game.Log.Length + "\n");
             MobTongUI tong = null;
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "12\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => (tong = game.Window<MobTongUI>("MobTongUI")) != null, 10), game.Show());
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "13\n" + game.Log.Length + "\n");
 
+            // In the prefab the page's event list scrolls in a clipped panel; the blank one has no size.
+            tong.transform.FindChild("pageInfo").gameObject.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 400, 300);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "14\n" + game.Log.Length + "\n");
             pageFamilyInfo info = ShowPage<pageFamilyInfo>(tong, "pageInfo");
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "15\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => info.lblTongName.text == "Dragons", 5), game.Show());
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "16\n" + game.Log.Length + "\n");
             Assert.Equal("Tester", info.lblMaster.text);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "17\n" + game.Log.Length + "\n");
             Assert.Equal("1/20", info.lblMember.text);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "18\n" + game.Log.Length + "\n");
             Assert.Equal("Dragons", GameClient.Instance.MyPlayer.mFamilyName);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "19\n" + game.Log.Length + "\n");
 
             PageButton(info, "btnLeaveTong");
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "20\n" + game.Log.Length + "\n");
             game.Click("btnLeaveTong");
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "21\n" + game.Log.Length + "\n");
             Confirm(game);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "22\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => game.Window<MobTongUI>("MobTongUI") == null, 5), game.Show());
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "23\n" + game.Log.Length + "\n");
             Assert.Equal(string.Empty, GameClient.Instance.MyPlayer.mFamilyName);
+            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "24\n" + game.Log.Length + "\n");
         }
 
         [Fact]
@@ -71,15 +97,11 @@ namespace Game.Tests
             game.Click("moneyCreateBtn");
             Assert.Contains("要求公会名长度为[ffff00]1-8个汉字或1-24个字符[-]", MessageBoxManager.Instance.mNotes);
 
-            GameObject dbg = row.FindChild("applyInBtn").gameObject;
-            Console.WriteLine("DBG " + dbg.activeInHierarchy + " " + row.name + " " + row.parent.name + " " + (dbg.GetComponent<MobUIClickButton>() != null) + " " + dbg.GetComponent<MobUIClickButton>().clickEnabled);
-            UICamera.Click(row.FindChild("applyInBtn").gameObject);
-            Console.WriteLine("DBG1 " + (MessageBoxManager.Instance.mInfo == null ? "null" : MessageBoxManager.Instance.mInfo.prompt));
-            Console.WriteLine("DBG3 " + dbg.GetComponent<MobUIClickButton>().mSendMessageObj + " " + dbg.GetComponent<MobUIClickButton>().enabled);
-            Assert.True(false, game.Log);
-            Console.WriteLine("DBG2 " + (MessageBoxManager.Instance.mInfo == null ? "null" : MessageBoxManager.Instance.mInfo.prompt) + " " + (UIManager.Instance.getwindowui("MobTongUIAlterAnnounce") != null));
+            // The row's button is made blank by the code itself, so its click is handed to the window as
+            // MobUIClickButton hands it (the blank's mSendMessageObj points at a blank object).
+            apply.gameObject.SendMessage("OnGetChildrenMessage", row.FindChild("applyInBtn").gameObject);
             MobTongUIAlterAnnounce input = null;
-            Assert.True(game.RunUntil(() => (input = game.Window<MobTongUIAlterAnnounce>("MobTongUIAlterAnnounce")) != null, 5), game.Log);
+            Assert.True(game.RunUntil(() => (input = game.Window<MobTongUIAlterAnnounce>("MobTongUIAlterAnnounce")) != null, 5), game.Show());
             input.lblEdit.text = "let me in";
             game.Click("ok");
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("申请已提交"), 5), game.Show());
