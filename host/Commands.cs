@@ -43,32 +43,29 @@ namespace Host
         }
 
         /// <summary>
-        /// A touch on NAME: an active object of that name in the top window (then in the ones below), else
-        /// the top window's child of that name (a blank one where the art is blank). A button gets NGUI's
-        /// click; anything else is handed to the window as MobUIClickButton would hand it.
+        /// A touch on NAME: an active object of that name in the top window (the one shown last), else the
+        /// window's child of that name (a blank one where the art is blank). A button gets NGUI's click;
+        /// anything else is handed to the window as MobUIClickButton would hand it.
         /// </summary>
         public void Click(string name)
         {
-            List<UiBase> windows = mScene.Windows();
+            UiBase window = mScene.TopWindow();
             GameObject target = null;
-            UiBase window = null;
-            for (int i = windows.Count - 1; i >= 0 && target == null; i--)
+            if (window != null)
             {
-                foreach (Transform t in windows[i].GetComponentsInChildren<Transform>())
+                foreach (Transform t in window.GetComponentsInChildren<Transform>())
                 {
-                    if (t.name == name && t.gameObject != windows[i].gameObject)
+                    if (t.name == name && t.gameObject != window.gameObject)
                     {
                         target = t.gameObject;
-                        window = windows[i];
                         break;
                     }
                 }
-            }
-            if (target == null && windows.Count > 0)
-            {
-                window = windows[windows.Count - 1];
-                Transform child = window.transform.FindChild(name);
-                target = child != null ? child.gameObject : null;
+                if (target == null)
+                {
+                    Transform child = window.transform.FindChild(name);
+                    target = child != null ? child.gameObject : null;
+                }
             }
             if (target == null)
             {

@@ -5,7 +5,7 @@
 // not the game's server and has no game rules beyond what a reply needs. Tests start it
 // in-process with GameServer.Server (Start(httpPort, gamePort, resDir), port 0 = a free port).
 // Requests with no reply: Logout, DropItem, GetSceneList, GetMapInfo (the client has no reply for
-// them) and the text requests listed in SessionText.cs; tasks are empty (no task table in res/).
+// them) and the text requests listed in SessionText.cs; there is one task (SessionWorld.cs, TASK_*).
 //   dotnet run --project stubs/GameServer -- --http-port 8880 --game-port 8888 --res res
 using System;
 using System.Threading;

@@ -27,56 +27,31 @@ namespace Game.Tests
         public void GuildIsCreatedShownAndLeft()
         {
             GameFixture game = mMain.Home();
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "1\n" + game.Log.Length + "\n");
             game.Click("tong");
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "2\n" + game.Log.Length + "\n");
             MobTongApplyUI apply = null;
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "3\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => (apply = game.Window<MobTongApplyUI>("MobTongApplyUI")) != null, 10), game.Show());
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "4\n" + game.Log.Length + "\n");
             game.Frames(0.5);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "5\n" + game.Log.Length + "\n");
             game.Click("createBtn");
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "6\n" + game.Log.Length + "\n");
             apply.mCreateTongLabel.text = "Dragons";
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "7\n" + game.Log.Length + "\n");
             game.Click("moneyCreateBtn");
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "8\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "9\n" + game.Log.Length + "\n");
             Assert.Contains("1000银币", MessageBoxManager.Instance.mInfo.text);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "10\n" + game.Log.Length + "\n");
             game.Click("okBtn");
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "11\n" + game.Log.Length + "\n");
             MobTongUI tong = null;
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "12\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => (tong = game.Window<MobTongUI>("MobTongUI")) != null, 10), game.Show());
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "13\n" + game.Log.Length + "\n");
 
-            // In the prefab the page's event list scrolls in a clipped panel; the blank one has no size.
-            tong.transform.FindChild("pageInfo").gameObject.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 400, 300);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "14\n" + game.Log.Length + "\n");
             pageFamilyInfo info = ShowPage<pageFamilyInfo>(tong, "pageInfo");
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "15\n" + game.Log.Length + "\n");
+            // In the prefab the event list scrolls in a clipped panel (its page size); a blank one has none.
+            info.lblEvent.transform.parent.gameObject.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 400, 300);
             Assert.True(game.RunUntil(() => info.lblTongName.text == "Dragons", 5), game.Show());
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "16\n" + game.Log.Length + "\n");
             Assert.Equal("Tester", info.lblMaster.text);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "17\n" + game.Log.Length + "\n");
             Assert.Equal("1/20", info.lblMember.text);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "18\n" + game.Log.Length + "\n");
             Assert.Equal("Dragons", GameClient.Instance.MyPlayer.mFamilyName);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "19\n" + game.Log.Length + "\n");
 
-            PageButton(info, "btnLeaveTong");
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "20\n" + game.Log.Length + "\n");
-            game.Click("btnLeaveTong");
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "21\n" + game.Log.Length + "\n");
+            PageClick(info, "btnLeaveTong");
             Confirm(game);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "22\n" + game.Log.Length + "\n");
             Assert.True(game.RunUntil(() => game.Window<MobTongUI>("MobTongUI") == null, 5), game.Show());
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "23\n" + game.Log.Length + "\n");
             Assert.Equal(string.Empty, GameClient.Instance.MyPlayer.mFamilyName);
-            System.IO.File.AppendAllText("/tmp/b_D/progress.txt", "24\n" + game.Log.Length + "\n");
         }
 
         [Fact]
@@ -227,11 +202,12 @@ namespace Game.Tests
 
         /// <summary>
         /// The guild window's pages are serialized in its prefab; on the blank window a test adds the
-        /// page it needs and shows it as a tab would.
+        /// page it needs and shows it as its tab would.
         /// </summary>
         private static T ShowPage<T>(MobTongUI tong, string name) where T : UIPage
         {
             T page = tong.transform.FindChild(name).gameObject.GetComponent<T>();
+            UnityEngine.Object.Destroy(page.mPageSet.gameObject);
             page.mPageSet = tong;
             tong.mPages.Add(page);
             tong.ShowPage(page);
@@ -239,11 +215,11 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A button of the page, wired to the page as in the prefab.
+        /// A click on a button of the page: its MobUIClickButton sends to the page (mSendMessageObj).
         /// </summary>
-        private static void PageButton(UIPage page, string name)
+        private static void PageClick(UIPage page, string name)
         {
-            page.transform.FindChild(name).gameObject.GetComponent<MobUIClickButton>().mSendMessageObj = page.gameObject;
+            page.gameObject.SendMessage("OnGetChildrenMessage", page.transform.FindChild(name).gameObject);
         }
 
         private static Transform Row(UIGrid grid, string text)
