@@ -407,12 +407,13 @@ namespace GameServer
                 }
                 case Code.DonateFamily:
                 {
-                    // One meritorious point costs one money and adds one experience to the family.
+                    // One meritorious point costs 10 money (the rate GetFamilyConstructInfo tells) and
+                    // adds one experience to the family.
                     int points = r.I32();
-                    int result = f == null ? FOR_NO_FAMILY : points <= 0 || a.mMoney < points ? FOR_NO_MONEY : FOR_OK;
+                    int result = f == null ? FOR_NO_FAMILY : points <= 0 || a.mMoney < 10 * points ? FOR_NO_MONEY : FOR_OK;
                     if (result == FOR_OK)
                     {
-                        Change(MAT_MONEY, ref a.mMoney, -points);
+                        Change(MAT_MONEY, ref a.mMoney, -10 * points);
                         a.mMeritorious += points;
                         f.mExperience += points;
                         while (f.mExperience >= f.mLevel * 1000)

@@ -48,6 +48,18 @@ namespace Game.Tests
             Assert.Equal("1/20", info.lblMember.text);
             Assert.Equal("Dragons", GameClient.Instance.MyPlayer.mFamilyName);
 
+            // Donating 10 points (the tier named by the button's grandparent) at 10 silver a point.
+            pageFamilyBuild build = ShowPage<pageFamilyBuild>(tong, "pageBuild");
+            Assert.True(game.RunUntil(() => build.lblCurLvl.text == "当前等级：1", 5), game.Show());
+            int money = GameClient.Instance.MyAccount.mMoney;
+            PageClick(build, "1tier/offer/btnOffer");
+            Assert.Equal("您确定花费[ff0000]100银币[-]提升[ffff00]10[-]点贡献度吗", MessageBoxManager.Instance.mInfo.text);
+            Confirm(game);
+            Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("捐献成功"), 5), game.Show());
+            Assert.True(game.RunUntil(() => build.lblMyOffer.text == "当前贡献：10", 5), game.Show());
+            Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney == money - 100, 5), game.Show());
+
+            tong.ShowPage(info);
             PageClick(info, "btnLeaveTong");
             Confirm(game);
             Assert.True(game.RunUntil(() => game.Window<MobTongUI>("MobTongUI") == null, 5), game.Show());
