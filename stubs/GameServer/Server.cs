@@ -54,6 +54,27 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// For tests: sets the account's main role level and tells its client, if connected, as a
+        /// level change is told (S2C_NotifyModified MAT_MainRoleLevel).
+        /// </summary>
+        public void SetLevel(string account, int level)
+        {
+            lock (World)
+            {
+                Account a = World.mAccounts[account];
+                Role main = a.MainRole;
+                int delta = level - main.mLevel;
+                main.mLevel = level;
+                main.mExperience = 0;
+                Session session = World.Online(a);
+                if (session != null)
+                {
+                    session.Notify(Session.MAT_LEVEL, delta, level);
+                }
+            }
+        }
+
         private void Accept()
         {
             try

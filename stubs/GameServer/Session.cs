@@ -307,7 +307,7 @@ namespace GameServer
             Notify(attribute, delta, field);
         }
 
-        private void Notify(int attribute, int delta, int value)
+        internal void Notify(int attribute, int delta, int value)
         {
             Send(new Writer((int)Code.S2C_NotifyModified).I16(attribute).I32(delta).I32(value));
         }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -36,7 +35,7 @@ namespace Game.Tests
             game.Click("moneyCreateBtn");
             Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
             Assert.Contains("1000银币", MessageBoxManager.Instance.mInfo.text);
-            game.Click("okBtn");
+            Confirm(game);
             MobTongUI tong = null;
             Assert.True(game.RunUntil(() => (tong = game.Window<MobTongUI>("MobTongUI")) != null, 10), game.Show());
 
@@ -136,7 +135,7 @@ namespace Game.Tests
             game.Click("AddTiliBtn");
             Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
             Assert.Equal("您确定要花费10元宝增加一次竞技场挑战次数？", MessageBoxManager.Instance.mInfo.text);
-            game.Click("okBtn");
+            Confirm(game);
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("购买成功，竞技场挑战次数增加一次！"), 5), game.Show());
             Assert.Contains("剩余次数：[-][ffd130]" + (points + 1) + "[-]", arena.arenaPointLabel.text);
             Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mGoldMoney == gold - 10, 5), game.Show());
@@ -174,7 +173,7 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Window<MobSkyTempleUI>("MobSkyTempleUI") != null
                 && game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 20), game.Show());
             Assert.Equal("您获得了\n[ffd130]10[-]点阅历\n", MessageBoxManager.Instance.mInfo.text);
-            game.Click("okBtn");
+            Confirm(game);
             Assert.True(game.RunUntil(() => temple.mInfo.mCurTemple == hall + 1, 5), game.Show());
             Assert.StartsWith("当前位置：一重天" + (hall + 2) + "层", temple.mBasicInfoLabel.text);
 
@@ -182,7 +181,7 @@ namespace Game.Tests
             game.Click("boss" + hall);
             Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
             Assert.Equal("此层已通关，可点击一键扫荡轻松获得通关奖励。", MessageBoxManager.Instance.mInfo.text);
-            game.Click("okBtn");
+            Confirm(game);
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("已达到当前通关最高层，无法继续扫荡。"), 5), game.Show());
 
             // Refresh goes back to the first hall; a second one is refused there.
@@ -195,10 +194,16 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("你已在第一层，不用刷新"), 5), game.Show());
         }
 
+        /// <summary>
+        /// "okBtn" of the message box. The box is clicked itself: a window reopened in the same frame
+        /// (the sky temple after its fight) can lie above it in the host's window order.
+        /// </summary>
         private static void Confirm(GameFixture game)
         {
-            Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
-            game.Click("okBtn");
+            UiBase box = null;
+            Assert.True(game.RunUntil(() => (box = game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME)) != null, 5), game.Show());
+            box.gameObject.SendMessage("OnGetChildrenMessage", box.transform.FindChild("okBtn").gameObject);
+            game.Frames(0.05);
         }
 
         private static MobArenaUI OpenArena(GameFixture game)
