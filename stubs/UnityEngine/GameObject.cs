@@ -120,7 +120,7 @@ namespace UnityEngine
                 if (c is T)
                     return (T)(object)c;
             if (m_placeholder && Engine.CanAdd(typeof(T)))
-                return (T)(object)AddComponent(typeof(T));
+                return (T)(object)AddComponent(typeof(T), false);
             return default(T);
         }
 
@@ -138,7 +138,7 @@ namespace UnityEngine
             if (all.Length > 0)
                 return all[0];
             if (m_placeholder && Engine.CanAdd(typeof(T)))
-                return (T)(object)AddComponent(typeof(T));
+                return (T)(object)AddComponent(typeof(T), false);
             return default(T);
         }
 
@@ -184,10 +184,16 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            return AddComponent(componentType, true);
+        }
+
+        // A blank component asked for on a placeholder (fill false) keeps its fields as they are.
+        internal Component AddComponent(Type componentType, bool fill)
+        {
             Component c = (Component)Activator.CreateInstance(componentType);
             c.m_gameObject = this;
             m_components.Add(c);
-            if (m_placeholder)
+            if (m_placeholder && fill)
                 Engine.FillPlaceholderFields(c);
             if (activeInHierarchy)
                 Engine.Wake(c);

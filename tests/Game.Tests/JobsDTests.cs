@@ -83,9 +83,8 @@ namespace Game.Tests
             game.Click("moneyCreateBtn");
             Assert.Contains("要求公会名长度为[ffff00]1-8个汉字或1-24个字符[-]", MessageBoxManager.Instance.mNotes);
 
-            // The row's button is made blank by the code itself, so its click is handed to the window as
-            // MobUIClickButton hands it (the blank's mSendMessageObj points at a blank object).
-            apply.gameObject.SendMessage("OnGetChildrenMessage", row.FindChild("applyInBtn").gameObject);
+            // The row's button, made by the code itself, hands its tap to the window.
+            UICamera.Click(row.FindChild("applyInBtn").gameObject);
             MobTongUIAlterAnnounce input = null;
             Assert.True(game.RunUntil(() => (input = game.Window<MobTongUIAlterAnnounce>("MobTongUIAlterAnnounce")) != null, 5), game.Show());
             input.lblEdit.text = "let me in";
@@ -223,7 +222,7 @@ namespace Game.Tests
         /// </summary>
         private static T ShowPage<T>(MobTongUI tong, string name) where T : UIPage
         {
-            T page = tong.transform.FindChild(name).gameObject.GetComponent<T>();
+            T page = tong.transform.FindChild(name).gameObject.AddComponent<T>();
             UnityEngine.Object.Destroy(page.mPageSet.gameObject);
             page.mPageSet = tong;
             tong.mPages.Add(page);

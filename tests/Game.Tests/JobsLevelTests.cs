@@ -54,8 +54,6 @@ namespace Game.Tests
                 && game.Window<MobLevelUpUI>("MobLevelUpUI") != null, 5);
         }
 
-        private static string DBG(GameFixture game) { string l = game.Log; return l.Substring(System.Math.Max(0, l.Length - 3000)); }
-
         private static bool Note(GameFixture game, string text)
         {
             return game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains(text), 5);
@@ -95,7 +93,7 @@ namespace Game.Tests
                 Place(ui.mGrid.transform, "0", "mTarget", "btn", "getBtn");
                 int money = Me.mMoney;
                 game.Click("getBtn");
-                Assert.True(Note(game, "领取成功"), game.Show() + DBG(game));
+                Assert.True(Note(game, "领取成功"), game.Show());
                 Assert.True(game.RunUntil(() => Me.mMoney == money + 1000, 5));
                 Assert.True(game.RunUntil(() => ui.mGoalInfo.mGoals[0].mStatus == GameGoalAwardStatus.GGAS_Got, 5));
             });
@@ -114,7 +112,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => ui.loginDays.text == "已连续登录1天", 5), game.Show());
                 Place(ui.mGridUp.transform, "1", "btn", "btnget");
                 game.Click("btnget");
-                Assert.True(Note(game, "获取每日登录礼包成功"), game.Show() + DBG(game));
+                Assert.True(Note(game, "获取每日登录礼包成功"), game.Show());
             });
         }
 
@@ -130,7 +128,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => ui.mTodayPower.text == "今日活跃度:[ff8000]20", 5), game.Show());
                 Place(ui.mGridDown.transform, "0", "3btnReward", "btnget");
                 game.Click("btnget");
-                Assert.True(Note(game, "领取活跃度奖励成功"), game.Show() + DBG(game));
+                Assert.True(Note(game, "领取活跃度奖励成功"), game.Show());
             });
         }
 
@@ -144,13 +142,11 @@ namespace Game.Tests
                 MobDailyActionUI ui = game.Window<MobDailyActionUI>("MobDailyActionUI");
                 Assert.True(game.RunUntil(() => ui.mElement1.mDescLabel.text.StartsWith("[e5f3f2]每日[-][ffd130]20:00-21:00[-]")
                     && ui.mElement0.mDescLabel.text.Contains("12:00"), 5), game.Show());
-                // The heroes-fight row is named "1" in the art; its button sits in the row's button group.
+                // The heroes-fight row is named "1" in the art, its button two levels below it.
                 ui.mElement1.name = "1";
-                Place(ui.mElement1.mBtns.transform, "actionBtn");
-                var t = ui.mElement1.mBtns.transform.FindChild("actionBtn"); string chain = ""; while (t != null) { chain += t.name + "<"; t = t.parent; }
-                System.Console.WriteLine("CHAIN " + chain + " " + ui.mElement1.gameObject.name);
+                Place(ui.mElement1.transform, "btns", "actionBtn");
                 game.Click("actionBtn");
-                Assert.True(Note(game, "报名成功"), game.Show() + DBG(game));
+                Assert.True(Note(game, "报名成功"), game.Show());
             });
         }
 
@@ -183,7 +179,7 @@ namespace Game.Tests
                 int money = Me.mMoney;
                 int gold = Me.mGoldMoney;
                 game.Click("buyBtn");
-                Assert.True(Note(game, "购买银币成功！"), game.Show() + DBG(game));
+                Assert.True(Note(game, "购买银币成功！"), game.Show());
                 Assert.True(game.RunUntil(() => Me.mMoney > money && Me.mGoldMoney < gold, 5), game.Show());
             });
         }
