@@ -301,9 +301,9 @@ namespace Game.Tests
                 && ui.mPassiveSkillInfo.Count > 0, 10), game.Show());
             Assert.True(game.RunUntil(() => ui.mLabelCd.text == "00:00:00", 10), game.Show());
             // The role skill's upgrade button (under the row's "lvlup"); every skill of res/ is at its top level.
-            ui.mRoleSkill.transform.FindChild("lvlup").FindChild("btnlvlup");
+            UnityEngine.GameObject btn = ui.mRoleSkill.transform.FindChild("lvlup").FindChild("btnlvlup").gameObject;
             int sophisticate = Me.mSophisticate;
-            game.Click("btnlvlup");
+            ui.gameObject.SendMessage("OnGetChildrenMessage", btn);
             Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), game.Show());
             Assert.True(UIManager.Instance.mCanUpgradeKeji);
             Assert.Equal(sophisticate, Me.mSophisticate);
