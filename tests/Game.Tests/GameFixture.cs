@@ -131,7 +131,7 @@ namespace Game.Tests
         /// Empties the scene and renews every singleton of the game (a static field of its own class's
         /// type): one made lazily is dropped, one made by its field initializer is made again.
         /// </summary>
-        private static void Clear()
+        public static void Clear()
         {
             Engine.Reset();
             foreach (Type t in typeof(InitGame).Assembly.GetTypes())
