@@ -27,11 +27,12 @@ public class TUINotice
 
     /// <summary>
     /// Header line skipped, '\r' and '"' dropped, rows on '\n', cells on '\t'; short rows are
-    /// skipped.
+    /// skipped. A load replaces the notices held.
     /// </summary>
     public static bool loadUINoticeTable(string szText)
     {
         string[] lines = szText.Replace("\r", string.Empty).Replace("\"", string.Empty).Split('\n');
+        ms_notices.Clear();
         for (int i = 1; i < lines.Length; i++)
         {
             string[] blocks = lines[i].Split('\t');

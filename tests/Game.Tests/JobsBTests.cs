@@ -304,7 +304,7 @@ namespace Game.Tests
             UnityEngine.GameObject btn = ui.mRoleSkill.transform.FindChild("lvlup").FindChild("btnlvlup").gameObject;
             int sophisticate = Me.mSophisticate;
             ui.gameObject.SendMessage("OnGetChildrenMessage", btn);
-            Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), game.Show());
+            Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), string.Join("|", MessageBoxManager.Instance.mNotes) + " can=" + UIManager.Instance.mCanUpgradeKeji + "\n" + game.Show());
             Assert.True(UIManager.Instance.mCanUpgradeKeji);
             Assert.Equal(sophisticate, Me.mSophisticate);
         }
