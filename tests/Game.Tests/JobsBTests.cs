@@ -300,11 +300,13 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => ui.mLabelYueLi.text == "[e5f3f2]阅历[-] [ffd130]" + Me.mSophisticate + "[-]"
                 && ui.mPassiveSkillInfo.Count > 0, 10), game.Show());
             Assert.True(game.RunUntil(() => ui.mLabelCd.text == "00:00:00", 10), game.Show());
+            // Both replies of the refresh are in before the rows are keyed for a click.
+            game.Frames(0.5);
             // The role skill's upgrade button (under the row's "lvlup"); every skill of res/ is at its top level.
             UnityEngine.GameObject btn = ui.mRoleSkill.transform.FindChild("lvlup").FindChild("btnlvlup").gameObject;
             int sophisticate = Me.mSophisticate;
             ui.gameObject.SendMessage("OnGetChildrenMessage", btn);
-            Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), string.Join("|", MessageBoxManager.Instance.mNotes) + " can=" + UIManager.Instance.mCanUpgradeKeji + "\n" + game.Show());
+            Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), game.Show());
             Assert.True(UIManager.Instance.mCanUpgradeKeji);
             Assert.Equal(sophisticate, Me.mSophisticate);
         }
