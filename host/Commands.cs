@@ -43,44 +43,85 @@ namespace Host
         }
 
         /// <summary>
-        /// A touch on NAME: an active object of that name in the top window (the one shown last), else the
-        /// window's child of that name (a blank one where the art is blank). A button gets NGUI's click;
-        /// anything else is handed to the window as MobUIClickButton would hand it.
+        /// A touch on an existing active object named NAME (or the last part of a/b/c, its parents named the
+        /// parts before): in the shown windows from the top down, where it gets NGUI's click, else in the scene,
+        /// where it gets what TouchHandler gives an object its ray hits (OnMouseDown, OnMouseUp) while the scene
+        /// takes touches. A hidden object or a turned-off button takes no touch; nothing is made up.
         /// </summary>
-        public void Click(string name)
+        public void Click(string path)
         {
-            UiBase window = mScene.TopWindow();
-            GameObject target = null;
-            if (window != null)
+            string[] parts = path.Split('/');
+            List<UiBase> windows = mScene.Windows();
+            bool hidden = false;
+            for (int i = windows.Count - 1; i >= 0; i--)
             {
-                foreach (Transform t in window.GetComponentsInChildren<Transform>())
+                foreach (Transform t in windows[i].GetComponentsInChildren<Transform>(true))
                 {
-                    if (t.name == name && t.gameObject != window.gameObject)
+                    if (!Matches(t, parts))
                     {
-                        target = t.gameObject;
-                        break;
+                        continue;
                     }
+                    if (!t.gameObject.activeInHierarchy)
+                    {
+                        hidden = true;
+                        continue;
+                    }
+                    MobUIClickButton button = t.gameObject.GetComponent(typeof(MobUIClickButton)) as MobUIClickButton;
+                    if (button != null && !button.clickEnabled)
+                    {
+                        Console.WriteLine("click: " + path + " is turned off in " + windows[i].name);
+                        return;
+                    }
+                    Console.WriteLine("click " + path + " in " + windows[i].name);
+                    UICamera.Click(t.gameObject);
+                    return;
                 }
-                if (target == null)
+            }
+            if (!hidden)
+            {
+                foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
                 {
-                    Transform child = window.transform.FindChild(name);
-                    target = child != null ? child.gameObject : null;
+                    Transform t = (Transform)o;
+                    if (!Matches(t, parts) || InWindow(t))
+                    {
+                        continue;
+                    }
+                    if (!UIManager.Instance.m_bSceneWhirl)
+                    {
+                        Console.WriteLine("click: the scene takes no touch now");
+                        return;
+                    }
+                    Console.WriteLine("click " + path + " in the scene");
+                    t.gameObject.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+                    t.gameObject.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+                    return;
                 }
             }
-            if (target == null)
+            Console.WriteLine("click: " + (hidden ? path + " is hidden" : "no " + path));
+        }
+
+        private static bool Matches(Transform t, string[] parts)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
             {
-                Console.WriteLine("click: no " + name);
-                return;
+                if (t == null || t.name != parts[i])
+                {
+                    return false;
+                }
             }
-            Console.WriteLine("click " + name + " in " + window.name);
-            if (target.GetComponent(typeof(MobUIClickButton)) != null)
+            return true;
+        }
+
+        private static bool InWindow(Transform t)
+        {
+            for (; t != null; t = t.parent)
             {
-                UICamera.Click(target);
+                if (t.gameObject.GetComponent(typeof(UiBase)) != null || t.gameObject.GetComponent(typeof(UICamera)) != null)
+                {
+                    return true;
+                }
             }
-            else
-            {
-                window.gameObject.SendMessage("OnGetChildrenMessage", target, SendMessageOptions.DontRequireReceiver);
-            }
+            return false;
         }
 
         /// <summary>

@@ -30,6 +30,8 @@ namespace Game.Tests
         public Host.Commands Commands;
         public string DataDir;
         private StringWriter mLog = new StringWriter();
+        private TextWriter mSyncLog;
+        private int mLogChecked;
         private TextWriter mOldOut;
         private TextWriter mOldError;
 
@@ -38,8 +40,9 @@ namespace Game.Tests
             Clear();
             mOldOut = Console.Out;
             mOldError = Console.Error;
-            Console.SetOut(TextWriter.Synchronized(mLog));
-            Console.SetError(TextWriter.Synchronized(mLog));
+            mSyncLog = TextWriter.Synchronized(mLog);
+            Console.SetOut(mSyncLog);
+            Console.SetError(mSyncLog);
             Server = new GameServer.Server();
             Server.Start(0, 0, Path.Combine(Root, "res"));
             DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -57,13 +60,30 @@ namespace Game.Tests
         public void Click(string name)
         {
             Commands.Click(name);
-            Scene.RunFrame();
+            Frame();
         }
 
         public void Type(string text)
         {
             Commands.Type(text);
+            Frame();
+        }
+
+        /// <summary>
+        /// Runs one frame; a test fails when the log shows an exception.
+        /// </summary>
+        private void Frame()
+        {
             Scene.RunFrame();
+            lock (mSyncLog)
+            {
+                string added = mLog.GetStringBuilder().ToString(mLogChecked, mLog.GetStringBuilder().Length - mLogChecked);
+                mLogChecked += added.Length;
+                if (added.Contains("Exception: "))
+                {
+                    throw new Exception("the game logged an exception:\n" + added);
+                }
+            }
         }
 
         public string Show()
@@ -91,7 +111,7 @@ namespace Game.Tests
                 {
                     return false;
                 }
-                Scene.RunFrame();
+                Frame();
                 Thread.Sleep(2);
             }
             return true;
