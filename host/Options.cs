@@ -4,7 +4,7 @@ using System.IO;
 namespace Host
 {
     /// <summary>
-    /// Command line of the host: where the server stand-in listens, the data folder, the account.
+    /// Command line of the host: where the server stand-in listens, the data folder, the account, a phone.
     /// </summary>
     public class Options
     {
@@ -14,6 +14,11 @@ namespace Host
         public string ResourcesRoot = "res/Resources";
         public string Account = "test";
         public string Password = "a";
+        // --phone DEVICE: the player is an Android phone with that graphics device (its name picks the resource
+        // subfolder, e.g. "Adreno 320" gives QS_L/); null plays the desktop player. A start that parses no command
+        // line (a test) gets PhoneDevice.
+        public string Phone = PhoneDevice;
+        public static string PhoneDevice = null;
 
         public static Options Parse(string[] args)
         {
@@ -29,6 +34,7 @@ namespace Host
                     case "--resources": o.ResourcesRoot = v; break;
                     case "--user": o.Account = v; break;
                     case "--password": o.Password = v; break;
+                    case "--phone": o.Phone = v; break;
                     default: throw new ArgumentException("unknown option " + args[i]);
                 }
             }

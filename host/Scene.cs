@@ -21,6 +21,8 @@ namespace Host
             Directory.CreateDirectory(o.DataPath);
             Engine.DataPath = Path.GetFullPath(o.DataPath);
             Engine.ResourcesRoot = o.ResourcesRoot;
+            Engine.Platform = o.Phone != null ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
+            Engine.GraphicsDeviceName = o.Phone != null ? o.Phone : "Headless";
 
             GameObject cam = new GameObject("uicamera");
             Camera uiCamera = cam.AddComponent<Camera>();

@@ -62,6 +62,8 @@ namespace GameServer
                 case Code.IAPGetAllProducts:
                 {
                     int system = r.U8();
+                    // Top-up is open (purchases are still answered unpaid below).
+                    Send(new Writer((int)Code.S2C_IAPCanMakePayments).Bool(true));
                     Writer w = new Writer((int)code).I32(2);
                     WriteProduct(w, system, "gold60", 60, 6);
                     WriteProduct(w, system, "gold300", 300, 30);

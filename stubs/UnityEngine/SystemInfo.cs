@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (headless): SystemInfo, a generic desktop with no graphics device.
+// Stand-in for the Unity engine (headless): SystemInfo, a generic device; its graphics device name is Engine.GraphicsDeviceName.
 using System;
 
 namespace UnityEngine
@@ -8,7 +8,7 @@ namespace UnityEngine
         public static string deviceModel { get { return "PC"; } }
         public static string deviceUniqueIdentifier { get { return "headless-" + Environment.MachineName; } }
         public static string deviceName { get { return Environment.MachineName; } }
-        public static string graphicsDeviceName { get { return "Headless"; } }
+        public static string graphicsDeviceName { get { return Engine.GraphicsDeviceName; } }
         public static string graphicsDeviceVendor { get { return "None"; } }
         public static string graphicsDeviceVersion { get { return "None"; } }
         public static int graphicsMemorySize { get { return 0; } }

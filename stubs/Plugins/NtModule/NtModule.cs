@@ -1,8 +1,14 @@
 // Stand-in for NtModule, the bridge to the phone platform SDK (platform sign-in, in-app billing,
-// native dialogs, storage). Sign-in and billing are outside services: sign-in succeeds only through
-// SignIn, which the host or a test sets; billing answers unpaid unless a test calls SetPayments.
-// Answers arrive through the events at the next frame, as the SDK's callbacks do.
+// native dialogs, storage). Made by InitGame on the phone branch only (host/ --phone).
+// Sign-in asks the web sign-in at the AuthUrl it is handed (loginex) with the name and password it
+// is handed; with no name (nothing saved, or an account switch) the platform's own sign-in screen
+// stands as an on-screen keyboard where the player types "NAME PASSWORD". The answer carries the
+// SessionID the web sign-in gave, or an Error when it refused.
+// The store lists the game's products when the app's startup options allow payments; a purchase
+// answers unpaid unless a test calls SetPayments. The forum and the platform centre are logged.
+// Answers arrive through the events at a later frame, as the SDK's callbacks do.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Json;
 using UnityEngine;
@@ -15,16 +21,14 @@ public class NtModule : MonoBehaviour
     public event PBuyProduct OnSwitchAccount;
     public event PBuyProduct OnBuyProduct;
 
-    // (auth url, username, password) -> session id, or null when refused. Unset: sign-in refused.
-    public static Func<string, string, string, string> SignIn;
-
     private static bool ms_payments = false;
 
     private bool mInitialized = false;
+    private bool mCanMakePayments = false;
     private JsonProperty mProducts;
     private List<KeyValuePair<int, JsonObject>> mAnswers = new List<KeyValuePair<int, JsonObject>>();
 
-    // For tests only: lets the store take payments.
+    // For tests only: purchases are paid.
     public static void SetPayments(bool available)
     {
         ms_payments = available;
@@ -57,36 +61,51 @@ public class NtModule : MonoBehaviour
 
     public void startup(string json)
     {
+        JsonObject options = new JsonObject(json);
+        mCanMakePayments = options["CanMakePayments"] != null && options["CanMakePayments"].Value == "true";
         mInitialized = true;
     }
 
     public void login(string json)
     {
-        mAnswers.Add(new KeyValuePair<int, JsonObject>(0, Authenticate(json)));
+        StartCoroutine(Authenticate(0, new JsonObject(json)));
     }
 
     public void switchAccount(string json)
     {
-        mAnswers.Add(new KeyValuePair<int, JsonObject>(1, Authenticate(json)));
+        StartCoroutine(Authenticate(1, new JsonObject(json)));
     }
 
-    private JsonObject Authenticate(string json)
+    private IEnumerator Authenticate(int kind, JsonObject request)
     {
-        JsonObject request = new JsonObject(json);
         string username = request["AuthUsername"].Value;
         string password = request["AuthPassword"].Value;
-        string session = SignIn != null ? SignIn(request["AuthUrl"].Value, username, password) : null;
+        if (username == string.Empty)
+        {
+            Debug.Log("NtModule: platform sign-in screen (type NAME PASSWORD)");
+            TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open(string.Empty);
+            while (!keyboard.done && !keyboard.wasCanceled)
+            {
+                yield return null;
+            }
+            string[] entered = (keyboard.text ?? string.Empty).Trim().Split(new char[] { ' ' }, 2);
+            username = entered[0];
+            password = entered.Length > 1 ? entered[1].Trim() : string.Empty;
+        }
+        WWW www = new WWW(request["AuthUrl"].Value + "loginex?username=" + Uri.EscapeDataString(username)
+            + "&password=" + Uri.EscapeDataString(password));
+        yield return www;
         JsonObject result = new JsonObject();
-        result["Error"] = new JsonProperty(session != null ? string.Empty : "Sign-in is not available.");
+        result["Error"] = new JsonProperty(www.error == null ? string.Empty : "Sign-in refused: " + www.error);
         result["Username"] = new JsonProperty(username);
         result["Password"] = new JsonProperty(password);
-        result["SessionID"] = new JsonProperty(session != null ? session : string.Empty);
-        return result;
+        result["SessionID"] = new JsonProperty(www.error == null ? www.text : string.Empty);
+        mAnswers.Add(new KeyValuePair<int, JsonObject>(kind, result));
     }
 
     public bool canMakePayments()
     {
-        return ms_payments;
+        return mCanMakePayments;
     }
 
     // The store's products (ProductID, Title, PriceWithUnit); null while the store has none.
@@ -98,8 +117,6 @@ public class NtModule : MonoBehaviour
     // The game's products ({"data":[{ProductID, Price}]}) looked up in the store.
     public void getProductInfo(string json)
     {
-        if (!ms_payments)
-            return;
         mProducts = new JsonProperty();
         foreach (JsonProperty p in new JsonObject(json)["data"].Items)
         {
@@ -114,7 +131,7 @@ public class NtModule : MonoBehaviour
     public void buyProduct(string productID, string orderSerial)
     {
         JsonObject result = new JsonObject();
-        result["Error"] = new JsonProperty(ms_payments ? string.Empty : "Payments are not available.");
+        result["Error"] = new JsonProperty(ms_payments ? string.Empty : "Payment not completed.");
         result["Receipt"] = new JsonProperty(ms_payments ? orderSerial : string.Empty);
         result["OrderSerial"] = new JsonProperty(orderSerial);
         mAnswers.Add(new KeyValuePair<int, JsonObject>(2, result));
@@ -122,10 +139,12 @@ public class NtModule : MonoBehaviour
 
     public void enterAppBBS()
     {
+        Debug.Log("NtModule.enterAppBBS: the platform's forum");
     }
 
     public void enterPlatform()
     {
+        Debug.Log("NtModule.enterPlatform: the platform's personal centre");
     }
 
     void Update()
