@@ -15,10 +15,8 @@ namespace Host
         public string Account = "test";
         public string Password = "a";
         // --phone DEVICE: the player is an Android phone with that graphics device (its name picks the resource
-        // subfolder, e.g. "Adreno 320" gives QS_L/); null plays the desktop player. A start that parses no command
-        // line (a test) gets PhoneDevice.
-        public string Phone = PhoneDevice;
-        public static string PhoneDevice = null;
+        // subfolder, e.g. "Adreno 320" gives QS_L/); null plays the desktop player.
+        public string Phone;
 
         public static Options Parse(string[] args)
         {

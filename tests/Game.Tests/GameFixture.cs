@@ -35,7 +35,7 @@ namespace Game.Tests
         private TextWriter mOldOut;
         private TextWriter mOldError;
 
-        public GameFixture(string account = "tester", string password = "a")
+        public GameFixture(string account = "tester", string password = "a", string phone = null)
         {
             Clear();
             mOldOut = Console.Out;
@@ -53,6 +53,7 @@ namespace Game.Tests
             o.ResourcesRoot = Path.Combine(Root, "res", "Resources");
             o.Account = account;
             o.Password = password;
+            o.Phone = phone;
             Scene = Host.Scene.Create(o);
             Commands = new Host.Commands(Scene);
         }

@@ -13,15 +13,7 @@ namespace Game.Tests
     {
         private static GameFixture Phone()
         {
-            Host.Options.PhoneDevice = "Adreno 320";
-            try
-            {
-                return new GameFixture();
-            }
-            finally
-            {
-                Host.Options.PhoneDevice = null;
-            }
+            return new GameFixture(phone: "Adreno 320");
         }
 
         // Download and the login window, NewGameBtn: the platform's sign-in screen (a keyboard) is open.
