@@ -186,7 +186,9 @@ namespace ObneTra
             }
             else if (GameClient.Instance.MyDungeon.m_FightRender.FightState == FightRender.FightRenderState.Exit)
             {
-                // A fight's own map keeps the windows hidden.
+                // A fight's own map keeps the windows hidden. A shown main window is closed
+                // first: opening draws its chat preview again, closing clears it.
+                UIManager.Instance.CloseUi(UIManager.MAINUI_NAME);
                 UIManager.Instance.OpenUi(UIManager.MAINUI_NAME, true);
             }
         }
