@@ -10,6 +10,9 @@ public class LinkTextParser
 {
     // An NPC link waiting for its NPC to appear on the map; Update retries it every frame.
     private static string msPendingNpc = null;
+    // The frame the waiting link's NPC was first found in. The NPC's Start, which reads its id
+    // and name, may not have run yet in that frame, so the link is followed in a later one.
+    private static int msNpcFoundFrame = -1;
 
     /// <summary>
     /// Reads type and value of the first link and returns its shown text. Text without a link
@@ -39,6 +42,7 @@ public class LinkTextParser
             case "Npc":
             case "OpenShop":
                 msPendingNpc = value;
+                msNpcFoundFrame = -1;
                 Update();
                 break;
             case "Dungeon":
@@ -54,8 +58,8 @@ public class LinkTextParser
     }
 
     /// <summary>
-    /// Per frame: a pending NPC link is followed as soon as the NPC is on the map, the same way
-    /// as a click on the NPC.
+    /// Per frame: a pending NPC link is followed once the NPC is on the map, from the frame after
+    /// it is found, the same way as a click on the NPC.
     /// </summary>
     public static void Update()
     {
@@ -65,6 +69,14 @@ public class LinkTextParser
         }
         GameObject npc = GameObject.Find(EActorType.E_DialogNpc.ToString() + msPendingNpc);
         if (npc == null || GameClient.Instance.PlayerObject == null)
+        {
+            return;
+        }
+        if (msNpcFoundFrame < 0)
+        {
+            msNpcFoundFrame = Time.frameCount;
+        }
+        if (msNpcFoundFrame == Time.frameCount)
         {
             return;
         }
