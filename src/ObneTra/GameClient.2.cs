@@ -163,6 +163,8 @@ namespace ObneTra
             UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetGameGoalAward += onTPGetGameGoalAward;
             UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetGameGoalAwardInfo += onTPGetGameGoalAwardInfo;
 
+            UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetGameGoalAwardInfo += onTPGetGameGoalAwardInfo;
+
             UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetServerInfo += onTPGetServerInfo;
             UnityNetWork.Instance.MyProtocol.MyEvent.OnTPGetFamilyWaterInfo += onTPGetFamilyWaterInfo;
             UnityNetWork.Instance.MyProtocol.MyEvent.OnTPFamilyWater += onTPFamilyWater;
