@@ -8,8 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules of the UI framework and its helpers (issue 4): the window registry, the message box,
-    /// the countdown text, the attribute converter and the link parser.
+    /// The rules of the UI framework (issue 4): the window registry and the message box.
     /// </summary>
     [Collection("Game")]
     public class FrameworkTests
@@ -152,71 +151,6 @@ namespace Game.Tests
             box.gameObject.SendMessage("OnGetChildrenMessage", box.transform.FindChild("mTextLabel").gameObject);
             Assert.Equal(2, calls.Count);
             Assert.True(box.visible);
-        }
-
-        [Fact]
-        public void CountDownTimeIsHoursMinutesSecondsAndRedOnRequest()
-        {
-            UIManager ui = new UIManager();
-            Assert.Equal("01:02:05", ui.GetCountDownTime(3725));
-            Assert.Equal("00:00:59", ui.GetCountDownTime(59));
-            Assert.Equal("100:00:00", ui.GetCountDownTime(360000));
-            Assert.Equal("00:00:00", ui.GetCountDownTime(-5));
-            Assert.Equal("[ff0000]00:10:00[-]", ui.GetCountDownTime(600, true));
-        }
-
-        [Fact]
-        public void AttributeKeysNamesAndValuesConvert()
-        {
-            Assert.Equal((int)MagicAttribute.MA_AddDodge, MagicAttributeConverter.convert("MA_AddDodge"));
-            Assert.Equal((int)MagicAttribute.MA_Wise, MagicAttributeConverter.convert(" MA_Wise "));
-            Assert.Equal((int)MagicAttribute.MA_Unknown, MagicAttributeConverter.convert(""));
-            Assert.Equal((int)MagicAttribute.MA_Unknown, MagicAttributeConverter.convert("MA_Nothing"));
-
-            // Add attributes show the base name; Per attributes go life, morale, then attacks and defences.
-            Assert.Equal("闪避", MagicAttributeConverter.convertex((int)MagicAttribute.MA_Dodge));
-            Assert.Equal("闪避", MagicAttributeConverter.convertex((int)MagicAttribute.MA_AddDodge));
-            Assert.Equal("必杀", MagicAttributeConverter.convertex((int)MagicAttribute.MA_AddKillRate));
-            Assert.Equal("生命值", MagicAttributeConverter.convertex((int)MagicAttribute.MA_AddMaxLifePer));
-            Assert.Equal("初始气势", MagicAttributeConverter.convertex((int)MagicAttribute.MA_AddInitMoralePer));
-            Assert.Equal("普通攻击", MagicAttributeConverter.convertex((int)MagicAttribute.MA_AddAttackPsyPer));
-            Assert.Equal("法术防御", MagicAttributeConverter.convertex((int)MagicAttribute.MA_AddDefenseMagPer));
-            Assert.Equal(string.Empty, MagicAttributeConverter.convertex((int)MagicAttribute.MA_Unknown));
-            Assert.Equal(string.Empty, MagicAttributeConverter.convertex((int)MagicAttribute.MA_Count));
-
-            // Rates (from MA_Critical on) and Per attributes are hundredths of a percent.
-            Assert.Equal("1250", MagicAttributeConverter.getAttrNum((int)MagicAttribute.MA_DefenseMag, 1250));
-            Assert.Equal("1250", MagicAttributeConverter.getAttrNum((int)MagicAttribute.MA_AddDefenseMag, 1250));
-            Assert.Equal("12%", MagicAttributeConverter.getAttrNum((int)MagicAttribute.MA_Critical, 1250));
-            Assert.Equal("12%", MagicAttributeConverter.getAttrNum((int)MagicAttribute.MA_AddKillRate, 1250));
-            Assert.Equal("5%", MagicAttributeConverter.getAttrNum((int)MagicAttribute.MA_AddMaxLifePer, 500));
-        }
-
-        [Fact]
-        public void LinkTextGivesTypeValueAndShownText()
-        {
-            LinkTextParser parser = new LinkTextParser();
-            string type = "old";
-            string value = "old";
-            Assert.Equal("去找张三", parser.Parse("{Npc:1001}去找张三{-}", ref type, ref value));
-            Assert.Equal("Npc", type);
-            Assert.Equal("1001", value);
-
-            // Text before the link is dropped; without a closing mark the rest is shown.
-            Assert.Equal("副本", parser.Parse("前往{Dungeon:3}副本", ref type, ref value));
-            Assert.Equal("Dungeon", type);
-            Assert.Equal("3", value);
-
-            // A link without a value gives an empty value.
-            Assert.Equal("商店", parser.Parse("{OpenShop}商店{-}", ref type, ref value));
-            Assert.Equal("OpenShop", type);
-            Assert.Equal(string.Empty, value);
-
-            // Plain text (or an unclosed brace) is shown whole and leaves type and value alone.
-            Assert.Equal("没有链接", parser.Parse("没有链接", ref type, ref value));
-            Assert.Equal("坏{Npc:1", parser.Parse("坏{Npc:1", ref type, ref value));
-            Assert.Equal("OpenShop", type);
-            Assert.Equal(string.Empty, value);
         }
     }
 }

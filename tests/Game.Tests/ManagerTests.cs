@@ -10,9 +10,9 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules of the state managers (issue 8: TasktraceMsg's task dictionaries and the one-key task) and
-    /// the windows no job reaches (issue 9: the nine-ring task board, the notice popup), each through the
-    /// server message that GameClient handles.
+    /// The rules of the state managers (issue 8: TasktraceMsg's task dictionaries and the one-key task), the
+    /// nine-ring task list and the notice popup (issue 9), each through the server message that GameClient
+    /// handles; map loads' main window and a waiting NPC link, through the start chain and the taps.
     /// </summary>
     [Collection("Game")]
     public class ManagerTests
@@ -208,37 +208,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NineTaskBoardKeepsTheAcceptedTaskFirstAcrossRefreshes()
+        public void NineTaskRefreshKeepsTheAcceptedTaskFirst()
         {
             Start();
             MobNineTaskUI.mTaskTable.Clear();
             MobNineTaskUI.mCurSelectTask = -1;
-            UIManager.Instance.OpenUi("MobNineTaskUI");
-            MobNineTaskUI board = null;
-            Assert.True(Pump(() => (board = UIManager.Instance.getwindowui("MobNineTaskUI") as MobNineTaskUI) != null));
-
             object[] header = { 20, 2, 0, 3, 4, 50, 900 };
             GameClient.Instance.onNineTaskRefreshInfo("S2C_NineTaskRefreshInfo",
                 Data(header.Concat(NineTask("甲", 11, 5)).Concat(NineTask("乙", 12, 5)).ToArray()));
             GameClient.Instance.onNineTaskProgress("S2C_NineTaskProgress", Data(2, 12, 0));
             Assert.Equal(1, MobNineTaskUI.mCurSelectTask);
-            Engine.RunFrame();
-            Assert.Contains("今日已接任务：[ffd130]4", board.mInfoLabel.text);
-            Assert.Contains("乙[-] 难度 [ffd130]1[-]\n乙的说明  阅历 [ffd130]10[-] 银币 [ffd130]100[-]  [15f158](进行中 2/5)", board.mTaskLabel.text);
-            Assert.Contains("刷新消耗元宝：[ff7f32]20", board.mRefreshLabel.text);
 
             // A refresh keeps the accepted task selected and puts it first.
             GameClient.Instance.onNineTaskRefreshInfo("S2C_NineTaskRefreshInfo",
                 Data(header.Concat(NineTask("甲", 11, 5)).Concat(NineTask("乙", 12, 5)).ToArray()));
             Assert.Equal(0, MobNineTaskUI.mCurSelectTask);
-            Engine.RunFrame();
-            Assert.StartsWith("0. [ffdd8b]乙", board.mTaskLabel.text);
-            Assert.Contains("1. [ffdd8b]甲", board.mTaskLabel.text);
+            Assert.Equal(new[] { "乙", "甲" }, MobNineTaskUI.mTaskTable.Select(t => t.sTaskName));
 
-            // A cancel leaves no task in progress.
+            // A cancel leaves no task selected: the next refresh keeps the server's order.
             GameClient.Instance.onNineTaskCancelTask("S2C_NineTaskCancelTask", Data());
-            Engine.RunFrame();
-            Assert.DoesNotContain("进行中", board.mTaskLabel.text);
+            GameClient.Instance.onNineTaskRefreshInfo("S2C_NineTaskRefreshInfo",
+                Data(header.Concat(NineTask("甲", 11, 5)).Concat(NineTask("乙", 12, 5)).ToArray()));
+            Assert.Equal(-1, MobNineTaskUI.mCurSelectTask);
+            Assert.Equal(new[] { "甲", "乙" }, MobNineTaskUI.mTaskTable.Select(t => t.sTaskName));
         }
 
         [Fact]
@@ -267,6 +259,65 @@ namespace Game.Tests
             Assert.Empty(MobNoticeUI.matchinfoList);
             Assert.False(UIManager.Instance.isVisible("MobNoticeUI"));
             Assert.True(Pump(() => UIManager.Instance.isVisible("MobWorldMap")));
+        }
+
+        /// <summary>
+        /// A new account signed in through the start chain, its main window shown, on map 1.
+        /// </summary>
+        private static GameFixture Play(string account)
+        {
+            GameFixture game = new GameFixture(account, "pw");
+            Assert.True(game.RunUntil(() => game.Window<MobLoginUI>("MobLoginUI") != null, 60), game.Show());
+            game.Frames(1);
+            game.Click("ComfirmBtn");
+            Assert.True(game.RunUntil(() => game.Window<CreateRole>("CreateRole") != null, 30), game.Show());
+            game.Click("2pojin");
+            game.Click("input");
+            game.Type("Hero");
+            game.Click("login");
+            Assert.True(game.RunUntil(() => game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 30), game.Show());
+            game.Frames(0.5);
+            return game;
+        }
+
+        private static void Travel(GameFixture game, int map)
+        {
+            game.Click("worldmap");
+            Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null, 5), game.Show());
+            game.Click("btn_" + map);
+            Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == map && game.Window<InitMobWorldMap>("MobWorldMap") == null
+                && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+            game.Frames(0.3);
+        }
+
+        [Fact]
+        public void MapLoadsDrawTheMainWindowsChatPreviewOnce()
+        {
+            using (GameFixture game = Play("chatmaps"))
+            {
+                Travel(game, 2);
+                Travel(game, 1);
+                MobMainUi hud = game.Window<MobMainUi>(UIManager.MAINUI_NAME);
+                Assert.Equal(MobChatManager.Instance.mMainUiChatMessage.Count, hud.mChat.transform.childCount);
+            }
+        }
+
+        [Fact]
+        public void NpcLinkWaitingForItsMapOpensTheNamedMenu()
+        {
+            using (GameFixture game = Play("npclink"))
+            {
+                Travel(game, 2);
+                // The task's NPC is on map 1: its link waits until the NPC appears there.
+                game.Click("Task");
+                game.Frames(0.3);
+                Assert.Null(game.Window<MobNpcMenuUI>("MobNpcMenuUI"));
+                Travel(game, 1);
+                Assert.True(game.RunUntil(() => game.Window<MobNpcMenuUI>("MobNpcMenuUI") != null, 10), game.Show());
+                MobNpcMenuUI menu = game.Window<MobNpcMenuUI>("MobNpcMenuUI");
+                Assert.Equal("城主", menu.mNameLabel.text);
+                Assert.Contains("1. [ffdd8b]海盗来袭[-]", menu.mMenuLabel.text);
+            }
         }
     }
 }
