@@ -33,10 +33,13 @@ namespace GameServer
         public int mBuyVitalityNum = 3;
         public int mBuyMoneyNum = 3;
         public int mBuyPracticeNum = 3;
+        public int mBuyDestinyStepNum = 3;
+        public int mResetHeroNum = 3;
+        public int mBuyArenaPointNum = 5;
         public int mArenaPoint = 15;
         public int mArenaWinNum;
         public int mDestinyFragment;
-        public int mDestinyStep = 1;
+        public int mDestinyStep;
         public string mFamily = string.Empty;
         public int mMeritorious;
         public List<Role> mRoles = new List<Role>();
@@ -63,6 +66,14 @@ namespace GameServer
         public System.DateTime mPracticeStart;
         public bool mInPractice;
         public int mPracticeExp;
+        public System.DateTime mStrengthenColddownEnd;
+        // Magic shop: goods (see Session.StockMagicShop), the free good (kind, type, id, count) or null,
+        // refreshes left, and how far the stocking has gone through the priced items.
+        public List<int[]> mMagicGoods;
+        public int[] mMagicFree;
+        public int mMagicFreeRefresh = 1;
+        public int mMagicGoldRefresh = 10;
+        public int mMagicStock;
         public int mLoginDays = 1;
         public bool[] mLoginAwardGot = new bool[7];
         public bool[] mDailyAwardGot = new bool[10];
@@ -173,7 +184,7 @@ namespace GameServer
             return null;
         }
 
-        public static Item FindIn(Dictionary<int, Item> bag, int itemIndex)
+        public static Item FindIn(IDictionary<int, Item> bag, int itemIndex)
         {
             foreach (Item item in bag.Values)
             {

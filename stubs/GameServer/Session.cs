@@ -29,6 +29,7 @@ namespace GameServer
         private TcpClient mClient;
         private NetworkStream mStream;
         private Timer mPing;
+        private Timer mPractice;
         private bool mInMap;
 
         public Session(Server server, TcpClient client)
@@ -48,6 +49,7 @@ namespace GameServer
             }
             int period = mServer.PingSeconds * 1000;
             mPing = new Timer(delegate { Send(new Writer((int)Code.S2C_Ping)); }, null, period, period);
+            mPractice = new Timer(delegate { lock (mWorld) { GrantPractice(); } }, null, PRACTICE_TICK * 1000, PRACTICE_TICK * 1000);
             Thread thread = new Thread(Run);
             thread.IsBackground = true;
             thread.Start();
@@ -64,6 +66,7 @@ namespace GameServer
                 LeaveMap();
             }
             mPing.Dispose();
+            mPractice.Dispose();
             mClient.Close();
         }
 
@@ -273,9 +276,9 @@ namespace GameServer
                     a.mPassiveSkills.Add(Tables.Int(p, "ID"));
                 }
             }
-            a.AddItem(a.mBags[0], 0, 1, 1);
+            a.AddItem(a.mBags[0], 0, mTables.FirstID(0), 1);
             a.AddItem(a.mBags[0], 6, 2, 5);
-            a.AddItem(a.mBags[0], 14, 1, 2);
+            a.AddItem(a.mBags[0], 14, mTables.FirstID(14), 2);
             a.AddItem(a.mDestinyBag, 7, 1, 1);
             mWorld.mArena.Add(a.mPlayerIndex);
         }

@@ -5,7 +5,8 @@ namespace GameServer
 {
     internal partial class Session
     {
-        private const int STRENGTHEN_MONEY = 100, COMBINE_IRON = 2, COMBINE_GOLD = 10;
+        private const int STRENGTHEN_MONEY = 100, STRENGTHEN_CD = 60, STRENGTHEN_CD_MAX = 600, RECAST_MONEY = 1000, RECAST_LOCK_GOLD = 5,
+            COMBINE_IRON = 2, COMBINE_GOLD = 10;
 
         private bool HandleItems(Code code, Reader r)
         {
@@ -220,11 +221,20 @@ namespace GameServer
                 }
                 case Code.StrengthenItem:
                 {
+                    // ItemStrengthenResult: 1 ok (the item becomes its next strengthen level: one star, or with
+                    // strengthenEx star 1 of the next tier), 5 not enough silver, 6 the cooldown is past
+                    // STRENGTHEN_CD_MAX, 7 no such item, 9 no next level. Each strengthen adds STRENGTHEN_CD.
                     Item item = FindAnyItem(r.I32());
-                    int result = item == null ? 7 : a.mMoney < STRENGTHEN_MONEY ? 5 : 1;
+                    r.U8();
+                    bool ex = r.U8() == 1;
+                    Dictionary<string, string> next = StrengthenTarget(item, ex);
+                    int price = StrengthenPrice(item, next);
+                    int result = item == null ? 7 : next == null ? 9 : a.mMoney < price ? 5 : StrengthenColddown() > STRENGTHEN_CD_MAX ? 6 : 1;
                     if (result == 1)
                     {
-                        Change(MAT_MONEY, ref a.mMoney, -STRENGTHEN_MONEY);
+                        Change(MAT_MONEY, ref a.mMoney, -price);
+                        item.mID = Tables.Int(next, "ID");
+                        a.mStrengthenColddownEnd = System.DateTime.Now.AddSeconds(StrengthenColddown() + STRENGTHEN_CD);
                     }
                     Writer w = new Writer((int)code).U8(result);
                     (item ?? new Item(0, 0, 0, 0, 0)).Write(w);
@@ -233,17 +243,20 @@ namespace GameServer
                 }
                 case Code.GetStrengthenItemInfo:
                 {
+                    // The next level's (type, id) and the silver for one star and for the next tier (0: none).
                     Item item = FindAnyItem(r.I32());
-                    Send(new Writer((int)code).U8(item != null ? 1 : 0).I32(item != null ? item.mType : 0).I32(item != null ? item.mID : 0)
-                        .I32(STRENGTHEN_MONEY).I32(STRENGTHEN_MONEY * 2));
+                    Dictionary<string, string> next = StrengthenTarget(item, false);
+                    int result = item == null ? 0 : next == null ? 9 : 1;
+                    Send(new Writer((int)code).U8(result).I32(item != null ? item.mType : 0).I32(next != null ? Tables.Int(next, "ID") : item != null ? item.mID : 0)
+                        .I32(StrengthenPrice(item, next)).I32(StrengthenPrice(item, StrengthenTarget(item, true))));
                     return true;
                 }
                 case Code.GetStrengthenItemColddown:
-                    Send(new Writer((int)code).I32(0));
+                    Send(new Writer((int)code).I32(StrengthenColddown()));
                     return true;
                 case Code.CombineItem:
                 {
-                    // No recipe table in res/: equipment (type, id) becomes (type, id + 1) for COMBINE_IRON iron
+                    // No recipe table in res/: equipment (type, id) becomes the next item of its table for COMBINE_IRON iron
                     // (material 1), or for gold, COMBINE_GOLD a missing iron. ItemCombineResult: 1 ok,
                     // 3 main item invalid, 4 not enough gold, 5 not enough material.
                     int main = r.I32();
@@ -252,7 +265,8 @@ namespace GameServer
                     Item item = FindAnyItem(main);
                     Item iron = IronOf(a);
                     int missing = System.Math.Max(0, COMBINE_IRON - (iron != null ? iron.mNum : 0));
-                    int result = item == null || item.mType > 5 || mTables.Item(item.mType, item.mID + 1) == null ? 3
+                    Dictionary<string, string> next = item != null && item.mType <= 5 ? mTables.NextRow(item.mType, item.mID, true) : null;
+                    int result = next == null ? 3
                         : missing == 0 ? 1 : !useGold ? 5 : a.mGoldMoney < missing * COMBINE_GOLD ? 4 : 1;
                     if (result == 1)
                     {
@@ -264,7 +278,7 @@ namespace GameServer
                         {
                             a.mBags[0].Remove(iron.mPosition);
                         }
-                        item.mID++;
+                        item.mID = Tables.Int(next, "ID");
                     }
                     Send(new Writer((int)code).U8(result).I32(main).I32(combine));
                     return true;
@@ -276,10 +290,11 @@ namespace GameServer
                     Item item = FindAnyItem(main);
                     int type = item != null ? item.mType : 0;
                     int id = item != null ? item.mID : 0;
-                    bool can = item != null && type <= 5 && mTables.Item(type, id + 1) != null;
+                    Dictionary<string, string> next = item != null && type <= 5 ? mTables.NextRow(type, id, true) : null;
+                    bool can = next != null;
                     Item iron = IronOf(a);
                     int have = iron != null ? iron.mNum : 0;
-                    Writer w = new Writer((int)code).Bool(can).I32(main).I32(combine).I32(type).I32(id).I32(type).I32(can ? id + 1 : id)
+                    Writer w = new Writer((int)code).Bool(can).I32(main).I32(combine).I32(type).I32(id).I32(type).I32(can ? Tables.Int(next, "ID") : id)
                         .I32(System.Math.Max(0, COMBINE_IRON - have) * COMBINE_GOLD).U8(can ? 1 : 0);
                     if (can)
                     {
@@ -327,6 +342,44 @@ namespace GameServer
             Item item;
             mAccount.FindBag(itemIndex, out item);
             return item ?? mAccount.FindEquipped(itemIndex);
+        }
+
+        /// <summary>
+        /// The row an equipment is strengthened to: its next level, or with ex star 1 of its next
+        /// tier (levels 1-10 are tier one); null where the table has none.
+        /// </summary>
+        private Dictionary<string, string> StrengthenTarget(Item item, bool ex)
+        {
+            if (item == null || item.mType > 5)
+            {
+                return null;
+            }
+            int time = Tables.Int(mTables.Item(item.mType, item.mID), "StrengthenTime");
+            return mTables.AtStrengthen(item.mType, item.mID, ex ? ((time - 1) / 10 + 1) * 10 + 1 : time + 1);
+        }
+
+        /// <summary>
+        /// Silver for a strengthen of item to row next: STRENGTHEN_MONEY per level gained; 0 for none.
+        /// </summary>
+        private int StrengthenPrice(Item item, Dictionary<string, string> next)
+        {
+            return next == null ? 0 : STRENGTHEN_MONEY * (Tables.Int(next, "StrengthenTime") - Tables.Int(mTables.Item(item.mType, item.mID), "StrengthenTime"));
+        }
+
+        /// <summary>
+        /// Seconds of strengthen cooldown left.
+        /// </summary>
+        private int StrengthenColddown()
+        {
+            return System.Math.Max(0, (int)System.Math.Ceiling((mAccount.mStrengthenColddownEnd - System.DateTime.Now).TotalSeconds));
+        }
+
+        /// <summary>
+        /// The stone table's row of a bag stone, or null.
+        /// </summary>
+        private Dictionary<string, string> StoneRow(Item stone)
+        {
+            return stone != null && stone.mType == 14 ? mTables.Item(14, stone.mID) : null;
         }
 
         /// <summary>
@@ -392,7 +445,7 @@ namespace GameServer
                 }
                 for (int type = 1; type <= 5; ++type)
                 {
-                    a.AddItem(a.mBags[0], type, 1, 1);
+                    a.AddItem(a.mBags[0], type, mTables.FirstID(type), 1);
                 }
             }
             else
@@ -490,18 +543,55 @@ namespace GameServer
                     return true;
                 }
                 case Code.GetStoneRecastingInfo:
-                    Send(new Writer((int)code).I32(0).I32(1000).I32(10).I32(5).I32(5));
+                {
+                    // StoneRecastingInfo of the stone: free recasts, silver, gold, gold to lock the element or
+                    // the attribute, each by the stone's level (StrengthenTime).
+                    int level = Tables.Int(StoneRow(Account.FindIn(a.mBags[0], r.I32())), "StrengthenTime");
+                    Send(new Writer((int)code).I32(0).I32(RECAST_MONEY * level).I32(0).I32(RECAST_LOCK_GOLD * level).I32(RECAST_LOCK_GOLD * level));
                     return true;
+                }
                 case Code.RecastingStone:
                 {
-                    Item item = FindAnyItem(r.I32());
-                    int result = item == null ? 2 : a.mMoney < 1000 ? 3 : 1;
+                    // The stone (one of a stack) becomes the next stone of the table with its level
+                    // limitation (the colour the client reads from the ID), keeping the element (Quality)
+                    // or the attributes if locked. StoneRecastingResult: 1 ok, 2 no such stone, 3 silver,
+                    // 4 gold.
+                    Item stone = Account.FindIn(a.mBags[0], r.I32());
+                    int option = r.U8();
+                    Dictionary<string, string> row = StoneRow(stone);
+                    int level = Tables.Int(row, "StrengthenTime");
+                    int gold = option != 0 ? RECAST_LOCK_GOLD * level : 0;
+                    int result = row == null ? 2 : a.mMoney < RECAST_MONEY * level ? 3 : a.mGoldMoney < gold ? 4 : 1;
                     if (result == 1)
                     {
-                        Change(MAT_MONEY, ref a.mMoney, -1000);
+                        Change(MAT_MONEY, ref a.mMoney, -RECAST_MONEY * level);
+                        if (gold > 0)
+                        {
+                            Change(MAT_GOLD, ref a.mGoldMoney, -gold);
+                        }
+                        List<Dictionary<string, string>> stones = mTables.mItems[14];
+                        string keep = option == 1 ? "Quality" : option == 2 ? "Attributes" : "LevelLimitation";
+                        Dictionary<string, string> next = row;
+                        for (int i = 1; i < stones.Count; ++i)
+                        {
+                            Dictionary<string, string> each = stones[(stones.IndexOf(row) + i) % stones.Count];
+                            if (each["LevelLimitation"] == row["LevelLimitation"] && each[keep] == row[keep])
+                            {
+                                next = each;
+                                break;
+                            }
+                        }
+                        if (stone.mNum > 1)
+                        {
+                            stone.mNum--;
+                            stone = a.AddItem(a.mBags[0], 14, Tables.Int(next, "ID"), 1) ?? stone;
+                        }
+                        else
+                        {
+                            stone.mID = Tables.Int(next, "ID");
+                        }
                     }
-                    Send(new Writer((int)code).U8(result).I32(item != null ? item.mItemIndex : 0).I32(item != null ? item.mType : 0)
-                        .I32(item != null ? item.mID : 0));
+                    Send(new Writer((int)code).U8(result).I32(stone != null ? stone.mItemIndex : 0).I32(14).I32(stone != null ? stone.mID : 0));
                     return true;
                 }
                 case Code.GetStoneComposeInfo:
@@ -512,7 +602,7 @@ namespace GameServer
                 }
                 case Code.ComposeStone:
                 {
-                    // Stones of one kind make one stone of the next ID of the stone table.
+                    // Stones of one kind make one stone of the next row of the stone table.
                     int count = r.I32();
                     List<Item> stones = new List<Item>();
                     for (int i = 0; i < count; ++i)
@@ -523,10 +613,11 @@ namespace GameServer
                             stones.Add(stone);
                         }
                     }
-                    int id = stones.Count > 0 ? stones[0].mID + 1 : 0;
+                    Dictionary<string, string> next = stones.Count > 0 ? mTables.NextRow(14, stones[0].mID, false) : null;
+                    int id = Tables.Int(next, "ID");
                     int result = 1;
                     Item made = null;
-                    if (stones.Count == 0 || mTables.Item(14, id) == null)
+                    if (next == null)
                     {
                         result = 3;
                     }

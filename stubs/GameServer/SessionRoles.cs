@@ -6,7 +6,7 @@ namespace GameServer
     internal partial class Session
     {
         private const int RECRUIT_MONEY = 1000, MAX_ROLES = 8, SKILL_SOPHISTICATE = 100, TRAIN_SOPHISTICATE = 10,
-            TRAIN_GOLD = 2, TRAIN_MAX = 100, DESTINY_UPGRADE_FRAGMENTS = 10, CTRAIN_MONEY = 100;
+            TRAIN_GOLD = 2, TRAIN_MAX = 100, CTRAIN_MONEY = 100;
 
         private bool HandleRoles(Code code, Reader r)
         {
@@ -438,30 +438,35 @@ namespace GameServer
                     return true;
                 case Code.ComposeDestiny:
                 {
-                    // Draws the next destiny of the destiny table into the draw list (bag 1).
+                    // Draws the destiny of the step (0-4, 4 is 武曲) from the destiny table's level-one
+                    // rows into the draw list (bag 1), one item each (destinies never stack).
                     int money = DestinyMoney();
                     int result = a.mMoney < money ? 2 : a.FreePosition(a.mDestinyDraw) < 0 ? 0 : 1;
                     int itemID = 0;
                     if (result == 1)
                     {
-                        List<Dictionary<string, string>> rows = mTables.mItems[7];
-                        itemID = rows.Count > 0 ? Tables.Int(rows[(a.mDestinyStep - 1) % rows.Count], "ID") : 1;
+                        List<Dictionary<string, string>> rows = mTables.mItems[7].FindAll(row => row["Name"] != string.Empty && mTables.Item(7, Tables.Int(row, "ID") - 10) == null);
+                        itemID = Tables.Int(rows[a.mDestinyStep % rows.Count], "ID");
                         Change(MAT_MONEY, ref a.mMoney, -money);
-                        a.AddItem(a.mDestinyDraw, 7, itemID, 1);
-                        a.mDestinyStep = a.mDestinyStep % 5 + 1;
+                        int position = a.FreePosition(a.mDestinyDraw);
+                        a.mDestinyDraw[position] = new Item(a.mNextItemIndex++, position, 7, itemID, 1);
+                        a.mDestinyStep = (a.mDestinyStep + 1) % 5;
                     }
                     Send(new Writer((int)code).U8(result).I32(itemID).I32(a.mDestinyStep).I32(DestinyMoney()));
                     return true;
                 }
                 case Code.PickupDestiny:
                 {
+                    // Index -1 picks up every drawn destiny of the option's quality (PickupDestinyOption:
+                    // 0 all, 1-3 green, blue, purple: quality option + 1); another index that one only.
                     int itemIdx = r.I32();
-                    bool all = r.U8() == 0;
+                    int option = r.U8();
                     bool ok = false;
                     foreach (Item item in new List<Item>(a.mDestinyDraw.Values))
                     {
                         int position = a.FreePosition(a.mDestinyBag);
-                        if ((all || item.mItemIndex == itemIdx) && position >= 0)
+                        bool picked = itemIdx == -1 ? option == 0 || Tables.Int(mTables.Item(7, item.mID), "Quality") == option + 1 : item.mItemIndex == itemIdx;
+                        if (picked && position >= 0)
                         {
                             a.mDestinyDraw.Remove(item.mPosition);
                             item.mPosition = position;
@@ -510,11 +515,23 @@ namespace GameServer
                 }
                 case Code.UpgradeDestiny:
                 {
+                    // The destiny (bag or worn) becomes its next level (the row of its name 10 IDs on) for
+                    // its BuyPrice in star power (the tip's 升级消耗). DestinyUpgradeResult: 1 ok, 2 star
+                    // power, 5 max level; 0 no such destiny.
                     int itemIdx = r.I32();
-                    int result = a.mDestinyFragment < DESTINY_UPGRADE_FRAGMENTS ? 2 : 1;
+                    Item item = Account.FindIn(a.mDestinyBag, itemIdx);
+                    foreach (Role role in a.mRoles)
+                    {
+                        item = item ?? Account.FindIn(role.mDestiny, itemIdx);
+                    }
+                    Dictionary<string, string> row = item != null ? mTables.Item(7, item.mID) : null;
+                    Dictionary<string, string> next = row != null ? mTables.Item(7, item.mID + 10) : null;
+                    int cost = Tables.Int(row, "BuyPrice");
+                    int result = row == null ? 0 : next == null || next["Name"] != row["Name"] ? 5 : a.mDestinyFragment < cost ? 2 : 1;
                     if (result == 1)
                     {
-                        Change(MAT_FRAGMENTS, ref a.mDestinyFragment, -DESTINY_UPGRADE_FRAGMENTS);
+                        Change(MAT_FRAGMENTS, ref a.mDestinyFragment, -cost);
+                        item.mID = Tables.Int(next, "ID");
                     }
                     Send(new Writer((int)code).U8(result).I32(itemIdx));
                     return true;
@@ -602,7 +619,7 @@ namespace GameServer
 
         private int DestinyMoney()
         {
-            return 1000 * mAccount.mDestinyStep;
+            return 1000 * (mAccount.mDestinyStep + 1);
         }
     }
 }

@@ -8,14 +8,14 @@ namespace GameServer
     {
         // The client's daily activities: how many times each counts (DailyAwardInfo.g_dailyActionNumber).
         private static readonly int[] DAILY_MAX = { 20, 20, 1, 2, 2, 2, 1, 5, 5, 2, 2, 5, 1, 5, 1, 1, 1, 1, 10, 2 };
-        private const int LOGIN_AWARD_DAYS = 7, GOAL_LEVEL = 10, GOAL_MONEY = 1000;
+        private const int LOGIN_AWARD_DAYS = 7, GOAL_LEVEL = 10, GOAL_MONEY = 1000, MAGIC_GOODS = 6;
         // The VIP gift board (ServerInfoType 3): VIP and single top-up gifts, items as [type, id, num].
         private const string VIP_BOARD = "{\"Vip\":[{\"Title\":\"VIP1\",\"Description\":\"充值成为VIP1之后，可以获得：额外400元宝\",\"Items\":[]}]," +
             "\"Single\":[{\"Title\":\"1000元宝\",\"Description\":\"单次充值1000元宝以上，还能获得：额外100元宝\",\"Items\":[]}]}";
 
         /// <summary>
         /// Answers by name. Not answered (no reply any job needs or no data in res/): the nine
-        /// tasks (C2S_Nine*), the magic-shop refresh and buy, boss fight "Join", heroes-fight
+        /// tasks (C2S_Nine*), a magic-shop buy or free item that fails, boss fight "Join", heroes-fight
         /// souls, boss fights, friend PK.
         /// </summary>
         private void HandleText(List<object> v)
@@ -216,8 +216,58 @@ namespace GameServer
                         .Add(0).Add(0).Add(0).Add(0).Add(a.mRoles.Count).Add(a.mRoles.Count).Add(string.Empty).Add(0).Add(0).Add(0));
                     break;
                 case "C2S_OpenMagicShop":
-                    // No magic-shop goods in res/: the shop opens empty, with no free item (-1).
-                    Send(new Text("S2C_MagicShopInfo").Add(GOLD_PRICE).Add(1).Add(10).Add(0).Add(3600).Add(0).Add(-1));
+                    if (a.mMagicGoods == null)
+                    {
+                        StockMagicShop();
+                    }
+                    SendMagicShop("S2C_MagicShopInfo", true);
+                    break;
+                case "C2S_RefreshMagicShop":
+                    // A free refresh while any is left, else one for GOLD_PRICE gold while any is left.
+                    if (a.mMagicFreeRefresh > 0 || (a.mMagicGoldRefresh > 0 && a.mGoldMoney >= GOLD_PRICE))
+                    {
+                        if (a.mMagicFreeRefresh > 0)
+                        {
+                            a.mMagicFreeRefresh--;
+                        }
+                        else
+                        {
+                            a.mMagicGoldRefresh--;
+                            Change(MAT_GOLD, ref a.mGoldMoney, -GOLD_PRICE);
+                        }
+                        StockMagicShop();
+                    }
+                    SendMagicShop("S2C_ShopRefreshInfo", false);
+                    SendMagicShop("S2C_MagicShopInfo", true);
+                    break;
+                case "C2S_MagicShopBuyItem":
+                {
+                    // Goods: reward index, reward id, kind (20 item), item type, item id, count, money
+                    // (1 silver, 2 gold), price. A bought good leaves the list; the reply names it.
+                    int[] good = a.mMagicGoods != null ? a.mMagicGoods.Find(g => g[0] == (int)v[1] && g[1] == (int)v[2]) : null;
+                    int paid = good == null ? 0 : good[6] == 2 ? a.mGoldMoney : a.mMoney;
+                    if (good != null && paid >= good[7] && a.AddItem(a.mBags[0], good[3], good[4], good[5]) != null)
+                    {
+                        if (good[6] == 2)
+                        {
+                            Change(MAT_GOLD, ref a.mGoldMoney, -good[7]);
+                        }
+                        else
+                        {
+                            Change(MAT_MONEY, ref a.mMoney, -good[7]);
+                        }
+                        a.mMagicGoods.Remove(good);
+                        Send(new Text("S2C_BuyedMagicItem").Add(good[0]));
+                    }
+                    break;
+                }
+                case "C2S_GetFreeItem":
+                    // The day's free good goes to the bag once; the reply's -1 marks it taken.
+                    if (a.mMagicFree != null && a.AddItem(a.mBags[0], a.mMagicFree[1], a.mMagicFree[2], a.mMagicFree[3]) != null)
+                    {
+                        a.mMagicFree = null;
+                        Send(new Text("S2C_BuyedMagicItem").Add(-1));
+                    }
                     break;
                 case "C2S_GetSkyTempleInfo":
                     // Halls count from 0 (10: the layer is passed); no mysterious hall (-1).
@@ -326,6 +376,66 @@ namespace GameServer
                 t.Add(learner ?? string.Empty).Add(m != null ? m.mJob : 0).Add(m != null ? m.mGender : 0);
             }
             return t;
+        }
+
+        /// <summary>
+        /// Stocks the magic shop with MAGIC_GOODS level-one goods of the item tables with a price
+        /// (gold where they have a gold price), taken in table order from where the last stock
+        /// ended, and the first of them once more as the free good.
+        /// </summary>
+        private void StockMagicShop()
+        {
+            Account a = mAccount;
+            List<int[]> all = new List<int[]>();
+            for (int type = 0; type < mTables.mItems.Length; ++type)
+            {
+                foreach (Dictionary<string, string> row in mTables.mItems[type])
+                {
+                    int gold = Tables.Int(row, "BuyGoldPrice");
+                    int price = gold > 0 ? gold : Tables.Int(row, "BuyPrice");
+                    if (price > 0)
+                    {
+                        all.Add(new int[] { 0, 0, 20, type, Tables.Int(row, "ID"), 1, gold > 0 ? 2 : 1, price });
+                    }
+                }
+            }
+            a.mMagicGoods = new List<int[]>();
+            for (int i = 0; i < MAGIC_GOODS && all.Count > 0; ++i)
+            {
+                int[] good = all[a.mMagicStock++ % all.Count];
+                a.mMagicGoods.Add(new int[] { i, good[3] * 100000 + good[4], good[2], good[3], good[4], good[5], good[6], good[7] });
+            }
+            a.mMagicFree = a.mMagicGoods.Count > 0 ? new int[] { 20, a.mMagicGoods[0][3], a.mMagicGoods[0][4], 1 } : null;
+        }
+
+        /// <summary>
+        /// S2C_MagicShopInfo / S2C_ShopRefreshInfo: refresh price, free and gold refreshes left, goods
+        /// count, seconds to the next refresh and to closing; with goods, each good and the free one
+        /// (-1: none).
+        /// </summary>
+        private void SendMagicShop(string name, bool goods)
+        {
+            Account a = mAccount;
+            Text t = new Text(name).Add(GOLD_PRICE).Add(a.mMagicFreeRefresh).Add(a.mMagicGoldRefresh).Add(a.mMagicGoods.Count).Add(3600).Add(0);
+            if (goods)
+            {
+                foreach (int[] good in a.mMagicGoods)
+                {
+                    foreach (int value in good)
+                    {
+                        t.Add(value);
+                    }
+                }
+                t.Add(a.mMagicFree != null ? 1 : -1);
+                if (a.mMagicFree != null)
+                {
+                    foreach (int value in a.mMagicFree)
+                    {
+                        t.Add(value);
+                    }
+                }
+            }
+            Send(t);
         }
     }
 }

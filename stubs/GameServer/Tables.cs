@@ -104,6 +104,48 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The ID of the first row of an item table (its first item at its first level), or 0.
+        /// </summary>
+        public int FirstID(int type)
+        {
+            return type >= 0 && type < mItems.Length && mItems[type].Count > 0 ? Int(mItems[type][0], "ID") : 0;
+        }
+
+        /// <summary>
+        /// The row after (type, id) in its table; with otherName, the first later row of another
+        /// name (the next item, past the levels of this one). Null at the end.
+        /// </summary>
+        public Dictionary<string, string> NextRow(int type, int id, bool otherName)
+        {
+            Dictionary<string, string> row = Item(type, id);
+            if (row == null)
+            {
+                return null;
+            }
+            List<Dictionary<string, string>> rows = mItems[type];
+            for (int i = rows.IndexOf(row) + 1; i < rows.Count; ++i)
+            {
+                if (!otherName || rows[i]["Name"] != row["Name"])
+                {
+                    return rows[i];
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// An equipment's row at strengthen level (StrengthenTime) time: equipment and stone IDs are
+        /// coded 1LLSS (LL the level limitation, which the client reads as the cloth level and
+        /// stone colour, SS the strengthen level), so the levels of one item differ in SS only.
+        /// </summary>
+        public Dictionary<string, string> AtStrengthen(int type, int id, int time)
+        {
+            Dictionary<string, string> row = Item(type, id);
+            Dictionary<string, string> at = row != null && time > 0 && time < 100 ? Item(type, id - id % 100 + time) : null;
+            return at != null && at["Name"] == row["Name"] ? at : null;
+        }
+
+        /// <summary>
         /// The city map a new role starts on: the first map with talk NPCs (the login and
         /// create-role maps have none).
         /// </summary>

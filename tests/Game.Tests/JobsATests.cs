@@ -37,7 +37,7 @@ namespace Game.Tests
             MessageBoxManager.Instance.mNotes.Clear();
             game.Click("addtili");
             Assert.True(game.RunUntil(() => Noted("购买体力成功！"), 5), game.Show());
-            Assert.True(game.RunUntil(() => hud.mActLabel.text == (vitality + 20) + "/200", 5), game.Show());
+            Assert.True(game.RunUntil(() => hud.mActLabel.text == (vitality + 40) + "/200", 5), game.Show());
         }
 
         [Fact]

@@ -156,24 +156,24 @@ namespace Game.Tests
             MobRoleUI role = OpenRoleWindow(game);
             Assert.True(game.RunUntil(() => role.mItems != null, 10));
             Assert.Equal(36, role.mItems.mItemNum);
-            Item weapon = BagItem(0, 1);
+            Item weapon = BagItem(0, 10101);
             Assert.NotNull(weapon);
 
-            Tip(game, "0_1_" + weapon.mItemIndex, MobTipsUI.ItemRoom.IR_BAG);
+            Tip(game, "0_10101_" + weapon.mItemIndex, MobTipsUI.ItemRoom.IR_BAG);
             game.Click("0equipbtn");
             Assert.True(game.RunUntil(() => Noted("装备成功！") && Worn(0) != null, 10), game.Show());
             Assert.Null(game.Window<MobTipsUI>("MobTipsUI"));
-            Assert.True(game.RunUntil(() => BagItem(0, 1) == null, 10));
+            Assert.True(game.RunUntil(() => BagItem(0, 10101) == null, 10));
         }
 
         [Fact]
         public void RoleWindowRefusals()
         {
             GameFixture game = Home();
-            Wear(game, 0, 1);
+            Wear(game, 0, 10101);
             OpenRoleWindow(game);
             // Level 1: no unequipping (from level 5) and no shop (from level 7).
-            Tip(game, "0_1_0", MobTipsUI.ItemRoom.IR_EQUIPED);
+            Tip(game, "0_10101_0", MobTipsUI.ItemRoom.IR_EQUIPED);
             game.Click("1unequipbtn");
             Assert.True(Noted("等级不足4级，无法卸下装备"));
             Assert.NotNull(Worn(0));
@@ -224,7 +224,7 @@ namespace Game.Tests
         public void StrengthenCostsSilver()
         {
             GameFixture game = Home();
-            Wear(game, 0, 1);
+            Wear(game, 0, 10101);
             game.Click("2Enhance");
             Assert.True(game.RunUntil(() => game.Window<MobStrengthUI>("MobStrengthUI") != null, 10), game.Show());
             MobStrengthUI ui = game.Window<MobStrengthUI>("MobStrengthUI");
@@ -233,18 +233,23 @@ namespace Game.Tests
             game.Click("btn_qianghua");
             Assert.True(game.RunUntil(() => Me.mMoney == money - 100 && UIManager.Instance.mCanStrengthItem, 10), game.Show());
             Assert.Equal("[daeaee]银币：" + Me.mMoney + "[-]", ui.mLabel_RoleMoney.text);
+            // The sword is at its next level (一阶2星, attack 33), the window shows the one after, and the
+            // cooldown has grown.
+            Assert.True(game.RunUntil(() => Worn(0).mID == 10102 && ui.mLabel_SelEquipDesc.text.Contains("+36(+3)"), 10), game.Show());
+            GameClient.Instance.getStrengthenItemColddown();
+            Assert.True(game.RunUntil(() => UIStrengthManager.Instance.mCDTime > 0, 10));
         }
 
         [Fact]
         public void CombineNeedsMaterialThenMakesTheNextItem()
         {
             GameFixture game = Home();
-            RoleEquipment charm = Wear(game, 5, 1);
+            RoleEquipment charm = Wear(game, 5, 10101);
             OpenRoleWindow(game);
             // What a click on the equipped slot does: ask for the combine info, show the tip.
             UIManager.Instance.mCurCombinePlayerIndex = MainRole.mRoleIndex;
             UIManager.Instance.mCurCombinePlayerRoleID = MainRole.mRoleID;
-            MobTipsUI tip = Tip(game, "5_1_5", MobTipsUI.ItemRoom.IR_EQUIPED);
+            MobTipsUI tip = Tip(game, "5_10101_5", MobTipsUI.ItemRoom.IR_EQUIPED);
             GameClient.Instance.getCombineItemInfo(charm.mItemIndex, -1);
             Assert.True(game.RunUntil(() => tip.mTipItemRoom == MobTipsUI.ItemRoom.IR_EQUIPEDCANLVUP, 10), game.Show());
             game.Click("3combinebtn");
@@ -264,7 +269,7 @@ namespace Game.Tests
             }
             game.Click("comBtn");
             Assert.True(game.RunUntil(() => Noted("恭喜您成功合成了护身符！") && game.Window<MobCombineUI>("MobCombineUI") == null, 10), game.Show());
-            Assert.True(game.RunUntil(() => Worn(5) != null && Worn(5).mID == 2, 10));
+            Assert.True(game.RunUntil(() => Worn(5) != null && Worn(5).mID == 11511, 10));
         }
 
         [Fact]
@@ -302,13 +307,12 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => ui.mLabelCd.text == "00:00:00", 10), game.Show());
             // Both replies of the refresh are in before the rows are keyed for a click.
             game.Frames(0.5);
-            // The role skill's upgrade button (under the row's "lvlup"); every skill of res/ is at its top level.
+            // The role skill's upgrade button (under the row's "lvlup"); the skill goes to its next level of res/.
             UnityEngine.GameObject btn = ui.mRoleSkill.transform.FindChild("lvlup").FindChild("btnlvlup").gameObject;
             int sophisticate = Me.mSophisticate;
             ui.gameObject.SendMessage("OnGetChildrenMessage", btn);
-            Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), game.Show());
+            Assert.True(game.RunUntil(() => Noted("升级成功！") && Me.mSophisticate == sophisticate - 100, 10), game.Show());
             Assert.True(UIManager.Instance.mCanUpgradeKeji);
-            Assert.Equal(sophisticate, Me.mSophisticate);
         }
     }
 }

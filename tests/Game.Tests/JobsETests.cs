@@ -1,3 +1,4 @@
+using System;
 using ObneTra;
 using Xunit;
 
@@ -75,19 +76,30 @@ namespace Game.Tests
             Assert.Matches(@"^\[e5f3f2\]打坐剩余时间:\[-\]\d\d:\d\d:\d\d$", ui.labelCount.text);
             Assert.Contains("消耗[-][ff7f32]10元宝", ui.labelCost.text);
 
-            // Each speed-up costs 10 gold and one of the day's speed-ups; with none left the window refuses.
+            // Each speed-up costs 10 gold and one of the day's speed-ups and gives the role 100 experience
+            // (level N needs N * 100); with none left the window refuses.
+            Func<int> experience = () => 50 * GameClient.Instance.MyMainRole.mLevel * (GameClient.Instance.MyMainRole.mLevel - 1)
+                + GameClient.Instance.MyMainRole.mCurExperience;
             int count = int.Parse(ui.labelCost.text.Substring(ui.labelCost.text.LastIndexOf(']') + 1).Split('/')[0]);
             for (; count > 0; --count)
             {
                 int gold = GameClient.Instance.MyAccount.mGoldMoney;
+                int before = experience();
                 MessageBoxManager.Instance.mNotes.Clear();
                 game.Click("btnspeed");
                 Assert.True(Note(game, "购买成功！"), game.Show());
-                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mGoldMoney == gold - 10, 5));
+                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mGoldMoney == gold - 10
+                    && experience() >= before + 100, 5), game.Show());
+                // A level-up's window goes on top; the player closes it.
+                UIManager.Instance.CloseUi("MobLevelUpUI");
                 Assert.True(game.RunUntil(() => ui.labelCost.text.EndsWith("[e5f3f2]今天加速次数已用尽") || ui.labelCost.text.EndsWith((count - 1) + "/3"), 5), ui.labelCost.text);
             }
             game.Click("btnspeed");
             Assert.True(Note(game, "没有剩余加速次数了！"), game.Show());
+            // The other jobs of this game start at level 1 (the push opens the level-up window).
+            game.Server.SetLevel("jobs", 1);
+            Assert.True(game.RunUntil(() => game.Window<MobLevelUpUI>("MobLevelUpUI") != null, 5));
+            UIManager.Instance.CloseUi("MobLevelUpUI");
         }
 
         [Fact]

@@ -179,7 +179,9 @@ namespace Game.Tests
                 int money = Me.mMoney;
                 int gold = Me.mGoldMoney;
                 game.Click("buyBtn");
-                Assert.True(Note(game, "购买银币成功！"), game.Show());
+                // A purchase may be a critical one, with its own note.
+                Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("购买银币成功！")
+                    || MessageBoxManager.Instance.mNotes.Contains("天降奇财，招财获得多倍奖励。"), 5), game.Show());
                 Assert.True(game.RunUntil(() => Me.mMoney > money && Me.mGoldMoney < gold, 5), game.Show());
             });
         }
