@@ -167,6 +167,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WornClothGivesTheModelItsLevel()
+        {
+            GameFixture game = Home();
+            // 布衣 (level 1): the coded ID's second and third digits are the cloth level.
+            Wear(game, 1, 10101);
+            Assert.Equal("01", GameClient.Instance.getRoleClothLevel());
+        }
+
+        [Fact]
         public void RoleWindowRefusals()
         {
             GameFixture game = Home();
