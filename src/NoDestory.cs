@@ -47,6 +47,7 @@ public class NoDestory : MonoBehaviour
             case "itemmaterial": ItemTable.Instance.loadItemTable((int)ItemType.IT_Material, text); break;
             case "itemgift": ItemTable.Instance.loadItemTable((int)ItemType.IT_Gift, text); break;
             case "itemstone": ItemTable.Instance.loadItemTable((int)ItemType.IT_Stone, text); break;
+            case "itemmoney": ItemTable.Instance.loadItemTable((int)EntityType.ENTITY_MONEY, text); break;
             case "formations": FormationTable.Instance.loadFormationTable(text); break;
             case "formationupgrade": FormationUpgradeTable.Instance.loadFormationUpgradeTable(text); break;
             case "talknpc": TalkNpcTable.Instance.loadTalkNpcTable(text); break;

@@ -47,6 +47,7 @@ namespace ObneTra
             m_sCfgList.Add("settings/items/itemmaterial.unity3D");
             m_sCfgList.Add("settings/items/itemgift.unity3D");
             m_sCfgList.Add("settings/items/itemstone.unity3D");
+            m_sCfgList.Add("settings/items/itemmoney.unity3D");
             m_sCfgList.Add("settings/formations.unity3D");
             m_sCfgList.Add("settings/formationupgrade.unity3D");
             m_sCfgList.Add("settings/talknpc.unity3D");
