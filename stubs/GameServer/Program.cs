@@ -6,7 +6,8 @@
 // in-process with GameServer.Server (Start(httpPort, gamePort, resDir), port 0 = a free port).
 // Requests with no reply: Logout, DropItem, GetSceneList, GetMapInfo (the client has no reply for
 // them) and the text requests listed in SessionText.cs; there is one task (SessionWorld.cs, TASK_*).
-//   dotnet run --project stubs/GameServer -- --http-port 8880 --game-port 8888 --res res
+//   dotnet run --project stubs/GameServer -- --http-port 8880 --game-port 8888 --res res [--level N]
+// --level N: the main role of each account created starts at level N (default 1).
 using System;
 using System.Threading;
 
@@ -19,6 +20,7 @@ namespace GameServer
             int httpPort = 8880;
             int gamePort = 8888;
             string resDir = "res";
+            int level = 1;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -32,9 +34,13 @@ namespace GameServer
                     case "--res":
                         resDir = args[i + 1];
                         break;
+                    case "--level":
+                        level = int.Parse(args[i + 1]);
+                        break;
                 }
             }
             Server server = new Server();
+            server.Level = level;
             server.Start(httpPort, gamePort, resDir);
             Console.WriteLine("GameServer stand-in: http on 127.0.0.1:" + server.HttpPort + ", game on 127.0.0.1:" + server.GamePort +
                 ", res " + server.ResDir);

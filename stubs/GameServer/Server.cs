@@ -21,6 +21,8 @@ namespace GameServer
         internal World World;
         // Seconds between the pings the server sends each connection.
         public int PingSeconds = 30;
+        // The level the main role of each account created from now on starts at (--level).
+        public int Level = 1;
 
         private Http mHttp;
         private TcpListener mListener;

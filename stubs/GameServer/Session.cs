@@ -236,6 +236,7 @@ namespace GameServer
             a.mGender = gender;
             Dictionary<string, string> row = Tables.Find(mTables.mRoles, "Job", job);
             a.mRoles.Add(new Role(0, 0, job, row ?? (mTables.mRoles.Count > 0 ? mTables.mRoles[0] : null)));
+            a.MainRole.mLevel = mServer.Level;
             Dictionary<string, string> map = mTables.CityMap();
             a.mMapID = Tables.Int(map, "ID");
             a.mMapX = Tables.Int(map, "StartX");
