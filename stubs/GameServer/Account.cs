@@ -53,6 +53,8 @@ namespace GameServer
         // Arena records: other side's name → (time, attacked, won, rank after).
         public List<KeyValuePair<string, int[]>> mArenaRecords = new List<KeyValuePair<string, int[]>>();
         public int mArenaBestRank;
+        // When the cooldown after the last arena fight ends (cleared by its gold purchase).
+        public System.DateTime mArenaColddownEnd;
         public List<int> mPassiveSkills = new List<int>();
         // Role index → the command, blood, wise a CTrain offers until it is applied.
         public Dictionary<int, int[]> mCTrainPending = new Dictionary<int, int[]>();

@@ -5,7 +5,8 @@
 // not the game's server and has no game rules beyond what a reply needs. Tests start it
 // in-process with GameServer.Server (Start(httpPort, gamePort, resDir), port 0 = a free port).
 // Requests with no reply: Logout, DropItem, GetSceneList, GetMapInfo (the client has no reply for
-// them) and the text requests listed in SessionText.cs; there is one task (SessionWorld.cs, TASK_*).
+// them) and the text requests listed in SessionText.cs; there is one task and a level-locked next one
+// (SessionWorld.cs, TASK_*).
 //   dotnet run --project stubs/GameServer -- --http-port 8880 --game-port 8888 --res res [--level N]
 // --level N: the main role of each account created starts at level N (default 1).
 using System;

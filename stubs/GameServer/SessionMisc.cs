@@ -124,7 +124,7 @@ namespace GameServer
         /// UseGoldMoneyTarget: 1 vitality +20, 2 money +1000, 3 practice, 5 destiny step to the
         /// top, 6 hero dungeon reset, 7 arena cooldown, 8 one arena point; each costs 10 gold.
         /// UseGoldMoneyResult: 1 ok, 3 not enough gold, 4 no purchases left today (1, 2, 3), 5 invalid
-        /// (4 bag slots: the bag is fixed).
+        /// (4 bag slots: the bag is fixed; 7 with no cooldown).
         /// </summary>
         private int UseGoldMoney(int target)
         {
@@ -136,6 +136,10 @@ namespace GameServer
             if ((target == 1 && a.mBuyVitalityNum <= 0) || (target == 2 && a.mBuyMoneyNum <= 0) || (target == 3 && a.mBuyPracticeNum <= 0))
             {
                 return 4;
+            }
+            if (target == 7 && ArenaColddownLeft(a) == 0)
+            {
+                return 5;
             }
             if (a.mGoldMoney < GOLD_PRICE)
             {
@@ -157,6 +161,9 @@ namespace GameServer
                     break;
                 case 5:
                     a.mDestinyStep = 5;
+                    break;
+                case 7:
+                    a.mArenaColddownEnd = DateTime.MinValue;
                     break;
                 case 8:
                     Change(MAT_ARENA_POINT, ref a.mArenaPoint, 1);

@@ -66,14 +66,16 @@ namespace GameServer
                     return true;
                 case Code.PickupManorProductivity:
                 {
-                    // PickupManorProductivityResult: 1 ok, 2 the production run is not finished.
+                    // PickupManorProductivityResult: 1 ok, 2 the production run is not finished. The
+                    // pickup is on the manor of the player asked for (a friend's is helped).
                     int playerIndex = r.I32();
                     int type = r.U8();
-                    int got = type < 3 && ManorTimeLeft(type) == 0 ? ManorProductivity(type) : 0;
+                    Account m = ManorOwner(playerIndex);
+                    int got = type < 3 && ManorTimeLeft(m, type) == 0 ? ManorProductivity(m, type) : 0;
                     if (got > 0)
                     {
-                        a.mManorStock[type] = Math.Min(ManorCapacity(type), a.mManorStock[type] + got);
-                        a.mManorTime[type] = DateTime.Now;
+                        m.mManorStock[type] = Math.Min(ManorCapacity(m, type), m.mManorStock[type] + got);
+                        m.mManorTime[type] = DateTime.Now;
                     }
                     Send(new Writer((int)code).U8(type).U8(got > 0 ? 1 : 2).I32(playerIndex).I32(got));
                     return true;
@@ -175,50 +177,69 @@ namespace GameServer
 
         // ---- manor ----
 
-        private int ManorCapacity(int type)
+        private static int ManorCapacity(Account m, int type)
         {
-            return mAccount.mManorLevel[type] * 500;
+            return m.mManorLevel[type] * 500;
         }
 
-        private int ManorLimit(int type)
+        private static int ManorLimit(Account m, int type)
         {
-            return mAccount.mManorLevel[type] * 100;
+            return m.mManorLevel[type] * 100;
         }
 
         /// <summary>
         /// What a manor has produced since its last pickup: level × 10 a minute, up to level × 100.
         /// </summary>
-        private int ManorProductivity(int type)
+        private static int ManorProductivity(Account m, int type)
         {
-            int minutes = (int)(DateTime.Now - mAccount.mManorTime[type]).TotalMinutes;
-            return Math.Min(ManorLimit(type), minutes * mAccount.mManorLevel[type] * 10);
+            int minutes = (int)(DateTime.Now - m.mManorTime[type]).TotalMinutes;
+            return Math.Min(ManorLimit(m, type), minutes * m.mManorLevel[type] * 10);
         }
 
         /// <summary>
         /// Seconds until the production run is full (ManorProductivity reaches the limit).
         /// </summary>
-        private int ManorTimeLeft(int type)
+        private static int ManorTimeLeft(Account m, int type)
         {
-            return Math.Max(0, 600 - (int)(DateTime.Now - mAccount.mManorTime[type]).TotalSeconds);
+            return Math.Max(0, 600 - (int)(DateTime.Now - m.mManorTime[type]).TotalSeconds);
         }
 
+        /// <summary>
+        /// The account whose manor a request names: that player when it is a created account, else
+        /// the asker.
+        /// </summary>
+        private Account ManorOwner(int playerIndex)
+        {
+            Account m = mWorld.FindByIndex(playerIndex);
+            return m != null && m.mCreated ? m : mAccount;
+        }
+
+        /// <summary>
+        /// ManorSystemInfo of the manor's owner (the asker's own, or the friend's asked for); the
+        /// friend list only with one's own.
+        /// </summary>
         private void SendManorInfo(int playerIndex)
         {
-            Account a = mAccount;
-            bool self = playerIndex == a.mPlayerIndex || mWorld.FindByIndex(playerIndex) == null;
-            Writer w = new Writer((int)Code.GetManorInfo).Bool(true).Bool(self).I32(a.mPlayerIndex).I16(0).I16(5)
-                .I32(a.mFriends.Count).I32(FRIEND_MAX).I32(0).I32(0);
+            Account m = ManorOwner(playerIndex);
+            bool self = m == mAccount;
+            int online = 0;
+            foreach (string name in m.mFriends)
+            {
+                online += mWorld.Online(mWorld.FindByName(name)) != null ? 1 : 0;
+            }
+            Writer w = new Writer((int)Code.GetManorInfo).Bool(true).Bool(self).I32(m.mPlayerIndex).I16(0).I16(5)
+                .I32(m.mFriends.Count).I32(FRIEND_MAX).I32(online).I32(0);
             for (int type = 0; type < 3; ++type)
             {
-                int level = a.mManorLevel[type];
-                w.U8(type).I16(level).I32(ManorProductivity(type)).I32(ManorLimit(type)).I32(level * 10).I32(60)
-                    .I32(a.mManorStock[type]).I32(ManorCapacity(type)).I32(0).I32(level * 1000).I32(level * 10).I32(10).I32(ManorTimeLeft(type))
+                int level = m.mManorLevel[type];
+                w.U8(type).I16(level).I32(ManorProductivity(m, type)).I32(ManorLimit(m, type)).I32(level * 10).I32(60)
+                    .I32(m.mManorStock[type]).I32(ManorCapacity(m, type)).I32(0).I32(level * 1000).I32(level * 10).I32(10).I32(ManorTimeLeft(m, type))
                     .I32((level + 1) * 100).I32((level + 1) * 10).I32(60).I32((level + 1) * 500).I32(10).I32(10).I32(15).I32(20).I32(0);
             }
-            w.Bool(true).I16(a.mManorTradingLevel).I32(1000).I32(0).I32(0).I32(0).I32(10).I32(0).I32(a.mManorTradingLevel * 1000).I32(10);
+            w.Bool(true).I16(m.mManorTradingLevel).I32(1000).I32(0).I32(0).I32(0).I32(10).I32(0).I32(m.mManorTradingLevel * 1000).I32(10);
             if (self)
             {
-                foreach (string name in a.mFriends)
+                foreach (string name in m.mFriends)
                 {
                     Account f = mWorld.FindByName(name);
                     w.Name(f.mName).U8(0).Bool(mWorld.Online(f) != null).Bool(false).I32(f.mPlayerIndex);

@@ -16,7 +16,7 @@ namespace GameServer
         /// <summary>
         /// Answers by name. Not answered (no reply any job needs or no data in res/): the nine
         /// tasks (C2S_Nine*), the magic-shop refresh and buy, boss fight "Join", heroes-fight
-        /// souls, boss fights, friend PK.
+        /// souls, boss fights.
         /// </summary>
         private void HandleText(List<object> v)
         {
@@ -298,6 +298,24 @@ namespace GameServer
                 case "C2S_FightSTMysterious":
                     Send(new Text("S2C_FightSTMysterious").Add("FightMysterious").Add(-1));
                     break;
+                case "C2S_PK_Friend":
+                {
+                    // A spar with a friend costs level × 25 + 100 sophisticate (the count the client
+                    // shows); the asker wins and the fight is pushed to be shown (S2C_ShowFightResult).
+                    string friend = (string)v[1];
+                    Account f = a.mFriends.Contains(friend) ? mWorld.FindByName(friend) : null;
+                    int cost = a.Level * 25 + 100;
+                    if (f == null || a.mSophisticate < cost)
+                    {
+                        Send(ChatLine(a, CHAT_MSG, 0, string.Empty, f == null ? "未找到你要切磋的好友" : "阅历不足"));
+                        break;
+                    }
+                    Change(MAT_SOPHISTICATE, ref a.mSophisticate, -cost);
+                    Writer w = new Writer((int)Code.S2C_ShowFightResult).I32(a.mMapID).Name(string.Empty);
+                    WriteFight(w, a.mName, TeamOf(a), f.mName, TeamOf(f), true);
+                    Send(w);
+                    break;
+                }
                 case "C2S_GetRefreshUseGoldMoney":
                     Send(new Text("S2C_GetRefreshUseGoldMoney").Add("GoldMoney").Add(1).Add(1).Add(GOLD_PRICE));
                     break;

@@ -246,11 +246,16 @@ namespace GameServer
         // The stand-in's one task: accepted from and handed in to talk NPC 1, done by clearing dungeon 1001.
         private const int TASK_ID = 1, TASK_NPC = 1, TASK_DUNGEON = 1001, TASK_MONEY = 500, TASK_EXPERIENCE = 100;
         private const string TASK_NAME = "海盗来袭";
+        // The task after it, from the same NPC, needs NEXT_TASK_LEVEL; the stand-in only tells it
+        // while the main role is below that level (it has no play of its own).
+        private const int NEXT_TASK_ID = 2, NEXT_TASK_LEVEL = 5;
+        private const string NEXT_TASK_NAME = "海盗余党";
 
         /// <summary>
         /// Tells the client where the task stands: can accept (S2C_NotifyTaskCanAccept), accepted
         /// (S2C_NotifyTaskAccepted and the trace link to the dungeon) or completed (also
-        /// S2C_NotifyTaskCompleted, the trace links back to the NPC); nothing once handed in.
+        /// S2C_NotifyTaskCompleted, the trace links back to the NPC); once handed in, the next task
+        /// as waiting for its level (S2C_NotifyTaskCanAcceptButLevel) while the level is below it.
         /// </summary>
         private void PushTask()
         {
@@ -262,6 +267,11 @@ namespace GameServer
             }
             if (a.mTaskState == 3)
             {
+                if (a.Level < NEXT_TASK_LEVEL)
+                {
+                    Send(new Writer((int)Code.S2C_NotifyTaskCanAcceptButLevel).I32(NEXT_TASK_ID).Name(NEXT_TASK_NAME).I32(1)
+                        .I32(NEXT_TASK_LEVEL).I32(TASK_NPC));
+                }
                 return;
             }
             Send(new Writer((int)Code.S2C_NotifyTaskAccepted).I32(TASK_ID).Name(TASK_NAME).I32(1).I32(TASK_NPC));
@@ -535,8 +545,11 @@ namespace GameServer
         {
             Account a = mAccount;
             int rank = mWorld.mArena.IndexOf(a.mPlayerIndex) + 1;
+            int better = Math.Max(1, rank - 1);
             Writer w = new Writer((int)Code.GetArenaInfo).I32(rank - 1).I32((a.mArenaBestRank == 0 ? rank : a.mArenaBestRank) - 1)
-                .I32(a.mArenaWinNum).I32(a.mArenaPoint).I32(0).I32(0).I32(rank - 1).I32(100).I32(1000).I32(0).I32(500).I32(5000);
+                .I32(a.mArenaWinNum).I32(a.mArenaPoint).I32(ArenaColddownLeft(a)).I32(ArenaRewardSeconds())
+                .I32(rank - 1).I32(ArenaRewardCredit(rank)).I32(ArenaRewardMoney(rank))
+                .I32(better - 1).I32(ArenaRewardCredit(better)).I32(ArenaRewardMoney(better));
             int top = Math.Min(3, mWorld.mArena.Count);
             w.U8(top);
             for (int i = 0; i < top; ++i)
@@ -558,6 +571,38 @@ namespace GameServer
             Send(w);
         }
 
+        // Seconds of cooldown after each arena fight; the rank rewards are given daily at ARENA_REWARD_HOUR.
+        private const int ARENA_COLDDOWN = 600, ARENA_REWARD_HOUR = 21;
+
+        private static int ArenaColddownLeft(Account a)
+        {
+            return Math.Max(0, (int)Math.Ceiling((a.mArenaColddownEnd - DateTime.Now).TotalSeconds));
+        }
+
+        /// <summary>
+        /// Seconds until the next daily reward time.
+        /// </summary>
+        private static int ArenaRewardSeconds()
+        {
+            DateTime next = DateTime.Today.AddHours(ARENA_REWARD_HOUR);
+            if (next <= DateTime.Now)
+            {
+                next = next.AddDays(1);
+            }
+            return (int)(next - DateTime.Now).TotalSeconds;
+        }
+
+        // The rank reward: credit and money fall with the rank.
+        private static int ArenaRewardCredit(int rank)
+        {
+            return 1000 / Math.Max(1, rank);
+        }
+
+        private static int ArenaRewardMoney(int rank)
+        {
+            return 10000 / Math.Max(1, rank);
+        }
+
         private void WriteArenaPlayer(Writer w, int rank)
         {
             Account p = mWorld.FindByIndex(mWorld.mArena[rank - 1]);
@@ -566,14 +611,15 @@ namespace GameServer
 
         /// <summary>
         /// The attacker always wins (one arena point); a better rank is swapped. Both sides get a
-        /// record. The client sends the zero-based rank it was given.
+        /// record; the attacker's cooldown starts. The client sends the zero-based rank it was given.
         /// </summary>
         private void AttackArena(int rank)
         {
             Account a = mAccount;
             rank++;
             Writer w = new Writer((int)Code.AttackArenaPlayer);
-            if (rank < 1 || rank > mWorld.mArena.Count || a.mArenaPoint <= 0 || mWorld.mArena[rank - 1] == a.mPlayerIndex)
+            if (rank < 1 || rank > mWorld.mArena.Count || a.mArenaPoint <= 0 || mWorld.mArena[rank - 1] == a.mPlayerIndex
+                || ArenaColddownLeft(a) > 0)
             {
                 WriteFight(w, a.mName, TeamOf(a), string.Empty, new List<int[]>(), false);
                 Send(w);
@@ -584,6 +630,7 @@ namespace GameServer
             Send(w);
             Change(MAT_ARENA_POINT, ref a.mArenaPoint, -1);
             Change(MAT_ARENA_WIN, ref a.mArenaWinNum, 1);
+            a.mArenaColddownEnd = DateTime.Now.AddSeconds(ARENA_COLDDOWN);
             int own = mWorld.mArena.IndexOf(a.mPlayerIndex) + 1;
             if (rank < own)
             {
