@@ -584,6 +584,7 @@ namespace ObneTra
                         // flag, but the whole field is skipped to stay aligned.
                         mApprovalOk = data[offset] == 1;
                         offset += 64;
+                        mTargetName = mName;
                         break;
                     }
                 default:

@@ -22,5 +22,7 @@ namespace GameServer
         public string[] mLearners = new string[6];
         // Member name → blood offerings to the family boss.
         public Dictionary<string, int> mJx = new Dictionary<string, int>();
+        // The activity, oldest first (the last FAMILY_EVENTS kept).
+        public List<FamilyEvent> mEvents = new List<FamilyEvent>();
     }
 }

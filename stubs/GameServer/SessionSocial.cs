@@ -9,10 +9,11 @@ namespace GameServer
     {
         // ChatType of S2C_Chat.
         private const int CHAT_NORMAL = 0, CHAT_MSG = 2, CHAT_PRIVATE = 4, CHAT_PRIVATESELF = 5;
-        private const int FAMILY_MONEY = 1000, FAMILY_MAX = 20, FRIEND_MAX = 50;
+        // Creating a family costs FAMILY_MONEY silver or FAMILY_GOLD gold; FAMILY_MAX members at level 1.
+        private const int FAMILY_MONEY = 1000, FAMILY_GOLD = 50, FAMILY_MAX = 20, FAMILY_EVENTS = 20, FAMILY_BASE_MONEY = 100, FRIEND_MAX = 50;
         // FamilyOperationResult.
         private const int FOR_OK = 1, FOR_HAS_FAMILY = 2, FOR_NO_MEMBER = 4, FOR_APPLICATION_EXISTS = 5, FOR_MAX_MEMBER = 6,
-            FOR_NO_MONEY = 9, FOR_NO_FAMILY = 11, FOR_PERMISSION = 12, FOR_NOT_EXISTS = 13, FOR_NAME_INVALID = 14,
+            FOR_NO_MONEY = 9, FOR_NO_GOLD = 10, FOR_NO_FAMILY = 11, FOR_PERMISSION = 12, FOR_NOT_EXISTS = 13, FOR_NAME_INVALID = 14,
             FOR_DISMISS_SELF = 16, FOR_MASTER_QUIT = 18, FOR_GOT_MONEY = 19, FOR_TARGET_NOT_EXISTS = 20, FOR_NAME_EXISTS = 22;
 
         private bool HandleSocial(Code code, Reader r)
@@ -250,6 +251,62 @@ namespace GameServer
 
         // ---- family ----
 
+        // FamilyEventType.
+        private const int FET_DONATE = 6, FET_LEVEL = 7, FET_JOIN = 8, FET_QUIT = 9, FET_DISMISS = 10,
+            FET_ANNOUNCEMENT = 11, FET_MASTER = 12;
+
+        private static void AddEvent(Family f, string name, int type, int param, string description)
+        {
+            f.mEvents.Add(new FamilyEvent(name, type, param, description));
+            if (f.mEvents.Count > FAMILY_EVENTS)
+            {
+                f.mEvents.RemoveAt(0);
+            }
+        }
+
+        /// <summary>
+        /// FamilyEventInfo: name, i16 level, i16 VIP level, u8 job, u8 type, three i32 parameters,
+        /// i32 length + the UTF-8 text.
+        /// </summary>
+        private void WriteEvent(Writer w, FamilyEvent e)
+        {
+            Account m = mWorld.FindByName(e.mName);
+            byte[] text = Encoding.UTF8.GetBytes(e.mDescription);
+            w.Name(e.mName).I16(m != null ? m.Level : 0).I16(m != null ? m.mVipLevel : 0).U8(m != null ? m.mJob : 0).U8(e.mType)
+                .I32(e.mParam).I32(0).I32(0).I32(text.Length).Bytes(text);
+        }
+
+        private static int FamilyMaxMembers(int level)
+        {
+            return FAMILY_MAX + 5 * (level - 1);
+        }
+
+        // Additions to the daily family money, in 1/10000: 500 a family level above 1, 10 a meritorious point.
+        private static int FamilyLevelAddition(int level)
+        {
+            return 500 * (level - 1);
+        }
+
+        private static int MeritoriousAddition(int meritorious)
+        {
+            return Math.Min(10000, 10 * meritorious);
+        }
+
+        /// <summary>
+        /// The daily family money of a member, counted as the client counts it from the construct info.
+        /// </summary>
+        private static int FamilyMoney(Family f, Account m)
+        {
+            return FAMILY_BASE_MONEY * (10000 + FamilyLevelAddition(f.mLevel)) / 10000 * (10000 + MeritoriousAddition(m.mMeritorious)) / 10000;
+        }
+
+        private List<Family> RankedFamilies()
+        {
+            List<Family> families = new List<Family>(mWorld.mFamilies.Values);
+            families.Sort((x, y) => y.mLevel != x.mLevel ? y.mLevel - x.mLevel : y.mExperience - x.mExperience);
+            return families;
+        }
+
         private Family MyFamily()
         {
             Family family;
@@ -266,15 +323,14 @@ namespace GameServer
                 case Code.GetFamilyList:
                 {
                     int begin = r.I32();
-                    List<Family> families = new List<Family>(mWorld.mFamilies.Values);
-                    families.Sort((x, y) => y.mLevel != x.mLevel ? y.mLevel - x.mLevel : y.mExperience - x.mExperience);
+                    List<Family> families = RankedFamilies();
                     // Six a page, as the client's list shows them; maxNum is the number of families.
                     int count = Math.Max(0, Math.Min(6, families.Count - begin));
-                    Writer w = new Writer((int)code).I32(FAMILY_MONEY).I32(0).I16(1).I32(begin).I32(families.Count).I32(count);
+                    Writer w = new Writer((int)code).I32(FAMILY_MONEY).I32(FAMILY_GOLD).I16(1).I32(begin).I32(families.Count).I32(count);
                     for (int i = begin; i < begin + count; ++i)
                     {
                         Family one = families[i];
-                        w.I32(i + 1).I32(one.mLevel).Name(one.mName).Name(one.mMaster).I32(one.mMembers.Count).I32(FAMILY_MAX)
+                        w.I32(i + 1).I32(one.mLevel).Name(one.mName).Name(one.mMaster).I32(one.mMembers.Count).I32(FamilyMaxMembers(one.mLevel))
                             .Bool(one.mApplications.ContainsKey(a.mName));
                     }
                     Send(w);
@@ -284,9 +340,14 @@ namespace GameServer
                 {
                     Family one = f ?? new Family();
                     byte[] announcement = Encoding.UTF8.GetBytes(one.mAnnouncement);
-                    Send(new Writer((int)code).Name(one.mName).Name(one.mMaster).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000)
-                        .I32(one.mMembers.Count).I32(FAMILY_MAX).I32(one.mMoney).Bool(f != null && !f.mMoneyGot.Contains(a.mName))
-                        .I32(announcement.Length).I32(0).U8(Post(one, a.mName)).Bytes(announcement));
+                    Writer w = new Writer((int)code).Name(one.mName).Name(one.mMaster).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000)
+                        .I32(one.mMembers.Count).I32(FamilyMaxMembers(one.mLevel)).I32(one.mMoney).Bool(f != null && !f.mMoneyGot.Contains(a.mName))
+                        .I32(announcement.Length).I32(one.mEvents.Count).U8(Post(one, a.mName)).Bytes(announcement);
+                    foreach (FamilyEvent e in one.mEvents)
+                    {
+                        WriteEvent(w, e);
+                    }
+                    Send(w);
                     return true;
                 }
                 case Code.GetFamilyMemberList:
@@ -305,16 +366,45 @@ namespace GameServer
                 }
                 case Code.GetFamilyConstructInfo:
                 {
+                    // Money to meritorious: 10 money a point (DonateFamily).
                     Family one = f ?? new Family();
-                    Send(new Writer((int)code).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000).I32(a.mMeritorious).I32(100)
-                        .I32(0).I32(0).I32(1).I32(10).Bool(f != null && !f.mMoneyGot.Contains(a.mName)).I32(FAMILY_MAX).I32(0)
-                        .I32(FAMILY_MAX + 5).I32(0));
+                    Send(new Writer((int)code).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000).I32(a.mMeritorious).I32(FAMILY_BASE_MONEY)
+                        .I32(FamilyLevelAddition(one.mLevel)).I32(MeritoriousAddition(a.mMeritorious)).I32(RankedFamilies().IndexOf(one) + 1).I32(10)
+                        .Bool(f != null && !f.mMoneyGot.Contains(a.mName)).I32(FamilyMaxMembers(one.mLevel)).I32(FamilyLevelAddition(one.mLevel))
+                        .I32(FamilyMaxMembers(one.mLevel + 1)).I32(FamilyLevelAddition(one.mLevel + 1)));
                     return true;
                 }
                 case Code.GetFamilyActivityList:
-                case Code.GetFamilyWarInfo:
-                    Send(new Writer((int)code));
+                {
+                    // The client reads nothing of it; sent as a page of the activity: i32 begin,
+                    // i32 total, i32 count, FamilyEventInfo each, newest first.
+                    int begin = r.I32();
+                    List<FamilyEvent> events = new List<FamilyEvent>(f != null ? f.mEvents : new List<FamilyEvent>());
+                    events.Reverse();
+                    int count = Math.Max(0, Math.Min(FAMILY_EVENTS, events.Count - begin));
+                    Writer w = new Writer((int)code).I32(begin).I32(events.Count).I32(count);
+                    for (int i = begin; i < begin + count; ++i)
+                    {
+                        WriteEvent(w, events[i]);
+                    }
+                    Send(w);
                     return true;
+                }
+                case Code.GetFamilyWarInfo:
+                {
+                    // The client reads nothing of it; sent as the family boss fight's page: i32 begin,
+                    // i32 total, i32 count, then name and blood offerings of each member who offered.
+                    int begin = r.I32();
+                    List<KeyValuePair<string, int>> offerings = new List<KeyValuePair<string, int>>(f != null ? f.mJx : new Dictionary<string, int>());
+                    int count = Math.Max(0, Math.Min(FAMILY_MAX, offerings.Count - begin));
+                    Writer w = new Writer((int)code).I32(begin).I32(offerings.Count).I32(count);
+                    for (int i = begin; i < begin + count; ++i)
+                    {
+                        w.Name(offerings[i].Key).I32(offerings[i].Value);
+                    }
+                    Send(w);
+                    return true;
+                }
                 case Code.GetFamilyApplicationList:
                 {
                     int begin = r.I32();
@@ -332,18 +422,28 @@ namespace GameServer
                 }
                 case Code.CreateFamily:
                 {
+                    // Paid in silver, or in gold when the request's flag says so.
                     string name = r.Fixed(64).Trim();
-                    int result = f != null ? FOR_HAS_FAMILY : name == string.Empty ? FOR_NAME_INVALID
-                        : mWorld.mFamilies.ContainsKey(name) ? FOR_NAME_EXISTS : a.mMoney < FAMILY_MONEY ? FOR_NO_MONEY : FOR_OK;
+                    bool gold = r.U8() == 1;
+                    int result = f != null ? FOR_HAS_FAMILY : name == string.Empty ? FOR_NAME_INVALID : mWorld.mFamilies.ContainsKey(name) ? FOR_NAME_EXISTS
+                        : gold ? (a.mGoldMoney < FAMILY_GOLD ? FOR_NO_GOLD : FOR_OK) : a.mMoney < FAMILY_MONEY ? FOR_NO_MONEY : FOR_OK;
                     if (result == FOR_OK)
                     {
-                        Change(MAT_MONEY, ref a.mMoney, -FAMILY_MONEY);
+                        if (gold)
+                        {
+                            Change(MAT_GOLD, ref a.mGoldMoney, -FAMILY_GOLD);
+                        }
+                        else
+                        {
+                            Change(MAT_MONEY, ref a.mMoney, -FAMILY_MONEY);
+                        }
                         Family created = new Family();
                         created.mName = name;
                         created.mMaster = a.mName;
                         created.mMembers.Add(a.mName);
                         mWorld.mFamilies[name] = created;
                         a.mFamily = name;
+                        AddEvent(created, a.mName, FET_JOIN, 0, string.Empty);
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -369,6 +469,7 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         f.mAnnouncement = text;
+                        AddEvent(f, a.mName, FET_ANNOUNCEMENT, 0, string.Empty);
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -379,7 +480,7 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         f.mMoneyGot.Add(a.mName);
-                        Change(MAT_MONEY, ref a.mMoney, 100 * f.mLevel);
+                        Change(MAT_MONEY, ref a.mMoney, FamilyMoney(f, a));
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -395,6 +496,7 @@ namespace GameServer
                             mWorld.mFamilies.Remove(f.mName);
                         }
                         a.mFamily = string.Empty;
+                        AddEvent(f, a.mName, FET_QUIT, 0, string.Empty);
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -409,6 +511,7 @@ namespace GameServer
                         f.mMembers.Remove(name);
                         Account m = mWorld.FindByName(name);
                         m.mFamily = string.Empty;
+                        AddEvent(f, a.mName, FET_DISMISS, 0, name);
                         FamilyNotice(m, 3, a.mName, name);
                     }
                     Send(new Writer((int)code).U8(result));
@@ -421,6 +524,7 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         f.mMaster = name;
+                        AddEvent(f, a.mName, FET_MASTER, 0, name);
                         FamilyNotice(mWorld.FindByName(name), 4, a.mName, name);
                     }
                     Send(new Writer((int)code).U8(result));
@@ -437,10 +541,12 @@ namespace GameServer
                         Change(MAT_MONEY, ref a.mMoney, -10 * points);
                         a.mMeritorious += points;
                         f.mExperience += points;
+                        AddEvent(f, a.mName, FET_DONATE, points, string.Empty);
                         while (f.mExperience >= f.mLevel * 1000)
                         {
                             f.mExperience -= f.mLevel * 1000;
                             f.mLevel++;
+                            AddEvent(f, a.mName, FET_LEVEL, f.mLevel, string.Empty);
                         }
                     }
                     Send(new Writer((int)code).U8(result));
@@ -452,7 +558,7 @@ namespace GameServer
                     bool ok = r.U8() == 1;
                     Account m = mWorld.FindByName(name);
                     int result = f == null ? FOR_NO_FAMILY : f.mMaster != a.mName ? FOR_PERMISSION : !f.mApplications.ContainsKey(name) ? FOR_TARGET_NOT_EXISTS
-                        : ok && m.mFamily != string.Empty ? FOR_HAS_FAMILY : ok && f.mMembers.Count >= FAMILY_MAX ? FOR_MAX_MEMBER : FOR_OK;
+                        : ok && m.mFamily != string.Empty ? FOR_HAS_FAMILY : ok && f.mMembers.Count >= FamilyMaxMembers(f.mLevel) ? FOR_MAX_MEMBER : FOR_OK;
                     if (result == FOR_OK)
                     {
                         f.mApplications.Remove(name);
@@ -460,13 +566,15 @@ namespace GameServer
                         {
                             f.mMembers.Add(name);
                             m.mFamily = f.mName;
+                            AddEvent(f, name, FET_JOIN, 0, string.Empty);
                         }
+                        // The applicant is told who answered (the name) and the answer (first byte).
                         Session target = mWorld.Online(m);
                         if (target != null)
                         {
                             byte[] answer = new byte[64];
                             answer[0] = (byte)(ok ? 1 : 0);
-                            target.Send(new Writer((int)Code.S2C_FamilyNotice).U8(5).Name(f.mName).Bytes(answer));
+                            target.Send(new Writer((int)Code.S2C_FamilyNotice).U8(5).Name(a.mName).Bytes(answer));
                         }
                     }
                     Send(new Writer((int)code).U8(result));
@@ -495,10 +603,11 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         target.mInvited.Remove(a.mName);
-                        if (ok && target.mMembers.Count < FAMILY_MAX)
+                        if (ok && target.mMembers.Count < FamilyMaxMembers(target.mLevel))
                         {
                             target.mMembers.Add(a.mName);
                             a.mFamily = target.mName;
+                            AddEvent(target, a.mName, FET_JOIN, 0, string.Empty);
                         }
                     }
                     Send(new Writer((int)code).U8(result));
