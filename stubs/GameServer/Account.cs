@@ -78,6 +78,15 @@ namespace GameServer
         public int[] mManorLevel = { 1, 1, 1 };
         public int mSkyTempleLayer = 1;
         public int mSkyTempleTemple;
+        // The last sky temple layer whose gift was taken (0 none).
+        public int mSkyTempleGiftLayer;
+        // Gold bought with money (billing answers unpaid here, so it stays 0 unless set).
+        public int mGoldPurchased;
+        // The map left for the world boss fight; the day signed up for the heroes fight and
+        // whether it has let the player in.
+        public int mBossFromMap;
+        public System.DateTime mHeroesSignUp;
+        public bool mHeroesEntered;
 
         public Role MainRole
         {

@@ -19,7 +19,9 @@ namespace GameServer
         // Attributes of S2C_NotifyModified (ModifiedAttributeType).
         public const int MAT_MONEY = 1, MAT_GOLD = 2, MAT_SOPHISTICATE = 3, MAT_VITALITY = 4, MAT_CREDIT = 5,
             MAT_FRAGMENTS = 6, MAT_EXPERIENCE = 8, MAT_LEVEL = 9, MAT_ARENA_RANK = 10, MAT_ARENA_WIN = 11,
-            MAT_ARENA_POINT = 12, MAT_BUY_VITALITY = 16, MAT_BUY_MONEY = 17;
+            MAT_ARENA_POINT = 12, MAT_BUY_VITALITY = 16, MAT_BUY_MONEY = 17, MAT_BAG_IS_MAX = 19;
+        // Gold to have bought for VIP level 1, 2, ...: the VIP bar shows the next one's.
+        private static readonly int[] VIP_PURCHASE = { 100, 500, 1000, 2000, 5000, 10000, 20000, 50000, 100000, 200000, 500000 };
 
         public Account mAccount;
 
@@ -47,7 +49,14 @@ namespace GameServer
                 mWorld.mSessions.Add(this);
             }
             int period = mServer.PingSeconds * 1000;
-            mPing = new Timer(delegate { Send(new Writer((int)Code.S2C_Ping)); }, null, period, period);
+            mPing = new Timer(delegate
+            {
+                Send(new Writer((int)Code.S2C_Ping));
+                lock (mWorld)
+                {
+                    PushDailyAction();
+                }
+            }, null, period, period);
             Thread thread = new Thread(Run);
             thread.IsBackground = true;
             thread.Start();
@@ -166,8 +175,15 @@ namespace GameServer
                 Create(r);
                 return;
             }
-            if (!mAccount.mCreated || (HandleAccount(code, r) || HandleItems(code, r) || HandleRoles(code, r) ||
-                HandleWorld(code, r) || HandleSocial(code, r) || HandleMisc(code, r, data)))
+            // A request that fills the bag is followed by MAT_BagIsMax.
+            bool full = mAccount.FreePosition(mAccount.mBags[0]) < 0;
+            bool handled = !mAccount.mCreated || (HandleAccount(code, r) || HandleItems(code, r) || HandleRoles(code, r) ||
+                HandleWorld(code, r) || HandleSocial(code, r) || HandleMisc(code, r, data));
+            if (!full && mAccount.FreePosition(mAccount.mBags[0]) < 0)
+            {
+                Notify(MAT_BAG_IS_MAX, 1, 1);
+            }
+            if (handled)
             {
                 return;
             }
@@ -187,6 +203,11 @@ namespace GameServer
             }
             mAccount = mWorld.mAccounts[user];
             mAccount.mDungeonID = 0;
+            if (mAccount.mMapID == BOSS_MAP)
+            {
+                // A boss fight is left by logging out.
+                mAccount.mMapID = mAccount.mBossFromMap;
+            }
             Send(new Writer((int)Code.Login).Bool(true).Bool(mAccount.mCreated));
             if (mAccount.mCreated)
             {
@@ -290,12 +311,15 @@ namespace GameServer
             Send(new Writer((int)Code.S2C_AccountInfo).Bool(true).Name(a.mName).U8(a.mGender).U8(a.mJob).I16(a.Level)
                 .I32(a.mPlayerIndex).I32(a.mMoney).I32(a.mGoldMoney).I32(a.mSophisticate).I32(a.mVitality).I32(a.mMapID)
                 .F32(a.mMapX).F32(a.mMapY).I32(a.Level * 100).I32(a.mGuideStep).I32(0).I32(0).I32(a.mVipLevel)
-                .I32(a.mBuyVitalityNum).I32(a.mBuyMoneyNum).I32(a.mArenaPoint).I32(a.mDestinyFragment).I32(0).I32(0));
+                .I32(a.mBuyVitalityNum).I32(a.mBuyMoneyNum).I32(a.mArenaPoint).I32(a.mDestinyFragment).I32(a.mGoldPurchased)
+                .I32(VIP_PURCHASE[Math.Min(a.mVipLevel, VIP_PURCHASE.Length - 1)]));
             if (a.mDungeonID == 0)
             {
                 EnterPresence();
             }
             PushTask();
+            mDailyAction = -1;
+            PushDailyAction();
         }
 
         /// <summary>

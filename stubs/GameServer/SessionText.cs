@@ -15,8 +15,8 @@ namespace GameServer
 
         /// <summary>
         /// Answers by name. Not answered (no reply any job needs or no data in res/): the nine
-        /// tasks (C2S_Nine*), the magic-shop refresh and buy, boss fight "Join", heroes-fight
-        /// souls, boss fights.
+        /// tasks (C2S_Nine*), the magic-shop refresh and buy, heroes-fight souls. The daily
+        /// events are in SessionEvents.cs.
         /// </summary>
         private void HandleText(List<object> v)
         {
@@ -194,20 +194,6 @@ namespace GameServer
                     Send(t.Add(own * 100).Add(own));
                     break;
                 }
-                case "C2S_BossFightTime":
-                    if ((string)v[1] == "GetTime")
-                    {
-                        Send(new Text("S2C_BossFightTime").Add("Time").Add(1).Add(12).Add(0).Add(13).Add(0).Add("三藏伏魔"));
-                    }
-                    break;
-                case "C2S_CheckHeroesFight":
-                    // The client shows these four as the fight's daily begin and end (hour, minute).
-                    Send(new Text("S2C_CheckHeroesFight").Add("Check").Add(20).Add(0).Add(21).Add(0));
-                    break;
-                case "C2S_JoinHeroesFight":
-                    // "SignUp": 1 signed up, 2 below level 40.
-                    Send(new Text("S2C_JoinHeroesFight").Add("SignUp").Add(a.Level >= 40 ? 1 : 2));
-                    break;
                 case "C2S_GetHeroesFightDesc":
                     Send(new Text("S2C_GetHeroesFightDesc").Add("Desc").Add(1).Add("群英战每天20:00开放，报名后自动参战。"));
                     break;
@@ -222,7 +208,7 @@ namespace GameServer
                 case "C2S_GetSkyTempleInfo":
                     // Halls count from 0 (10: the layer is passed); no mysterious hall (-1).
                     Send(new Text("S2C_GetSkyTempInfo").Add("Info").Add(1).Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple)
-                        .Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple).Add(0).Add(1).Add(GOLD_PRICE).Add(-1).Add(0).Add(a.mName)
+                        .Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple).Add(SkyTempleGift()).Add(1).Add(GOLD_PRICE).Add(-1).Add(0).Add(a.mName)
                         .Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple));
                     break;
                 case "C2S_GetSkyTempleReward":
@@ -231,15 +217,21 @@ namespace GameServer
                 case "C2S_SkyTempleFight":
                 {
                     // The current hall: the player wins (sophisticate + 10 × layer), moves on and
-                    // the fight is pushed; a passed hall: 3 (the client offers the sweep).
+                    // the fight is pushed; a passed hall: 3 (the client offers the sweep); a hall
+                    // further on: 0 (the client shows nothing) and a note of the hall to beat first;
+                    // another layer: -1.
                     int layer = (int)v[2];
                     int temple = (int)v[3];
-                    int result = layer == a.mSkyTempleLayer && temple == a.mSkyTempleTemple && temple < 10 ? 1
-                        : layer == a.mSkyTempleLayer && temple < a.mSkyTempleTemple ? 3 : -1;
+                    int result = layer != a.mSkyTempleLayer ? -1 : temple == a.mSkyTempleTemple && temple < 10 ? 1
+                        : temple < a.mSkyTempleTemple ? 3 : 0;
                     Text t = new Text("S2C_FightSkyTemple").Add("Fight").Add(result);
                     if (result != 1)
                     {
                         Send(t);
+                        if (result == 0)
+                        {
+                            Send(ChatLine(a, CHAT_MSG, 0, string.Empty, "请先挑战第" + (a.mSkyTempleTemple + 1) + "殿"));
+                        }
                         break;
                     }
                     Change(MAT_SOPHISTICATE, ref a.mSophisticate, 10 * layer);
@@ -288,8 +280,24 @@ namespace GameServer
                     break;
                 }
                 case "C2S_GetSkyTempleGift":
-                    Send(new Text("S2C_GetSkyTempleGift").Add("Gift").Add(-1));
+                {
+                    // A passed layer's gift, once: one stone (ID by layer, 1-3) into the bag; 2 and
+                    // the places needed when the bag is full; -1 no gift.
+                    if (SkyTempleGift() == 0)
+                    {
+                        Send(new Text("S2C_GetSkyTempleGift").Add("Gift").Add(-1));
+                        break;
+                    }
+                    int stone = (a.mSkyTempleLayer - 1) % 3 + 1;
+                    if (a.AddItem(a.mBags[0], 14, stone, 1) == null)
+                    {
+                        Send(new Text("S2C_GetSkyTempleGift").Add("Gift").Add(2).Add(1));
+                        break;
+                    }
+                    a.mSkyTempleGiftLayer = a.mSkyTempleLayer;
+                    Send(new Text("S2C_GetSkyTempleGift").Add("Gift").Add(1).Add(1).Add(stone));
                     break;
+                }
                 case "C2S_FarmSkyTemple":
                     // Halls are passed one at a time here, so there is never a passed hall above the
                     // current one to sweep: 4.
@@ -320,9 +328,20 @@ namespace GameServer
                     Send(new Text("S2C_GetRefreshUseGoldMoney").Add("GoldMoney").Add(1).Add(1).Add(GOLD_PRICE));
                     break;
                 default:
-                    Console.WriteLine("game text not answered: " + name);
+                    if (!HandleEventText(name, v))
+                    {
+                        Console.WriteLine("game text not answered: " + name);
+                    }
                     break;
             }
+        }
+
+        /// <summary>
+        /// 1 while the current sky temple layer is passed and its gift not taken, else 0.
+        /// </summary>
+        private int SkyTempleGift()
+        {
+            return mAccount.mSkyTempleTemple >= 10 && mAccount.mSkyTempleGiftLayer < mAccount.mSkyTempleLayer ? 1 : 0;
         }
 
         private int DailyActivity()

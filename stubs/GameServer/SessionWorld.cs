@@ -16,14 +16,7 @@ namespace GameServer
             {
                 case Code.GetMapList:
                 {
-                    List<int> maps = new List<int>();
-                    foreach (Dictionary<string, string> row in mTables.mMaps)
-                    {
-                        if (row["TalkNpcs"] != string.Empty)
-                        {
-                            maps.Add(Tables.Int(row, "ID"));
-                        }
-                    }
+                    List<int> maps = ListedMaps();
                     Writer w = new Writer((int)code).I16(maps.Count);
                     foreach (int map in maps)
                     {
@@ -34,8 +27,9 @@ namespace GameServer
                 }
                 case Code.EnterMap:
                 {
+                    // Only the maps GetMapList lists can be entered (the boss map is entered by its fight).
                     int mapID = r.I32();
-                    Dictionary<string, string> row = Tables.Find(mTables.mMaps, "ID", mapID);
+                    Dictionary<string, string> row = ListedMaps().Contains(mapID) ? Tables.Find(mTables.mMaps, "ID", mapID) : null;
                     Writer w = new Writer((int)code).I32(row != null ? 1 : 0).I32(mapID);
                     if (row == null)
                     {
@@ -241,6 +235,22 @@ namespace GameServer
                     return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// The maps of the world map: those with talk NPCs.
+        /// </summary>
+        private List<int> ListedMaps()
+        {
+            List<int> maps = new List<int>();
+            foreach (Dictionary<string, string> row in mTables.mMaps)
+            {
+                if (row["TalkNpcs"] != string.Empty)
+                {
+                    maps.Add(Tables.Int(row, "ID"));
+                }
+            }
+            return maps;
         }
 
         // The stand-in's one task: accepted from and handed in to talk NPC 1, done by clearing dungeon 1001.

@@ -18,6 +18,10 @@ namespace GameServer
         public Dictionary<string, Family> mFamilies = new Dictionary<string, Family>();
         // Arena ranking: player indexes, rank 1 first.
         public List<int> mArena = new List<int>();
+        // The world boss: its life, its full life, each player's damage.
+        public int mBossLife;
+        public int mBossMax;
+        public Dictionary<string, int> mBossDamage = new Dictionary<string, int>();
         private int mNextPlayerIndex = 1000;
 
         public World(Tables tables)
