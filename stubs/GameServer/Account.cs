@@ -56,6 +56,8 @@ namespace GameServer
         // Arena records: other side's name → (time, attacked, won, rank after).
         public List<KeyValuePair<string, int[]>> mArenaRecords = new List<KeyValuePair<string, int[]>>();
         public int mArenaBestRank;
+        // When the cooldown after the last arena fight ends (cleared by its gold purchase).
+        public System.DateTime mArenaColddownEnd;
         public List<int> mPassiveSkills = new List<int>();
         // Role index → the command, blood, wise a CTrain offers until it is applied.
         public Dictionary<int, int[]> mCTrainPending = new Dictionary<int, int[]>();
@@ -87,6 +89,15 @@ namespace GameServer
         public int[] mManorLevel = { 1, 1, 1 };
         public int mSkyTempleLayer = 1;
         public int mSkyTempleTemple;
+        // The last sky temple layer whose gift was taken (0 none).
+        public int mSkyTempleGiftLayer;
+        // Gold bought with money (billing answers unpaid here, so it stays 0 unless set).
+        public int mGoldPurchased;
+        // The map left for the world boss fight; the day signed up for the heroes fight and
+        // whether it has let the player in.
+        public int mBossFromMap;
+        public System.DateTime mHeroesSignUp;
+        public bool mHeroesEntered;
 
         public Role MainRole
         {

@@ -160,7 +160,7 @@ namespace GameServer
         /// +PRACTICE_BUY_EXP experience, 5 destiny step to the top (武曲, step 4), 6 hero dungeon reset,
         /// 7 arena cooldown, 8 one arena point; each costs GOLD_PRICE. UseGoldMoneyResult: 1 ok,
         /// 2 critical, 3 not enough gold, 4 no purchases left today, 5 invalid (4 bag slots: the bag is
-        /// fixed; 1 at VITALITY_MAX; 5 at the top step; 3 not sitting).
+        /// fixed; 1 at VITALITY_MAX; 5 at the top step; 3 not sitting; 7 with no cooldown).
         /// </summary>
         private int UseGoldMoney(int target)
         {
@@ -173,6 +173,10 @@ namespace GameServer
                 || (target == 5 && a.mBuyDestinyStepNum <= 0) || (target == 6 && a.mResetHeroNum <= 0) || (target == 8 && a.mBuyArenaPointNum <= 0))
             {
                 return 4;
+            }
+            if (target == 7 && ArenaColddownLeft(a) == 0)
+            {
+                return 5;
             }
             if (a.mGoldMoney < GOLD_PRICE)
             {
@@ -201,6 +205,9 @@ namespace GameServer
                     break;
                 case 6:
                     a.mResetHeroNum--;
+                    break;
+                case 7:
+                    a.mArenaColddownEnd = DateTime.MinValue;
                     break;
                 case 8:
                     Change(MAT_ARENA_POINT, ref a.mArenaPoint, 1);

@@ -9,10 +9,11 @@ namespace GameServer
     {
         // ChatType of S2C_Chat.
         private const int CHAT_NORMAL = 0, CHAT_MSG = 2, CHAT_PRIVATE = 4, CHAT_PRIVATESELF = 5;
-        private const int FAMILY_MONEY = 1000, FAMILY_MAX = 20, FRIEND_MAX = 50;
+        // Creating a family costs FAMILY_MONEY silver or FAMILY_GOLD gold; FAMILY_MAX members at level 1.
+        private const int FAMILY_MONEY = 1000, FAMILY_GOLD = 50, FAMILY_MAX = 20, FAMILY_EVENTS = 20, FAMILY_BASE_MONEY = 100, FRIEND_MAX = 50;
         // FamilyOperationResult.
         private const int FOR_OK = 1, FOR_HAS_FAMILY = 2, FOR_NO_MEMBER = 4, FOR_APPLICATION_EXISTS = 5, FOR_MAX_MEMBER = 6,
-            FOR_NO_MONEY = 9, FOR_NO_FAMILY = 11, FOR_PERMISSION = 12, FOR_NOT_EXISTS = 13, FOR_NAME_INVALID = 14,
+            FOR_NO_MONEY = 9, FOR_NO_GOLD = 10, FOR_NO_FAMILY = 11, FOR_PERMISSION = 12, FOR_NOT_EXISTS = 13, FOR_NAME_INVALID = 14,
             FOR_DISMISS_SELF = 16, FOR_MASTER_QUIT = 18, FOR_GOT_MONEY = 19, FOR_TARGET_NOT_EXISTS = 20, FOR_NAME_EXISTS = 22;
 
         private bool HandleSocial(Code code, Reader r)
@@ -66,14 +67,16 @@ namespace GameServer
                     return true;
                 case Code.PickupManorProductivity:
                 {
-                    // PickupManorProductivityResult: 1 ok, 2 the production run is not finished.
+                    // PickupManorProductivityResult: 1 ok, 2 the production run is not finished. The
+                    // pickup is on the manor of the player asked for (a friend's is helped).
                     int playerIndex = r.I32();
                     int type = r.U8();
-                    int got = type < 3 && ManorTimeLeft(type) == 0 ? ManorProductivity(type) : 0;
+                    Account m = ManorOwner(playerIndex);
+                    int got = type < 3 && ManorTimeLeft(m, type) == 0 ? ManorProductivity(m, type) : 0;
                     if (got > 0)
                     {
-                        a.mManorStock[type] = Math.Min(ManorCapacity(type), a.mManorStock[type] + got);
-                        a.mManorTime[type] = DateTime.Now;
+                        m.mManorStock[type] = Math.Min(ManorCapacity(m, type), m.mManorStock[type] + got);
+                        m.mManorTime[type] = DateTime.Now;
                     }
                     Send(new Writer((int)code).U8(type).U8(got > 0 ? 1 : 2).I32(playerIndex).I32(got));
                     return true;
@@ -175,50 +178,69 @@ namespace GameServer
 
         // ---- manor ----
 
-        private int ManorCapacity(int type)
+        private static int ManorCapacity(Account m, int type)
         {
-            return mAccount.mManorLevel[type] * 500;
+            return m.mManorLevel[type] * 500;
         }
 
-        private int ManorLimit(int type)
+        private static int ManorLimit(Account m, int type)
         {
-            return mAccount.mManorLevel[type] * 100;
+            return m.mManorLevel[type] * 100;
         }
 
         /// <summary>
         /// What a manor has produced since its last pickup: level × 10 a minute, up to level × 100.
         /// </summary>
-        private int ManorProductivity(int type)
+        private static int ManorProductivity(Account m, int type)
         {
-            int minutes = (int)(DateTime.Now - mAccount.mManorTime[type]).TotalMinutes;
-            return Math.Min(ManorLimit(type), minutes * mAccount.mManorLevel[type] * 10);
+            int minutes = (int)(DateTime.Now - m.mManorTime[type]).TotalMinutes;
+            return Math.Min(ManorLimit(m, type), minutes * m.mManorLevel[type] * 10);
         }
 
         /// <summary>
         /// Seconds until the production run is full (ManorProductivity reaches the limit).
         /// </summary>
-        private int ManorTimeLeft(int type)
+        private static int ManorTimeLeft(Account m, int type)
         {
-            return Math.Max(0, 600 - (int)(DateTime.Now - mAccount.mManorTime[type]).TotalSeconds);
+            return Math.Max(0, 600 - (int)(DateTime.Now - m.mManorTime[type]).TotalSeconds);
         }
 
+        /// <summary>
+        /// The account whose manor a request names: that player when it is a created account, else
+        /// the asker.
+        /// </summary>
+        private Account ManorOwner(int playerIndex)
+        {
+            Account m = mWorld.FindByIndex(playerIndex);
+            return m != null && m.mCreated ? m : mAccount;
+        }
+
+        /// <summary>
+        /// ManorSystemInfo of the manor's owner (the asker's own, or the friend's asked for); the
+        /// friend list only with one's own.
+        /// </summary>
         private void SendManorInfo(int playerIndex)
         {
-            Account a = mAccount;
-            bool self = playerIndex == a.mPlayerIndex || mWorld.FindByIndex(playerIndex) == null;
-            Writer w = new Writer((int)Code.GetManorInfo).Bool(true).Bool(self).I32(a.mPlayerIndex).I16(0).I16(5)
-                .I32(a.mFriends.Count).I32(FRIEND_MAX).I32(0).I32(0);
+            Account m = ManorOwner(playerIndex);
+            bool self = m == mAccount;
+            int online = 0;
+            foreach (string name in m.mFriends)
+            {
+                online += mWorld.Online(mWorld.FindByName(name)) != null ? 1 : 0;
+            }
+            Writer w = new Writer((int)Code.GetManorInfo).Bool(true).Bool(self).I32(m.mPlayerIndex).I16(0).I16(5)
+                .I32(m.mFriends.Count).I32(FRIEND_MAX).I32(online).I32(0);
             for (int type = 0; type < 3; ++type)
             {
-                int level = a.mManorLevel[type];
-                w.U8(type).I16(level).I32(ManorProductivity(type)).I32(ManorLimit(type)).I32(level * 10).I32(60)
-                    .I32(a.mManorStock[type]).I32(ManorCapacity(type)).I32(0).I32(level * 1000).I32(level * 10).I32(10).I32(ManorTimeLeft(type))
+                int level = m.mManorLevel[type];
+                w.U8(type).I16(level).I32(ManorProductivity(m, type)).I32(ManorLimit(m, type)).I32(level * 10).I32(60)
+                    .I32(m.mManorStock[type]).I32(ManorCapacity(m, type)).I32(0).I32(level * 1000).I32(level * 10).I32(10).I32(ManorTimeLeft(m, type))
                     .I32((level + 1) * 100).I32((level + 1) * 10).I32(60).I32((level + 1) * 500).I32(10).I32(10).I32(15).I32(20).I32(0);
             }
-            w.Bool(true).I16(a.mManorTradingLevel).I32(1000).I32(0).I32(0).I32(0).I32(10).I32(0).I32(a.mManorTradingLevel * 1000).I32(10);
+            w.Bool(true).I16(m.mManorTradingLevel).I32(1000).I32(0).I32(0).I32(0).I32(10).I32(0).I32(m.mManorTradingLevel * 1000).I32(10);
             if (self)
             {
-                foreach (string name in a.mFriends)
+                foreach (string name in m.mFriends)
                 {
                     Account f = mWorld.FindByName(name);
                     w.Name(f.mName).U8(0).Bool(mWorld.Online(f) != null).Bool(false).I32(f.mPlayerIndex);
@@ -228,6 +250,62 @@ namespace GameServer
         }
 
         // ---- family ----
+
+        // FamilyEventType.
+        private const int FET_DONATE = 6, FET_LEVEL = 7, FET_JOIN = 8, FET_QUIT = 9, FET_DISMISS = 10,
+            FET_ANNOUNCEMENT = 11, FET_MASTER = 12;
+
+        private static void AddEvent(Family f, string name, int type, int param, string description)
+        {
+            f.mEvents.Add(new FamilyEvent(name, type, param, description));
+            if (f.mEvents.Count > FAMILY_EVENTS)
+            {
+                f.mEvents.RemoveAt(0);
+            }
+        }
+
+        /// <summary>
+        /// FamilyEventInfo: name, i16 level, i16 VIP level, u8 job, u8 type, three i32 parameters,
+        /// i32 length + the UTF-8 text.
+        /// </summary>
+        private void WriteEvent(Writer w, FamilyEvent e)
+        {
+            Account m = mWorld.FindByName(e.mName);
+            byte[] text = Encoding.UTF8.GetBytes(e.mDescription);
+            w.Name(e.mName).I16(m != null ? m.Level : 0).I16(m != null ? m.mVipLevel : 0).U8(m != null ? m.mJob : 0).U8(e.mType)
+                .I32(e.mParam).I32(0).I32(0).I32(text.Length).Bytes(text);
+        }
+
+        private static int FamilyMaxMembers(int level)
+        {
+            return FAMILY_MAX + 5 * (level - 1);
+        }
+
+        // Additions to the daily family money, in 1/10000: 500 a family level above 1, 10 a meritorious point.
+        private static int FamilyLevelAddition(int level)
+        {
+            return 500 * (level - 1);
+        }
+
+        private static int MeritoriousAddition(int meritorious)
+        {
+            return Math.Min(10000, 10 * meritorious);
+        }
+
+        /// <summary>
+        /// The daily family money of a member, counted as the client counts it from the construct info.
+        /// </summary>
+        private static int FamilyMoney(Family f, Account m)
+        {
+            return FAMILY_BASE_MONEY * (10000 + FamilyLevelAddition(f.mLevel)) / 10000 * (10000 + MeritoriousAddition(m.mMeritorious)) / 10000;
+        }
+
+        private List<Family> RankedFamilies()
+        {
+            List<Family> families = new List<Family>(mWorld.mFamilies.Values);
+            families.Sort((x, y) => y.mLevel != x.mLevel ? y.mLevel - x.mLevel : y.mExperience - x.mExperience);
+            return families;
+        }
 
         private Family MyFamily()
         {
@@ -245,15 +323,14 @@ namespace GameServer
                 case Code.GetFamilyList:
                 {
                     int begin = r.I32();
-                    List<Family> families = new List<Family>(mWorld.mFamilies.Values);
-                    families.Sort((x, y) => y.mLevel != x.mLevel ? y.mLevel - x.mLevel : y.mExperience - x.mExperience);
+                    List<Family> families = RankedFamilies();
                     // Six a page, as the client's list shows them; maxNum is the number of families.
                     int count = Math.Max(0, Math.Min(6, families.Count - begin));
-                    Writer w = new Writer((int)code).I32(FAMILY_MONEY).I32(0).I16(1).I32(begin).I32(families.Count).I32(count);
+                    Writer w = new Writer((int)code).I32(FAMILY_MONEY).I32(FAMILY_GOLD).I16(1).I32(begin).I32(families.Count).I32(count);
                     for (int i = begin; i < begin + count; ++i)
                     {
                         Family one = families[i];
-                        w.I32(i + 1).I32(one.mLevel).Name(one.mName).Name(one.mMaster).I32(one.mMembers.Count).I32(FAMILY_MAX)
+                        w.I32(i + 1).I32(one.mLevel).Name(one.mName).Name(one.mMaster).I32(one.mMembers.Count).I32(FamilyMaxMembers(one.mLevel))
                             .Bool(one.mApplications.ContainsKey(a.mName));
                     }
                     Send(w);
@@ -263,9 +340,14 @@ namespace GameServer
                 {
                     Family one = f ?? new Family();
                     byte[] announcement = Encoding.UTF8.GetBytes(one.mAnnouncement);
-                    Send(new Writer((int)code).Name(one.mName).Name(one.mMaster).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000)
-                        .I32(one.mMembers.Count).I32(FAMILY_MAX).I32(one.mMoney).Bool(f != null && !f.mMoneyGot.Contains(a.mName))
-                        .I32(announcement.Length).I32(0).U8(Post(one, a.mName)).Bytes(announcement));
+                    Writer w = new Writer((int)code).Name(one.mName).Name(one.mMaster).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000)
+                        .I32(one.mMembers.Count).I32(FamilyMaxMembers(one.mLevel)).I32(one.mMoney).Bool(f != null && !f.mMoneyGot.Contains(a.mName))
+                        .I32(announcement.Length).I32(one.mEvents.Count).U8(Post(one, a.mName)).Bytes(announcement);
+                    foreach (FamilyEvent e in one.mEvents)
+                    {
+                        WriteEvent(w, e);
+                    }
+                    Send(w);
                     return true;
                 }
                 case Code.GetFamilyMemberList:
@@ -284,16 +366,45 @@ namespace GameServer
                 }
                 case Code.GetFamilyConstructInfo:
                 {
+                    // Money to meritorious: 10 money a point (DonateFamily).
                     Family one = f ?? new Family();
-                    Send(new Writer((int)code).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000).I32(a.mMeritorious).I32(100)
-                        .I32(0).I32(0).I32(1).I32(10).Bool(f != null && !f.mMoneyGot.Contains(a.mName)).I32(FAMILY_MAX).I32(0)
-                        .I32(FAMILY_MAX + 5).I32(0));
+                    Send(new Writer((int)code).I32(one.mLevel).I32(one.mExperience).I32(one.mLevel * 1000).I32(a.mMeritorious).I32(FAMILY_BASE_MONEY)
+                        .I32(FamilyLevelAddition(one.mLevel)).I32(MeritoriousAddition(a.mMeritorious)).I32(RankedFamilies().IndexOf(one) + 1).I32(10)
+                        .Bool(f != null && !f.mMoneyGot.Contains(a.mName)).I32(FamilyMaxMembers(one.mLevel)).I32(FamilyLevelAddition(one.mLevel))
+                        .I32(FamilyMaxMembers(one.mLevel + 1)).I32(FamilyLevelAddition(one.mLevel + 1)));
                     return true;
                 }
                 case Code.GetFamilyActivityList:
-                case Code.GetFamilyWarInfo:
-                    Send(new Writer((int)code));
+                {
+                    // The client reads nothing of it; sent as a page of the activity: i32 begin,
+                    // i32 total, i32 count, FamilyEventInfo each, newest first.
+                    int begin = r.I32();
+                    List<FamilyEvent> events = new List<FamilyEvent>(f != null ? f.mEvents : new List<FamilyEvent>());
+                    events.Reverse();
+                    int count = Math.Max(0, Math.Min(FAMILY_EVENTS, events.Count - begin));
+                    Writer w = new Writer((int)code).I32(begin).I32(events.Count).I32(count);
+                    for (int i = begin; i < begin + count; ++i)
+                    {
+                        WriteEvent(w, events[i]);
+                    }
+                    Send(w);
                     return true;
+                }
+                case Code.GetFamilyWarInfo:
+                {
+                    // The client reads nothing of it; sent as the family boss fight's page: i32 begin,
+                    // i32 total, i32 count, then name and blood offerings of each member who offered.
+                    int begin = r.I32();
+                    List<KeyValuePair<string, int>> offerings = new List<KeyValuePair<string, int>>(f != null ? f.mJx : new Dictionary<string, int>());
+                    int count = Math.Max(0, Math.Min(FAMILY_MAX, offerings.Count - begin));
+                    Writer w = new Writer((int)code).I32(begin).I32(offerings.Count).I32(count);
+                    for (int i = begin; i < begin + count; ++i)
+                    {
+                        w.Name(offerings[i].Key).I32(offerings[i].Value);
+                    }
+                    Send(w);
+                    return true;
+                }
                 case Code.GetFamilyApplicationList:
                 {
                     int begin = r.I32();
@@ -311,18 +422,28 @@ namespace GameServer
                 }
                 case Code.CreateFamily:
                 {
+                    // Paid in silver, or in gold when the request's flag says so.
                     string name = r.Fixed(64).Trim();
-                    int result = f != null ? FOR_HAS_FAMILY : name == string.Empty ? FOR_NAME_INVALID
-                        : mWorld.mFamilies.ContainsKey(name) ? FOR_NAME_EXISTS : a.mMoney < FAMILY_MONEY ? FOR_NO_MONEY : FOR_OK;
+                    bool gold = r.U8() == 1;
+                    int result = f != null ? FOR_HAS_FAMILY : name == string.Empty ? FOR_NAME_INVALID : mWorld.mFamilies.ContainsKey(name) ? FOR_NAME_EXISTS
+                        : gold ? (a.mGoldMoney < FAMILY_GOLD ? FOR_NO_GOLD : FOR_OK) : a.mMoney < FAMILY_MONEY ? FOR_NO_MONEY : FOR_OK;
                     if (result == FOR_OK)
                     {
-                        Change(MAT_MONEY, ref a.mMoney, -FAMILY_MONEY);
+                        if (gold)
+                        {
+                            Change(MAT_GOLD, ref a.mGoldMoney, -FAMILY_GOLD);
+                        }
+                        else
+                        {
+                            Change(MAT_MONEY, ref a.mMoney, -FAMILY_MONEY);
+                        }
                         Family created = new Family();
                         created.mName = name;
                         created.mMaster = a.mName;
                         created.mMembers.Add(a.mName);
                         mWorld.mFamilies[name] = created;
                         a.mFamily = name;
+                        AddEvent(created, a.mName, FET_JOIN, 0, string.Empty);
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -348,6 +469,7 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         f.mAnnouncement = text;
+                        AddEvent(f, a.mName, FET_ANNOUNCEMENT, 0, string.Empty);
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -358,7 +480,7 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         f.mMoneyGot.Add(a.mName);
-                        Change(MAT_MONEY, ref a.mMoney, 100 * f.mLevel);
+                        Change(MAT_MONEY, ref a.mMoney, FamilyMoney(f, a));
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -374,6 +496,7 @@ namespace GameServer
                             mWorld.mFamilies.Remove(f.mName);
                         }
                         a.mFamily = string.Empty;
+                        AddEvent(f, a.mName, FET_QUIT, 0, string.Empty);
                     }
                     Send(new Writer((int)code).U8(result));
                     return true;
@@ -388,6 +511,7 @@ namespace GameServer
                         f.mMembers.Remove(name);
                         Account m = mWorld.FindByName(name);
                         m.mFamily = string.Empty;
+                        AddEvent(f, a.mName, FET_DISMISS, 0, name);
                         FamilyNotice(m, 3, a.mName, name);
                     }
                     Send(new Writer((int)code).U8(result));
@@ -400,6 +524,7 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         f.mMaster = name;
+                        AddEvent(f, a.mName, FET_MASTER, 0, name);
                         FamilyNotice(mWorld.FindByName(name), 4, a.mName, name);
                     }
                     Send(new Writer((int)code).U8(result));
@@ -416,10 +541,12 @@ namespace GameServer
                         Change(MAT_MONEY, ref a.mMoney, -10 * points);
                         a.mMeritorious += points;
                         f.mExperience += points;
+                        AddEvent(f, a.mName, FET_DONATE, points, string.Empty);
                         while (f.mExperience >= f.mLevel * 1000)
                         {
                             f.mExperience -= f.mLevel * 1000;
                             f.mLevel++;
+                            AddEvent(f, a.mName, FET_LEVEL, f.mLevel, string.Empty);
                         }
                     }
                     Send(new Writer((int)code).U8(result));
@@ -431,7 +558,7 @@ namespace GameServer
                     bool ok = r.U8() == 1;
                     Account m = mWorld.FindByName(name);
                     int result = f == null ? FOR_NO_FAMILY : f.mMaster != a.mName ? FOR_PERMISSION : !f.mApplications.ContainsKey(name) ? FOR_TARGET_NOT_EXISTS
-                        : ok && m.mFamily != string.Empty ? FOR_HAS_FAMILY : ok && f.mMembers.Count >= FAMILY_MAX ? FOR_MAX_MEMBER : FOR_OK;
+                        : ok && m.mFamily != string.Empty ? FOR_HAS_FAMILY : ok && f.mMembers.Count >= FamilyMaxMembers(f.mLevel) ? FOR_MAX_MEMBER : FOR_OK;
                     if (result == FOR_OK)
                     {
                         f.mApplications.Remove(name);
@@ -439,13 +566,15 @@ namespace GameServer
                         {
                             f.mMembers.Add(name);
                             m.mFamily = f.mName;
+                            AddEvent(f, name, FET_JOIN, 0, string.Empty);
                         }
+                        // The applicant is told who answered (the name) and the answer (first byte).
                         Session target = mWorld.Online(m);
                         if (target != null)
                         {
                             byte[] answer = new byte[64];
                             answer[0] = (byte)(ok ? 1 : 0);
-                            target.Send(new Writer((int)Code.S2C_FamilyNotice).U8(5).Name(f.mName).Bytes(answer));
+                            target.Send(new Writer((int)Code.S2C_FamilyNotice).U8(5).Name(a.mName).Bytes(answer));
                         }
                     }
                     Send(new Writer((int)code).U8(result));
@@ -474,10 +603,11 @@ namespace GameServer
                     if (result == FOR_OK)
                     {
                         target.mInvited.Remove(a.mName);
-                        if (ok && target.mMembers.Count < FAMILY_MAX)
+                        if (ok && target.mMembers.Count < FamilyMaxMembers(target.mLevel))
                         {
                             target.mMembers.Add(a.mName);
                             a.mFamily = target.mName;
+                            AddEvent(target, a.mName, FET_JOIN, 0, string.Empty);
                         }
                     }
                     Send(new Writer((int)code).U8(result));
