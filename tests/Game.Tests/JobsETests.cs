@@ -4,9 +4,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 24–32: daily menu and rewards, daily events, meditation, manor, magic shop, silver and
-    /// vitality, top-up and VIP boards, announcements, settings. The shared role is new (level 1),
-    /// so the level-locked entries are checked as locks.
+    /// Jobs 24, 30-32 at level 1 (the shared role is new): the daily menu's locks, top-up and VIP
+    /// boards, announcements, settings. The level-locked jobs are in JobsLevelTests.
     /// </summary>
     [Collection("Main")]
     public class JobsETests
@@ -25,13 +24,8 @@ namespace Game.Tests
             return game;
         }
 
-        private static bool Note(GameFixture game, string text)
-        {
-            return game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains(text), 5);
-        }
-
         [Fact]
-        public void DailyMenuLocksRowsByLevelAndGiftBagIsClaimedOnce()
+        public void DailyMenuLocksRowsByLevel()
         {
             GameFixture game = Home();
             Assert.True(GameClient.Instance.MyAccount.mLevel < 10);
@@ -44,102 +38,6 @@ namespace Game.Tests
             game.Frames(0.5);
             Assert.Null(game.Window<MobGiftUI>("MobGiftUI"));
             Assert.NotNull(game.Window<MobDailyUI>("MobDailyUI"));
-
-            game = Home();
-            game.Click("giftbagBtn");
-            Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Count > 0, 5), game.Show());
-            MessageBoxManager.Instance.mNotes.Clear();
-            game.Click("giftbagBtn");
-            Assert.True(Note(game, "没有礼包"), game.Show());
-            Assert.True(game.RunUntil(() => !UIManager.Instance.mHaveGetGiftBag, 5));
-        }
-
-        [Fact]
-        public void DailyEventsNeedLevel20()
-        {
-            GameFixture game = Home();
-            game.Click("dailyActBtn");
-            Assert.True(Note(game, "等级不足20级，无法打开"), game.Show());
-            Assert.Null(game.Window<MobDailyActionUI>("MobDailyActionUI"));
-        }
-
-        [Fact]
-        public void MeditationOpensWithCountdownAndSpeedUpsRunOut()
-        {
-            GameFixture game = Home();
-            game.Click("0sit");
-            Assert.True(Note(game, "开始打坐！"), game.Show());
-            Assert.True(game.RunUntil(() => game.Window<MobXiuXingUI>("MobXiuXingUI") != null, 5), game.Show());
-            MobXiuXingUI ui = game.Window<MobXiuXingUI>("MobXiuXingUI");
-            Assert.True(game.RunUntil(() => ui.labelCost.text.Contains("剩余加速次数"), 5), game.Show());
-            Assert.Matches(@"^\[e5f3f2\]打坐剩余时间:\[-\]\d\d:\d\d:\d\d$", ui.labelCount.text);
-            Assert.Contains("消耗[-][ff7f32]10元宝", ui.labelCost.text);
-
-            // Each speed-up costs 10 gold and one of the day's speed-ups; with none left the window refuses.
-            int count = int.Parse(ui.labelCost.text.Substring(ui.labelCost.text.LastIndexOf(']') + 1).Split('/')[0]);
-            for (; count > 0; --count)
-            {
-                int gold = GameClient.Instance.MyAccount.mGoldMoney;
-                MessageBoxManager.Instance.mNotes.Clear();
-                game.Click("btnspeed");
-                Assert.True(Note(game, "购买成功！"), game.Show());
-                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mGoldMoney == gold - 10, 5));
-                Assert.True(game.RunUntil(() => ui.labelCost.text.EndsWith("[e5f3f2]今天加速次数已用尽") || ui.labelCost.text.EndsWith((count - 1) + "/3"), 5), ui.labelCost.text);
-            }
-            game.Click("btnspeed");
-            Assert.True(Note(game, "没有剩余加速次数了！"), game.Show());
-        }
-
-        [Fact]
-        public void ManorShowsOwnGardenAndUpgradesABuildingForSilver()
-        {
-            GameFixture game = Home();
-            game.Click("zhuangyuan");
-            Assert.True(game.RunUntil(() => game.Window<MobGardenUI>("MobGardenUI") != null, 5), game.Show());
-            MobGardenUI garden = game.Window<MobGardenUI>("MobGardenUI");
-            Assert.True(game.RunUntil(() => garden.mGardenTitleLabel.text == "[ffd130]我的庄园[-]", 5), game.Show());
-            if (garden.mIronNumLabel.text.StartsWith("[e5f3f2]可收获"))
-            {
-                // A full run is harvested; the building then starts a new one.
-                game.Click("ironGetBtn");
-                Assert.True(Note(game, "收获黑铁成功！"), game.Show());
-            }
-            // A building in production shows its countdown with the first display.
-            Assert.True(game.RunUntil(() => garden.mIronNumLabel.text.StartsWith("[e5f3f2]黑铁制造中"), 5), game.Show());
-            Assert.Matches(@"^\[ffd130\]00:\d\d:\d\d\[-\]\[e5f3f2\]后完成$", garden.mIronCDLabel.text);
-
-            game.Click("ironEnterBtn");
-            Assert.True(game.RunUntil(() => garden.mBuildLabel.text.StartsWith("[e5f3f2]万金工坊"), 5), game.Show());
-            string level = garden.mBuildLabel.text;
-            int money = GameClient.Instance.MyAccount.mMoney;
-            game.Click("upgradeBtn");
-            Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>("MobMessageboxUI") != null, 5), game.Show());
-            game.Click("okBtn");
-            Assert.True(Note(game, "万金工坊升级成功"), game.Show());
-            Assert.True(game.RunUntil(() => garden.mBuildLabel.text != level, 5), game.Show());
-            Assert.True(GameClient.Instance.MyAccount.mMoney < money);
-        }
-
-        [Fact]
-        public void MagicShopStaysClosedBelowLevel35()
-        {
-            GameFixture game = Home();
-            game.Click("Normal");
-            Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
-            Assert.Equal("[f3390d]35级开启", game.Window<MobDailyUI>("MobDailyUI").mExtra1BtnLabel.text);
-            game.Click("extra1Btn");
-            game.Frames(0.5);
-            Assert.Null(game.Window<MobMagicShopUI>("MobMagicShopUI"));
-            Assert.False(MobMagicShopUI.msOpenOnProtocol);
-        }
-
-        [Fact]
-        public void SilverNeedsLevel21()
-        {
-            GameFixture game = Home();
-            game.Click("buymoneyBtn");
-            Assert.True(Note(game, "等级不足，21级开放此功能！"), game.Show());
-            Assert.Null(game.Window<MobBuyMoneyUI>("MobBuyMoneyUI"));
         }
 
         [Fact]

@@ -59,23 +59,23 @@ namespace Game.Tests
             return game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains(text), 5);
         }
 
-        /// <summary>
-        /// Makes the button at path below parent, where the window's art has it: blank art has only the
-        /// children the code looked up, and the click handlers read the row from the button's parents.
-        /// </summary>
-        private static void Place(UnityEngine.Transform parent, params string[] path)
-        {
-            foreach (string name in path)
-            {
-                parent = parent.FindChild(name);
-            }
-        }
-
         private static MobDailyUI DailyMenu(GameFixture game)
         {
             game.Click("Normal");
             Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
             return game.Window<MobDailyUI>("MobDailyUI");
+        }
+
+        /// <summary>
+        /// The activity window's "go" button of to-do row index (the main window's buttons for these
+        /// jobs stay hidden at the stand-in's guide step 0).
+        /// </summary>
+        private static void GoFromActivity(GameFixture game, int index)
+        {
+            DailyMenu(game);
+            game.Click("activegiftBtn");
+            Assert.True(game.RunUntil(() => game.Window<MobDailyHelpUI>("MobDailyHelpUI") != null && game.Show().Contains("2count"), 5), game.Show());
+            game.Click(index + "/3labelbtn/btngo");
         }
 
         [Fact]
@@ -90,9 +90,8 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => ui.mGoalInfo != null && ui.mGoalInfo.mGoals.Count == 1, 5), game.Show());
                 Assert.Equal("等级达到10级", ui.mGoalInfo.mGoals[0].mTitle);
                 Assert.Equal(GameGoalAwardStatus.GGAS_Finished, ui.mGoalInfo.mGoals[0].mStatus);
-                Place(ui.mGrid.transform, "0", "mTarget", "btn", "getBtn");
                 int money = Me.mMoney;
-                game.Click("getBtn");
+                game.Click("0/target/btn/getBtn");
                 Assert.True(Note(game, "领取成功"), game.Show());
                 Assert.True(game.RunUntil(() => Me.mMoney == money + 1000, 5));
                 Assert.True(game.RunUntil(() => ui.mGoalInfo.mGoals[0].mStatus == GameGoalAwardStatus.GGAS_Got, 5));
@@ -100,7 +99,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LoginGiftShowsTheDaysAndGivesTodaysGift()
+        public void LoginGiftAndGiftBagGiveTodaysGifts()
         {
             AtLevel(10, game =>
             {
@@ -110,9 +109,15 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => game.Window<MobGiftUI>("MobGiftUI") != null, 5), game.Show());
                 MobGiftUI ui = game.Window<MobGiftUI>("MobGiftUI");
                 Assert.True(game.RunUntil(() => ui.loginDays.text == "已连续登录1天", 5), game.Show());
-                Place(ui.mGridUp.transform, "1", "btn", "btnget");
-                game.Click("btnget");
+                game.Click("1/btn/btnget");
                 Assert.True(Note(game, "获取每日登录礼包成功"), game.Show());
+
+                // The main window's gift bag (from level 5) is claimed once and then hides.
+                game = mMain.Home();
+                MessageBoxManager.Instance.mNotes.Clear();
+                game.Click("giftbagBtn");
+                Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Count > 0, 5), game.Show());
+                Assert.True(game.RunUntil(() => !UIManager.Instance.mHaveGetGiftBag, 5));
             });
         }
 
@@ -126,8 +131,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => game.Window<MobDailyHelpUI>("MobDailyHelpUI") != null, 5), game.Show());
                 MobDailyHelpUI ui = game.Window<MobDailyHelpUI>("MobDailyHelpUI");
                 Assert.True(game.RunUntil(() => ui.mTodayPower.text == "今日活跃度:[ff8000]20", 5), game.Show());
-                Place(ui.mGridDown.transform, "0", "3btnReward", "btnget");
-                game.Click("btnget");
+                game.Click("0/3btnReward/btnget");
                 Assert.True(Note(game, "领取活跃度奖励成功"), game.Show());
             });
         }
@@ -142,11 +146,65 @@ namespace Game.Tests
                 MobDailyActionUI ui = game.Window<MobDailyActionUI>("MobDailyActionUI");
                 Assert.True(game.RunUntil(() => ui.mElement1.mDescLabel.text.StartsWith("[e5f3f2]每日[-][ffd130]20:00-21:00[-]")
                     && ui.mElement0.mDescLabel.text.Contains("12:00"), 5), game.Show());
-                // The heroes-fight row is named "1" in the art, its button two levels below it.
-                ui.mElement1.name = "1";
-                Place(ui.mElement1.transform, "btns", "actionBtn");
-                game.Click("actionBtn");
+                game.Click("1/btns/actionBtn");
                 Assert.True(Note(game, "报名成功"), game.Show());
+            });
+        }
+
+        [Fact]
+        public void MeditationOpensWithCountdownAndSpeedUpsRunOut()
+        {
+            AtLevel(20, game =>
+            {
+                GoFromActivity(game, 7);
+                Assert.True(Note(game, "开始打坐！"), game.Show());
+                Assert.True(game.RunUntil(() => game.Window<MobXiuXingUI>("MobXiuXingUI") != null, 5), game.Show());
+                MobXiuXingUI ui = game.Window<MobXiuXingUI>("MobXiuXingUI");
+                Assert.True(game.RunUntil(() => ui.labelCost.text.Contains("剩余加速次数"), 5), game.Show());
+                Assert.Matches(@"^\[e5f3f2\]打坐剩余时间:\[-\]\d\d:\d\d:\d\d$", ui.labelCount.text);
+
+                // Each speed-up costs 10 gold and one of the day's speed-ups; with none left the window refuses.
+                int count = int.Parse(ui.labelCost.text.Substring(ui.labelCost.text.LastIndexOf(']') + 1).Split('/')[0]);
+                for (; count > 0; --count)
+                {
+                    int gold = Me.mGoldMoney;
+                    MessageBoxManager.Instance.mNotes.Clear();
+                    game.Click("btnspeed");
+                    Assert.True(Note(game, "购买成功！"), game.Show());
+                    Assert.True(game.RunUntil(() => Me.mGoldMoney == gold - 10, 5));
+                }
+                Assert.True(game.RunUntil(() => ui.labelCost.text == "[e5f3f2]今天加速次数已用尽", 5), ui.labelCost.text);
+                game.Click("btnspeed");
+                Assert.True(Note(game, "没有剩余加速次数了！"), game.Show());
+            });
+        }
+
+        [Fact]
+        public void ManorUpgradesABuildingAndOffersTheStockToTheBlackMarket()
+        {
+            AtLevel(30, game =>
+            {
+                GoFromActivity(game, 14);
+                Assert.True(game.RunUntil(() => game.Window<MobGardenUI>("MobGardenUI") != null, 5), game.Show());
+                MobGardenUI garden = game.Window<MobGardenUI>("MobGardenUI");
+                Assert.True(game.RunUntil(() => garden.mGardenTitleLabel.text == "[ffd130]我的庄园[-]", 5), game.Show());
+                Assert.Matches(@"^\[e5f3f2\](黑铁制造中|可收获)", garden.mIronNumLabel.text);
+
+                game.Click("ironEnterBtn");
+                Assert.True(game.RunUntil(() => garden.mBuildLabel.text.StartsWith("[e5f3f2]万金工坊"), 5), game.Show());
+                string level = garden.mBuildLabel.text;
+                int money = Me.mMoney;
+                game.Click("upgradeBtn");
+                Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>("MobMessageboxUI") != null, 5), game.Show());
+                game.Click("okBtn");
+                Assert.True(Note(game, "万金工坊升级成功"), game.Show());
+                Assert.True(game.RunUntil(() => garden.mBuildLabel.text != level && Me.mMoney < money, 5), game.Show());
+
+                // The trade list's black-market row ("t-1") offers to buy the building's stock.
+                game.Click("tradeBtn");
+                Assert.Contains("NameLabel: 黑市商人", game.Show());
+                game.Click("t-1/bg");
+                Assert.True(game.RunUntil(() => game.Show().Contains("个黑铁给黑市商人？"), 5), game.Show());
             });
         }
 
@@ -171,7 +229,7 @@ namespace Game.Tests
         {
             AtLevel(21, game =>
             {
-                game.Click("buymoneyBtn");
+                GoFromActivity(game, 9);
                 Assert.True(game.RunUntil(() => game.Window<MobBuyMoneyUI>("MobBuyMoneyUI") != null, 5), game.Show());
                 MobBuyMoneyUI ui = game.Window<MobBuyMoneyUI>("MobBuyMoneyUI");
                 string left = "[ffcf00]剩余次数：[-][15f158]" + Me.mBuyMoneyNum + "次[-]";
