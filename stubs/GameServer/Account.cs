@@ -27,7 +27,9 @@ namespace GameServer
         public int mMapID;
         public float mMapX;
         public float mMapY;
-        public int mGuideStep;
+        // The guide's last step (res/settings guidestep: every main-window button shown): the stand-in plays
+        // no tutorial.
+        public int mGuideStep = 99;
         public int mVipLevel;
         // Purchases left today (vitality, money, practice speed-ups).
         public int mBuyVitalityNum = 3;
