@@ -1,11 +1,12 @@
 using System.Collections.Generic;
+using System.Linq;
 using ObneTra;
 using Xunit;
 
 namespace Game.Tests
 {
     /// <summary>
-    /// Jobs 9–14: role and bag, shop, strengthen, combine, train, skills.
+    /// Jobs 9–16: role and bag, shop, strengthen, combine, train, skills, destiny, stones.
     /// </summary>
     [Collection("Main")]
     public class JobsBTests
@@ -309,6 +310,69 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => Noted("已经提升到最高级！"), 10), game.Show());
             Assert.True(UIManager.Instance.mCanUpgradeKeji);
             Assert.Equal(sophisticate, Me.mSophisticate);
+        }
+
+        [Fact]
+        public void DestinyBagListsTheStarsAndConvertsThem()
+        {
+            GameFixture game = Home();
+            game.Click("0Destiny");
+            MobDestinyBagUI bag = null;
+            Assert.True(game.RunUntil(() => (bag = game.Window<MobDestinyBagUI>("MobDestinyBagUI")) != null
+                && bag.mItems.Count == 1 && bag.mRolesDetail.Count == 1, 10), game.Show());
+            // A new account starts with one 天狼星 (destiny 1) in its bag.
+            Assert.Equal(1, bag.mItems[0].mID);
+
+            game.Click("changeexpbtn");
+            Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
+            game.Click("okBtn");
+            Assert.True(game.RunUntil(() => Noted("转化成功，获得10点星力") && bag.mItems.Count == 0, 5), game.Show());
+            Assert.Equal(10, GameClient.Instance.MyAccount.mDestinyFragmentNum);
+            Assert.True(UIManager.Instance.mCanChangeDestiny);
+        }
+
+        [Fact]
+        public void DestinyObservingAndColourConvertingAreLockedAtLevelOne()
+        {
+            GameFixture game = Home();
+            game.Click("0Destiny");
+            Assert.True(game.RunUntil(() => game.Window<MobDestinyBagUI>("MobDestinyBagUI") != null, 10), game.Show());
+
+            game.Click("getBtn");
+            game.Frames(0.3);
+            Assert.True(Noted("等级不足25级，无法观星。"), game.Show());
+            Assert.Null(game.Window<MobGetDestinyUI>("MobGetDestinyUI"));
+            Assert.NotNull(game.Window<MobDestinyBagUI>("MobDestinyBagUI"));
+
+            game.Click("changegreenbtn");
+            game.Frames(0.3);
+            Assert.True(Noted("一键转化需要VIP1或者40级以上才能使用"), game.Show());
+            Assert.Null(game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME));
+        }
+
+        [Fact]
+        public void StoneGoesIntoWornEquipmentAndComesOut()
+        {
+            GameFixture game = Home();
+            game.Click("-1Stone");
+            Assert.True(game.RunUntil(() => game.Window<MobStoneUI>("MobStoneUI") != null && ItemManager.Instance.MyBag != null, 10), game.Show());
+            if (GameClient.Instance.MyMainRole.mEquipments.Count == 0)
+            {
+                // The stones go into worn equipment: the main role puts on the new account's weapon.
+                Item weapon = ItemManager.Instance.MyBag.mItems.Values.First(i => i.mType == (int)ItemType.IT_Weapon && i.mItemIndex != -1);
+                GameClient.Instance.equipItem(weapon.mItemIndex, GameClient.Instance.MyMainRole.mRoleIndex);
+                game = Home();
+                game.Click("-1Stone");
+            }
+            MobStoneUI ui = null;
+            Assert.True(game.RunUntil(() => (ui = game.Window<MobStoneUI>("MobStoneUI")) != null && ui.mEquipLabel.text.Contains("仙石 0"), 10), game.Show());
+
+            game.Click("equip_0");
+            Assert.True(game.RunUntil(() => ui.mCurEquipInfo != null && ui.mBagLabel.text.Contains("0. [ffffff]红晶石"), 5), game.Show());
+            game.Click("stone_0");
+            Assert.True(game.RunUntil(() => ui.mStoneLabel.text == "0. [ffffff]红晶石[-]\n" && ui.mEquipLabel.text.Contains("仙石 1"), 5), game.Show());
+            game.Click("slot_0");
+            Assert.True(game.RunUntil(() => ui.mStoneLabel.text == string.Empty && ui.mCurEquipInfo.mSubItems.Count == 0, 5), game.Show());
         }
     }
 }
