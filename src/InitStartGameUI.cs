@@ -382,8 +382,6 @@ public class InitStartGameUI : MonoBehaviour
 			m_eSaveFile = eSaveFile.s_write;
 			FileStream obj = new FileStream(text, FileMode.Create);
 			obj.BeginWrite(www.bytes, 0, www.bytes.Length, WriteOkCallback, obj);
-			obj.Flush();
-			obj.Close();
 		}
 		catch (Exception ex)
 		{
@@ -444,6 +442,7 @@ public class InitStartGameUI : MonoBehaviour
 				mErrMge.SendError(new ErrorInfo(eErrorType.e_local_save, text));
 			}
 		}
+		((FileStream)result.AsyncState).Close();
 		// Set even when the write fails so Update moves on. FileIsOK then decides whether the file
 		// is accepted.
 		m_eSaveFile = eSaveFile.s_write_over;
