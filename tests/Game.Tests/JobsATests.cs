@@ -22,6 +22,15 @@ namespace Game.Tests
             return MessageBoxManager.Instance.mNotes.Contains(text);
         }
 
+        /// <summary>
+        /// The map's dungeon entrance: walking there opens the board, filled once the server's list is in.
+        /// </summary>
+        private static void Board(GameFixture game)
+        {
+            game.Click("DungeonPoint");
+            Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null && GameObject.Find("Icon_1001_0") != null, 10), game.Show());
+        }
+
         [Fact]
         public void HudShowsTheAccountAndBuysVitality()
         {
@@ -46,7 +55,7 @@ namespace Game.Tests
             GameFixture game = mMain.Home();
             TMap map = MapTable.Instance.mMaps[SceneManager.Instance.CurMapID];
             TTalkNpc npc = TalkNpcTable.Instance.mTalkNpc[map.mTalkNpcs[map.mTalkNpcs.Count - 1].mID];
-            GameObject.Find(EActorType.E_DialogNpc.ToString() + npc.mID).SendMessage("OnMouseUp");
+            game.Click(EActorType.E_DialogNpc.ToString() + npc.mID);
             Assert.True(game.RunUntil(() => game.Window<MobNpcMenuUI>("MobNpcMenuUI") != null, 10), game.Show());
             MobNpcMenuUI menu = game.Window<MobNpcMenuUI>("MobNpcMenuUI");
             Assert.Equal(npc.mName, menu.mNameLabel.text);
@@ -79,10 +88,9 @@ namespace Game.Tests
             Transform row = game.Window<MobTaskUI>("MobTaskUI").mGrid.transform.FindChild("0-1");
             Assert.Equal("[ffdd8b]任务名称：[主]海盗来袭", row.FindChild("taskname").GetComponent<UILabel>().text);
             Assert.True(game.RunUntil(() => row.FindChild("taskdesc").GetComponent<UILabel>().text == "任务描述：清剿海盗营地后回复城主。", 5), game.Show());
-            game.Click("closeBtn");
 
-            // Now the link is the dungeon: the board opens with it marked.
-            game.Click("Task");
+            // Its row's button follows the task's link, now the dungeon: the board opens with it marked.
+            game.Click("0-1/btn/autoBtn");
             Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null, 10), game.Show());
             Assert.Equal(1001, UIManager.Instance.m_nDungeonTipNum);
         }
@@ -94,7 +102,7 @@ namespace Game.Tests
             foreach (int map in new int[] { 2, 1 })
             {
                 game.Click("worldmap");
-                Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null, 5), game.Show());
+                Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null && GameObject.Find("btn_" + map) != null, 5), game.Show());
                 game.Click("btn_" + map);
                 Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == map && game.Window<InitMobWorldMap>("MobWorldMap") == null
                     && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
@@ -116,8 +124,7 @@ namespace Game.Tests
             int money = GameClient.Instance.MyAccount.mMoney;
 
             // The map's dungeon entrance: walking there opens the board.
-            GameObject.Find("DungeonPoint").SendMessage("OnMouseUp");
-            Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null, 10), game.Show());
+            Board(game);
             game.Click("Icon_1001_0");
             Assert.True(game.RunUntil(() => game.Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), game.Show());
             Assert.True(GameClient.Instance.MyDungeon.IsDungeon);
@@ -130,26 +137,26 @@ namespace Game.Tests
             Assert.Equal("[ffd130]海盗营地[-] 通关", reward.mTitleLabel.text);
             game.Click("okBtn");
 
-            // Inside a dungeon the world map is refused; the exit leads back to the city.
+            // Inside a dungeon the world map's button is hidden; the exit leads back to the city.
             MessageBoxManager.Instance.mNotes.Clear();
             game.Click("worldmap");
-            Assert.True(Noted("副本中......"));
             Assert.Null(game.Window<InitMobWorldMap>("MobWorldMap"));
             Assert.False(Noted("角色等级提升！"));
             game.Click("exitBtn");
             Assert.True(game.RunUntil(() => !GameClient.Instance.MyDungeon.IsDungeon && SceneManager.Instance.CurMapID == 1
                 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
             Assert.Equal(money + 50, GameClient.Instance.MyAccount.mMoney);
-            // A level gained in the dungeon is announced once the player is out.
+            // A level gained in the dungeon is announced once the player is out; the world map still opens.
             Assert.Equal(GameClient.Instance.MyMainRole.mLevel > level, Noted("角色等级提升！"));
+            game.Click("worldmap");
+            Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null, 5), game.Show());
         }
 
         [Fact]
         public void DungeonBoardRefusesALockedDungeon()
         {
             GameFixture game = mMain.Home();
-            GameObject.Find("DungeonPoint").SendMessage("OnMouseUp");
-            Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null, 10), game.Show());
+            Board(game);
             MessageBoxManager.Instance.mNotes.Clear();
             // 1003 needs level 5 and 1002 passed.
             game.Click("Icon_1003_0");
