@@ -90,6 +90,7 @@ public class NGUILayout
         string value = string.Empty;
         string shown = new LinkTextParser().Parse(text, ref type, ref value);
         UILabel label = AddText(shown, colour, offset);
+        label.gameObject.name = "link";
         NGUILinkEvt evt = label.gameObject.AddComponent<NGUILinkEvt>();
         evt.mSzType = type;
         evt.mSzPram = value.Split(';');
