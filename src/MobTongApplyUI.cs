@@ -210,9 +210,9 @@ public class MobTongApplyUI : UiBase
 			break;
 		case "applyInBtn":
 		{
-			// The button is a child of the row, whose name is the absolute index;
+			// The button sits two levels below the row, whose name is the absolute index;
 			// subtracting mBeginIndex turns it into a position in the current page's list.
-			int index = int.Parse(obj.transform.parent.name);
+			int index = int.Parse(obj.transform.parent.parent.name);
 			sMessageBoxInfo info = new sMessageBoxInfo();
 			info.btnText = "申请";
 			info.anotherBtnText = "取消";
