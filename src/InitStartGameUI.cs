@@ -382,8 +382,6 @@ public class InitStartGameUI : MonoBehaviour
 			m_eSaveFile = eSaveFile.s_write;
 			FileStream obj = new FileStream(text, FileMode.Create);
 			obj.BeginWrite(www.bytes, 0, www.bytes.Length, WriteOkCallback, obj);
-			obj.Flush();
-			obj.Close();
 		}
 		catch (Exception ex)
 		{
@@ -427,6 +425,8 @@ public class InitStartGameUI : MonoBehaviour
 		try
 		{
 			((FileStream)result.AsyncState).EndWrite(result);
+			// The stream is closed once its write has ended: .NET runs the write on the pool.
+			((FileStream)result.AsyncState).Close();
 		}
 		catch (Exception ex)
 		{
