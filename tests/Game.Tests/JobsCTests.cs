@@ -28,6 +28,19 @@ namespace Game.Tests
             return game;
         }
 
+        /// <summary>
+        /// Home, with the main window's buttons past the tutorial: the stand-in never pushes the guide
+        /// step (MAT_GuideStep) that shows them, so the client takes it as its own handler does.
+        /// </summary>
+        internal static GameFixture PastTutorial(MainGame main)
+        {
+            GameClient.Instance.MyAccount.mGuideStep = 99;
+            UIManager.Instance.m_bMainUiChange = true;
+            GameFixture game = main.Home();
+            MessageBoxManager.Instance.mNotes.Clear();
+            return game;
+        }
+
         private static bool Noted(string text)
         {
             return MessageBoxManager.Instance.mNotes.Contains(text);
@@ -99,27 +112,28 @@ namespace Game.Tests
         [Fact]
         public void TavernRecruitsAPartnerOnlyOnce()
         {
-            GameFixture game = Home();
+            GameFixture game = PastTutorial(mMain);
             int roleID = new[] { 11, 12, 13, 14, 15 }.First(id => GameClient.Instance.MyPlayer.mRoles.All(r => r.mRoleID != id));
             string joined = "【" + RoleTable.Instance.mRoleInfo[roleID].mName + "】加入了您的队伍！";
             int money = GameClient.Instance.MyAccount.mMoney;
+            game.Click("Role");
             game.Click("3zhaomu");
-            Assert.True(game.RunUntil(() => game.Window<InitMobEmployUI>("MobEmployUI") != null, 10), game.Show());
+            Assert.True(game.RunUntil(() => game.Window<InitMobEmployUI>("MobEmployUI") != null && game.Show().Contains("Ok_" + roleID + ": 招 募"), 10), game.Show());
 
             game.Click("Ok_" + roleID);
             Assert.True(game.RunUntil(() => Noted(joined) && GameClient.Instance.MyPlayer.mRoles.Any(r => r.mRoleID == roleID), 5), game.Show());
             Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney == money - 1000, 5), game.Show());
 
-            // The partner is in the party now: the server turns a second recruit down.
+            // The partner is in the party now: the refreshed tavern offers him no more.
+            Assert.True(game.RunUntil(() => !game.Show().Contains("Ok_" + roleID), 5), game.Show());
             game.Click("Ok_" + roleID);
-            Assert.True(game.RunUntil(() => Noted("系统繁忙，请稍后再试。"), 5), game.Show());
             Assert.Equal(money - 1000, GameClient.Instance.MyAccount.mMoney);
         }
 
         [Fact]
         public void FormationInUseIsSwitchedAndSwitchedBack()
         {
-            GameFixture game = Home();
+            GameFixture game = PastTutorial(mMain);
             game.Click("2buzhen");
             MobFormationUI ui = null;
             Assert.True(game.RunUntil(() => (ui = game.Window<MobFormationUI>("MobFormationUI")) != null && ui.mFormationLabel.text.Contains("(使用中)"), 10), game.Show());
@@ -157,6 +171,11 @@ namespace Game.Tests
             game.Click("enterBtn");
             Assert.True(game.RunUntil(() => MobChatManager.Instance.mWorldMessage.Any(m => m.mPlayerName == "Tester" && m.mMessage == "hello world"), 5), game.Show());
             Assert.Contains("[ffd130]Tester[-] hello world", game.Show());
+
+            // The name is a link: its popup's chat button opens the private channel with that player.
+            game.Click("link");
+            game.Click("chatBtn");
+            Assert.Equal("Tester", game.Window<MobChatUI>("MobChatUI").mChannelLabel.text);
         }
 
         [Fact]
@@ -177,8 +196,9 @@ namespace Game.Tests
         [Fact]
         public void FriendIsAddedAndListedButNotTwiceNorSelfNorUnknown()
         {
-            GameFixture game = Home();
+            GameFixture game = PastTutorial(mMain);
             string friend = OtherPlayer(game);
+            game.Click("Social");
             game.Click("friend");
             MobFriendUI ui = null;
             Assert.True(game.RunUntil(() => (ui = game.Window<MobFriendUI>("MobFriendUI")) != null && ui.mFriendList != null, 10), game.Show());
@@ -194,6 +214,12 @@ namespace Game.Tests
             Add(game, "Nobody");
             Assert.True(game.RunUntil(() => Noted("无法重复关注好友！") && Noted("你无法关注你自己！") && Noted("未找到你要关注的玩家！"), 5), game.Show());
             Assert.Equal(count + 1, ui.mFriendList.Count);
+
+            // A row's tap shows that friend in the selection popup.
+            int row = ui.mFriendList.FindIndex(f => f.mName == friend);
+            game.Click(row + "/bg/btn");
+            Assert.Equal(friend, ui.mSelNameLabel.text);
+            Assert.Contains("NameLabel: " + friend, game.Show());
         }
 
         private static void Add(GameFixture game, string name)

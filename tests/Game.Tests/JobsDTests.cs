@@ -25,50 +25,82 @@ namespace Game.Tests
         [Fact]
         public void GuildIsCreatedShownAndLeft()
         {
-            GameFixture game = mMain.Home();
-            game.Click("tong");
-            MobTongApplyUI apply = null;
-            Assert.True(game.RunUntil(() => (apply = game.Window<MobTongApplyUI>("MobTongApplyUI")) != null, 10), game.Show());
-            game.Frames(0.5);
-            game.Click("createBtn");
-            apply.mCreateTongLabel.text = "Dragons";
-            game.Click("moneyCreateBtn");
-            Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
+            GameFixture game = JobsCTests.PastTutorial(mMain);
+            if (GameClient.Instance.MyPlayer.mFamilyName != string.Empty)
+            {
+                Leave(game);
+            }
+            MobTongUI tong = Guild(game, "Dragons");
             Assert.Contains("1000银币", MessageBoxManager.Instance.mInfo.text);
-            Confirm(game);
-            MobTongUI tong = null;
-            Assert.True(game.RunUntil(() => (tong = game.Window<MobTongUI>("MobTongUI")) != null, 10), game.Show());
-
-            pageFamilyInfo info = ShowPage<pageFamilyInfo>(tong, "pageInfo");
-            // In the prefab the event list scrolls in a clipped panel (its page size); a blank one has none.
-            info.lblEvent.transform.parent.gameObject.GetComponent<UIPanel>().clipRange = new Vector4(0, 0, 400, 300);
+            pageFamilyInfo info = tong.GetComponentInChildren<pageFamilyInfo>();
             Assert.True(game.RunUntil(() => info.lblTongName.text == "Dragons", 5), game.Show());
             Assert.Equal("Tester", info.lblMaster.text);
             Assert.Equal("1/20", info.lblMember.text);
-            Assert.Equal("Dragons", GameClient.Instance.MyPlayer.mFamilyName);
 
             // Donating 10 points (the tier named by the button's grandparent) at 10 silver a point.
-            pageFamilyBuild build = ShowPage<pageFamilyBuild>(tong, "pageBuild");
+            game.Click("tabBuild");
+            pageFamilyBuild build = tong.GetComponentInChildren<pageFamilyBuild>();
             Assert.True(game.RunUntil(() => build.lblCurLvl.text == "当前等级：1", 5), game.Show());
             int money = GameClient.Instance.MyAccount.mMoney;
-            PageClick(build, "1tier/offer/btnOffer");
+            game.Click("1tier/offer/btnOffer");
             Assert.Equal("您确定花费[ff0000]100银币[-]提升[ffff00]10[-]点贡献度吗", MessageBoxManager.Instance.mInfo.text);
             Confirm(game);
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("捐献成功"), 5), game.Show());
             Assert.True(game.RunUntil(() => build.lblMyOffer.text == "当前贡献：10", 5), game.Show());
             Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney == money - 100, 5), game.Show());
 
-            tong.ShowPage(info);
-            PageClick(info, "btnLeaveTong");
-            Confirm(game);
-            Assert.True(game.RunUntil(() => game.Window<MobTongUI>("MobTongUI") == null, 5), game.Show());
+            Leave(game);
             Assert.Equal(string.Empty, GameClient.Instance.MyPlayer.mFamilyName);
+        }
+
+        [Fact]
+        public void GuildTreeIsWateredOnceADay()
+        {
+            MobTongUI tong = Guild(JobsCTests.PastTutorial(mMain), "Waterers");
+            GameFixture game = mMain.Game;
+            game.Click("tabAction");
+            pageFamilyAction action = tong.GetComponentInChildren<pageFamilyAction>();
+            Assert.True(game.RunUntil(() => action.selGrow.text == "每日只能浇灌1次,请选择浇灌方式：" && game.Show().Contains("免费"), 5), game.Show());
+            // The free watering is the row named after its gold cost, 0.
+            game.Click("0/btnadd");
+            Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("浇灌成功")
+                && action.selGrow.text == "[ff0000]您今日已经浇灌过了[-]", 5), game.Show());
+            Assert.StartsWith("当前生长度：", action.curGrow.text);
+            Assert.NotEqual("当前生长度：0", action.curGrow.text);
+        }
+
+        [Fact]
+        public void GuildLearnTeamIsJoined()
+        {
+            MobTongUI tong = Guild(JobsCTests.PastTutorial(mMain), "Scholars");
+            GameFixture game = mMain.Game;
+            game.Click("tabAction");
+            Assert.True(game.RunUntil(() => pageFamilyAction.ms_learnInfo != null && game.Show().Contains("Label: 加入"), 5), game.Show());
+            game.Click("0/btnbook");
+            Assert.True(game.RunUntil(() => game.Show().Contains("Label: Tester") && game.Show().Contains("Label: 元宝召唤"), 5), game.Show());
+        }
+
+        [Fact]
+        public void GuildFightShowsTheBossAndLocksTheBloodRiteBelow35()
+        {
+            MobTongUI tong = Guild(JobsCTests.PastTutorial(mMain), "Fighters");
+            GameFixture game = mMain.Game;
+            game.Click("tabFight");
+            pageFamilyFight fight = tong.GetComponentInChildren<pageFamilyFight>();
+            Assert.True(game.RunUntil(() => fight.mlabLun.text == "1/2", 5), game.Show());
+            Assert.Equal("[aa5500]海盗小队", fight.mlabBossName.text);
+            game.Click("jxbtn");
+            Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("对不起，此操作需要35级。"), 5), game.Show());
         }
 
         [Fact]
         public void GuildApplicationAndItsRefusals()
         {
-            GameFixture game = mMain.Home();
+            GameFixture game = JobsCTests.PastTutorial(mMain);
+            if (GameClient.Instance.MyPlayer.mFamilyName != string.Empty)
+            {
+                Leave(game);
+            }
             OtherPlayer(game, "Chief", Request(99, Name("Cloud"), new byte[] { 0 }));
             game.Click("tong");
             MobTongApplyUI apply = null;
@@ -79,26 +111,27 @@ namespace Game.Tests
 
             // A name of the wrong length is refused before any request.
             game.Click("createBtn");
-            apply.mCreateTongLabel.text = string.Empty;
+            game.Click("create/name");
+            game.Type("abcdefghijklmnopqrstuvwxyz");
             game.Click("moneyCreateBtn");
             Assert.Contains("要求公会名长度为[ffff00]1-8个汉字或1-24个字符[-]", MessageBoxManager.Instance.mNotes);
+            game.Click("createcancelBtn");
 
-            // The row's button, made by the code itself, hands its tap to the window.
-            UICamera.Click(row.FindChild("applyInBtn").gameObject);
-            MobTongUIAlterAnnounce input = null;
-            Assert.True(game.RunUntil(() => (input = game.Window<MobTongUIAlterAnnounce>("MobTongUIAlterAnnounce")) != null, 5), game.Show());
-            input.lblEdit.text = "let me in";
+            game.Click(row.name + "/applyInBtn/applyInBtn");
+            Assert.True(game.RunUntil(() => game.Window<MobTongUIAlterAnnounce>("MobTongUIAlterAnnounce") != null, 5), game.Show());
+            game.Click("edit");
+            game.Type("let me in");
             game.Click("ok");
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("申请已提交"), 5), game.Show());
             // The refreshed list marks the family as applied to and the button cannot apply again.
             Assert.True(game.RunUntil(() => row.FindChild("applyInBtn").GetComponentInChildren<UILabel>().text == "申请中", 5), game.Show());
-            Assert.False(row.FindChild("applyInBtn").GetComponent<MobUIClickButton>().clickEnabled);
+            Assert.False(row.FindChild("applyInBtn").GetComponentInChildren<MobUIClickButton>().clickEnabled);
         }
 
         [Fact]
         public void ArenaChallengeWinsTheRivalsRank()
         {
-            GameFixture game = mMain.Home();
+            GameFixture game = JobsCTests.PastTutorial(mMain);
             MobArenaUI arena = OpenArena(game);
             if (UIArenaManager.Instance.mArenaInfo.mRank == 0)
             {
@@ -127,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void ArenaAttemptIsBoughtWithGold()
         {
-            GameFixture game = mMain.Home();
+            GameFixture game = JobsCTests.PastTutorial(mMain);
             MobArenaUI arena = OpenArena(game);
             int points = UIArenaManager.Instance.mArenaInfo.mArenaPoint;
             int gold = GameClient.Instance.MyAccount.mGoldMoney;
@@ -157,9 +190,27 @@ namespace Game.Tests
         [Fact]
         public void SkyTempleHallIsFoughtAndRefreshed()
         {
-            GameFixture game = mMain.Home();
-            // Opened the way the manager reopens it after a fight (the daily button needs level 50).
-            UIManager.Instance.OpenUi("MobSkyTempleUI", true);
+            GameFixture game = mMain.Game;
+            try
+            {
+                game.Server.SetLevel("jobs", 50);
+                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mLevel == 50 && game.Window<MobLevelUpUI>("MobLevelUpUI") != null, 5), game.Show());
+                mMain.Home();
+                game.Click("Normal");
+                Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
+                game.Click("arenaBtn");
+                SkyTemple(game);
+            }
+            finally
+            {
+                game.Server.SetLevel("jobs", 1);
+                game.RunUntil(() => GameClient.Instance.MyAccount.mLevel == 1, 5);
+                mMain.Home();
+            }
+        }
+
+        private static void SkyTemple(GameFixture game)
+        {
             MobSkyTempleUI temple = null;
             Assert.True(game.RunUntil(() => (temple = game.Window<MobSkyTempleUI>("MobSkyTempleUI")) != null
                 && temple.mInfo != null, 10), game.Show());
@@ -194,48 +245,60 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// "okBtn" of the message box. The box is clicked itself: a window reopened in the same frame
-        /// (the sky temple after its fight) can lie above it in the host's window order.
+        /// The message box's okBtn, once the box is shown.
         /// </summary>
         private static void Confirm(GameFixture game)
         {
-            UiBase box = null;
-            Assert.True(game.RunUntil(() => (box = game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME)) != null, 5), game.Show());
-            box.gameObject.SendMessage("OnGetChildrenMessage", box.transform.FindChild("okBtn").gameObject);
+            Assert.True(game.RunUntil(() => game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
+            game.Click("okBtn");
             game.Frames(0.05);
+        }
+
+        /// <summary>
+        /// The guild window of the player's guild; a player with none creates one named name for silver.
+        /// </summary>
+        private static MobTongUI Guild(GameFixture game, string name)
+        {
+            bool member = GameClient.Instance.MyPlayer.mFamilyName != string.Empty;
+            game.Click("Social");
+            game.Click("tong");
+            if (!member)
+            {
+                Assert.True(game.RunUntil(() => game.Window<MobTongApplyUI>("MobTongApplyUI") != null && MobTongApplyUI.ms_info != null, 10), game.Show());
+                game.Click("createBtn");
+                game.Click("create/name");
+                game.Type(name);
+                game.Click("moneyCreateBtn");
+                Confirm(game);
+            }
+            MobTongUI tong = null;
+            Assert.True(game.RunUntil(() => (tong = game.Window<MobTongUI>("MobTongUI")) != null, 10), game.Show());
+            // The info page comes first. The art can't list the window's pages yet (a list field), so
+            // the page shown last stays current on reopening: another tab, then the info tab.
+            game.Click("tabBuild");
+            game.Click("tabInfo");
+            Assert.True(game.RunUntil(() => GameClient.Instance.MyPlayer.mFamilyName != string.Empty, 5), game.Show());
+            return tong;
+        }
+
+        private static void Leave(GameFixture game)
+        {
+            Guild(game, null);
+            game.Click("btnLeaveTong");
+            Confirm(game);
+            Assert.True(game.RunUntil(() => game.Window<MobTongUI>("MobTongUI") == null, 5), game.Show());
         }
 
         private static MobArenaUI OpenArena(GameFixture game)
         {
             UIArenaManager.Instance.mArenaInfo = null;
+            game.Click("Team");
             game.Click("4arenaBtn");
             MobArenaUI arena = null;
             Assert.True(game.RunUntil(() => (arena = game.Window<MobArenaUI>("MobArenaUI")) != null
                 && UIArenaManager.Instance.mArenaInfo != null, 10), game.Show());
             game.Frames(0.2);
             return arena;
-        }
-
-        /// <summary>
-        /// The guild window's pages are serialized in its prefab; on the blank window a test adds the
-        /// page it needs and shows it as its tab would.
-        /// </summary>
-        private static T ShowPage<T>(MobTongUI tong, string name) where T : UIPage
-        {
-            T page = tong.transform.FindChild(name).gameObject.AddComponent<T>();
-            UnityEngine.Object.Destroy(page.mPageSet.gameObject);
-            page.mPageSet = tong;
-            tong.mPages.Add(page);
-            tong.ShowPage(page);
-            return page;
-        }
-
-        /// <summary>
-        /// A click on a button of the page: its MobUIClickButton sends to the page (mSendMessageObj).
-        /// </summary>
-        private static void PageClick(UIPage page, string name)
-        {
-            page.gameObject.SendMessage("OnGetChildrenMessage", page.transform.FindChild(name).gameObject);
         }
 
         private static Transform Row(UIGrid grid, string text)
