@@ -264,7 +264,9 @@ namespace Game.Tests
             game.Click("tong");
             if (!member)
             {
-                Assert.True(game.RunUntil(() => game.Window<MobTongApplyUI>("MobTongApplyUI") != null && MobTongApplyUI.ms_info != null, 10), game.Show());
+                Assert.True(game.RunUntil(() => game.Window<MobTongApplyUI>("MobTongApplyUI") != null, 10), game.Show());
+                // The list's reply closes the create panel: it is opened once the list is in.
+                game.Frames(0.5);
                 game.Click("createBtn");
                 game.Click("create/name");
                 game.Type(name);
