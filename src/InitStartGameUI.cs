@@ -425,8 +425,6 @@ public class InitStartGameUI : MonoBehaviour
 		try
 		{
 			((FileStream)result.AsyncState).EndWrite(result);
-			// The stream is closed once its write has ended: .NET runs the write on the pool.
-			((FileStream)result.AsyncState).Close();
 		}
 		catch (Exception ex)
 		{

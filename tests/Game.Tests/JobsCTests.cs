@@ -28,19 +28,6 @@ namespace Game.Tests
             return game;
         }
 
-        /// <summary>
-        /// Home, with the main window's buttons past the tutorial: the stand-in never pushes the guide
-        /// step (MAT_GuideStep) that shows them, so the client takes it as its own handler does.
-        /// </summary>
-        internal static GameFixture PastTutorial(MainGame main)
-        {
-            GameClient.Instance.MyAccount.mGuideStep = 99;
-            UIManager.Instance.m_bMainUiChange = true;
-            GameFixture game = main.Home();
-            MessageBoxManager.Instance.mNotes.Clear();
-            return game;
-        }
-
         private static bool Noted(string text)
         {
             return MessageBoxManager.Instance.mNotes.Contains(text);
@@ -49,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void TavernRecruitsAPartnerOnlyOnce()
         {
-            GameFixture game = PastTutorial(mMain);
+            GameFixture game = Home();
             int roleID = new[] { 11, 12, 13, 14, 15 }.First(id => GameClient.Instance.MyPlayer.mRoles.All(r => r.mRoleID != id));
             string joined = "【" + RoleTable.Instance.mRoleInfo[roleID].mName + "】加入了您的队伍！";
             int money = GameClient.Instance.MyAccount.mMoney;
@@ -70,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void FormationInUseIsSwitchedAndSwitchedBack()
         {
-            GameFixture game = PastTutorial(mMain);
+            GameFixture game = Home();
             game.Click("2buzhen");
             MobFormationUI ui = null;
             Assert.True(game.RunUntil(() => (ui = game.Window<MobFormationUI>("MobFormationUI")) != null && ui.mFormationLabel.text.Contains("(使用中)"), 10), game.Show());
@@ -133,7 +120,7 @@ namespace Game.Tests
         [Fact]
         public void FriendIsAddedAndListedButNotTwiceNorSelfNorUnknown()
         {
-            GameFixture game = PastTutorial(mMain);
+            GameFixture game = Home();
             string friend = OtherPlayer(game);
             game.Click("Social");
             game.Click("friend");

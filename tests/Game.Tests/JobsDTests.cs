@@ -22,10 +22,17 @@ namespace Game.Tests
             mMain = main;
         }
 
+        private GameFixture Home()
+        {
+            GameFixture game = mMain.Home();
+            MessageBoxManager.Instance.mNotes.Clear();
+            return game;
+        }
+
         [Fact]
         public void GuildIsCreatedShownAndLeft()
         {
-            GameFixture game = JobsCTests.PastTutorial(mMain);
+            GameFixture game = Home();
             if (GameClient.Instance.MyPlayer.mFamilyName != string.Empty)
             {
                 Leave(game);
@@ -56,7 +63,7 @@ namespace Game.Tests
         [Fact]
         public void GuildTreeIsWateredOnceADay()
         {
-            MobTongUI tong = Guild(JobsCTests.PastTutorial(mMain), "Waterers");
+            MobTongUI tong = Guild(Home(), "Waterers");
             GameFixture game = mMain.Game;
             game.Click("tabAction");
             pageFamilyAction action = tong.GetComponentInChildren<pageFamilyAction>();
@@ -72,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void GuildLearnTeamIsJoined()
         {
-            MobTongUI tong = Guild(JobsCTests.PastTutorial(mMain), "Scholars");
+            MobTongUI tong = Guild(Home(), "Scholars");
             GameFixture game = mMain.Game;
             game.Click("tabAction");
             Assert.True(game.RunUntil(() => pageFamilyAction.ms_learnInfo != null && game.Show().Contains("Label: 加入"), 5), game.Show());
@@ -83,7 +90,7 @@ namespace Game.Tests
         [Fact]
         public void GuildFightShowsTheBossAndLocksTheBloodRiteBelow35()
         {
-            MobTongUI tong = Guild(JobsCTests.PastTutorial(mMain), "Fighters");
+            MobTongUI tong = Guild(Home(), "Fighters");
             GameFixture game = mMain.Game;
             game.Click("tabFight");
             pageFamilyFight fight = tong.GetComponentInChildren<pageFamilyFight>();
@@ -96,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void GuildApplicationAndItsRefusals()
         {
-            GameFixture game = JobsCTests.PastTutorial(mMain);
+            GameFixture game = Home();
             if (GameClient.Instance.MyPlayer.mFamilyName != string.Empty)
             {
                 Leave(game);
@@ -131,7 +138,7 @@ namespace Game.Tests
         [Fact]
         public void ArenaChallengeWinsTheRivalsRank()
         {
-            GameFixture game = JobsCTests.PastTutorial(mMain);
+            GameFixture game = Home();
             MobArenaUI arena = OpenArena(game);
             if (UIArenaManager.Instance.mArenaInfo.mRank == 0)
             {
@@ -160,7 +167,7 @@ namespace Game.Tests
         [Fact]
         public void ArenaAttemptIsBoughtWithGold()
         {
-            GameFixture game = JobsCTests.PastTutorial(mMain);
+            GameFixture game = Home();
             MobArenaUI arena = OpenArena(game);
             int points = UIArenaManager.Instance.mArenaInfo.mArenaPoint;
             int gold = GameClient.Instance.MyAccount.mGoldMoney;
