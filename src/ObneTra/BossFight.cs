@@ -28,6 +28,8 @@ namespace ObneTra
         public long m_finishTime;
         public float m_nMaxX;
         public InitBossFightUi m_script;
+        // A camera of the boss map's own, when it has one (ActorPlayer2D draws the player through it); the boss
+        // map here is drawn by the scene's camera, which every actor's sprite renders through already.
         public Camera mMainCamera;
 
         private int mMapID;
@@ -140,7 +142,6 @@ namespace ObneTra
             if (!mMapReady)
             {
                 mMapReady = true;
-                mMainCamera = SceneManager.Instance.mMainCamera;
                 GameClient.Instance.MyDungeon.m_FightRender.m_curFightType = eFightType.T_BossFight;
                 if (EnemyTable.Instance.mEnemies.ContainsKey(mBossID))
                 {

@@ -44,11 +44,15 @@ namespace ObneTra
                 {
                     return;
                 }
-                // The actor is made again from its model, so that its scripts wake with the model's sprite and
-                // collider; the blank one goes (AddActor removes only the first of that name).
-                Vector3 pos = actor.transform.position;
-                Object.Destroy(actor);
-                GameClient.Instance.AddActor(index, name, new Vector2(pos.x, pos.y), type, obj as GameObject);
+                Transform old = actor.transform.FindChild("Model");
+                if (old != null)
+                {
+                    Object.Destroy(old.gameObject);
+                }
+                GameObject model = Object.Instantiate(obj) as GameObject;
+                model.name = "Model";
+                model.transform.parent = actor.transform;
+                model.transform.localPosition = Vector3.zero;
             };
             DownLoadConfig.LoadDelayedRes(info);
         }
