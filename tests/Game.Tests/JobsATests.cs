@@ -110,7 +110,7 @@ namespace Game.Tests
             }
             // The current map's button only closes the map.
             game.Click("worldmap");
-            Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null, 5), game.Show());
+            Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null && GameObject.Find("btn_1") != null, 5), game.Show());
             game.Click("btn_1");
             Assert.Null(game.Window<InitMobWorldMap>("MobWorldMap"));
             Assert.Equal(1, SceneManager.Instance.CurMapID);

@@ -283,7 +283,7 @@ namespace Game.Tests
         private static void Travel(GameFixture game, int map)
         {
             game.Click("worldmap");
-            Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null, 5), game.Show());
+            Assert.True(game.RunUntil(() => game.Window<InitMobWorldMap>("MobWorldMap") != null && GameObject.Find("btn_" + map) != null, 5), game.Show());
             game.Click("btn_" + map);
             Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == map && game.Window<InitMobWorldMap>("MobWorldMap") == null
                 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
