@@ -282,10 +282,6 @@ namespace Game.Tests
             }
             MobTongUI tong = null;
             Assert.True(game.RunUntil(() => (tong = game.Window<MobTongUI>("MobTongUI")) != null, 10), game.Show());
-            // The info page comes first. The art can't list the window's pages yet (a list field), so
-            // the page shown last stays current on reopening: another tab, then the info tab.
-            game.Click("tabBuild");
-            game.Click("tabInfo");
             Assert.True(game.RunUntil(() => GameClient.Instance.MyPlayer.mFamilyName != string.Empty, 5), game.Show());
             return tong;
         }
