@@ -46,7 +46,7 @@ namespace Host
         /// A touch on an existing active object named NAME (or the last part of a/b/c, its parents named the
         /// parts before): in the shown windows from the top down, where it gets NGUI's click, else in the scene,
         /// where it gets what TouchHandler gives an object its ray hits (OnMouseDown, OnMouseUp) while the scene
-        /// takes touches. A hidden object or a turned-off button takes no touch; nothing is made up.
+        /// takes touches. A hidden object, a turned-off button or collider takes no touch; nothing is made up.
         /// </summary>
         public void Click(string path)
         {
@@ -67,7 +67,8 @@ namespace Host
                         continue;
                     }
                     MobUIClickButton button = t.gameObject.GetComponent(typeof(MobUIClickButton)) as MobUIClickButton;
-                    if (button != null && !button.clickEnabled)
+                    Collider collider = t.gameObject.GetComponent(typeof(Collider)) as Collider;
+                    if ((button != null && !button.clickEnabled) || (collider != null && !collider.enabled))
                     {
                         Console.WriteLine("click: " + path + " is turned off in " + windows[i].name);
                         return;
