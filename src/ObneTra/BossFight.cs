@@ -38,6 +38,11 @@ namespace ObneTra
         private Vector2 mBossPos;
         private long mStartTime;
         private bool mMapReady;
+        private GameObject mBoss;
+        // The boss's life as last told; the window gets it when it opens.
+        private int mHp;
+        private int mMaxHp;
+        private bool mHpShown;
 
         /// <summary>
         /// Now, in seconds since 1970.
@@ -66,6 +71,7 @@ namespace ObneTra
                 case "Enter":
                     m_curStep = eBF_Step.enter;
                     mMapReady = false;
+                    mHpShown = false;
                     mMapID = (int)dataList[1].mValue;
                     mBossID = (int)dataList[2].mValue;
                     mBossPos = new Vector2((int)dataList[3].mValue, (int)dataList[4].mValue);
@@ -73,10 +79,14 @@ namespace ObneTra
                     m_nMaxX = (int)dataList[6].mValue;
                     mStartTime = GetSysTicks() + (int)dataList[7].mValue;
                     mFromMapID = SceneManager.Instance.CurMapID;
+                    // Set before the map loads, so the main window opens on it with its exit button.
+                    GameClient.Instance.MyDungeon.m_FightRender.m_curFightType = eFightType.T_BossFight;
                     break;
                 case "Hp":
+                    mHp = (int)dataList[1].mValue;
+                    mMaxHp = (int)dataList[2].mValue;
                     if (m_script != null)
-                        m_script.UpdateHp((int)dataList[1].mValue, (int)dataList[2].mValue);
+                        m_script.UpdateHp(mHp, mMaxHp);
                     break;
                 case "Top":
                     if (m_script != null)
@@ -135,6 +145,11 @@ namespace ObneTra
 
         public void Update()
         {
+            if (m_script != null && !mHpShown)
+            {
+                mHpShown = true;
+                m_script.UpdateHpEx(mHp, mMaxHp);
+            }
             if (m_curStep != eBF_Step.enter || SceneManager.Instance.CurMapID != mMapID)
             {
                 return;
@@ -142,11 +157,10 @@ namespace ObneTra
             if (!mMapReady)
             {
                 mMapReady = true;
-                GameClient.Instance.MyDungeon.m_FightRender.m_curFightType = eFightType.T_BossFight;
                 if (EnemyTable.Instance.mEnemies.ContainsKey(mBossID))
                 {
                     TEnemy boss = EnemyTable.Instance.mEnemies[mBossID];
-                    GameClient.Instance.mActorManager.AddActor(mBossID, boss.mName, mBossPos, EActorType.E_BossFightNpc);
+                    mBoss = GameClient.Instance.mActorManager.AddActor(mBossID, boss.mName, mBossPos, EActorType.E_BossFightNpc);
                     NpcDynamicLoader.LoadActorRes(EActorType.E_BossFightNpc, mBossID, boss.mName, boss.mModelUrl);
                 }
                 UIManager.Instance.OpenUi(WINDOW_NAME, true);
@@ -158,7 +172,12 @@ namespace ObneTra
             }
             if (wait <= 0)
             {
+                // The boss now takes the player's attack (ActorBFEnemy2D).
                 m_curStep = eBF_Step.move;
+                if (mBoss != null)
+                {
+                    mBoss.SendMessage("StartAction");
+                }
             }
         }
 

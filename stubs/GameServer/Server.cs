@@ -23,6 +23,8 @@ namespace GameServer
         public int PingSeconds = 30;
         // The level the main role of each account created from now on starts at (--level).
         public int Level = 1;
+        // The time the daily events (the world boss fight, the heroes fight) go by; null: the clock's.
+        internal DateTime? EventTime;
 
         private Http mHttp;
         private TcpListener mListener;
@@ -74,6 +76,33 @@ namespace GameServer
                 {
                     session.Notify(Session.MAT_LEVEL, delta, level);
                 }
+            }
+        }
+
+        /// <summary>
+        /// For tests: sets the time the daily events go by (null: the clock's again) and tells the
+        /// connected clients the day's activity at once, as their next ping would.
+        /// </summary>
+        public void SetEventTime(DateTime? time)
+        {
+            lock (World)
+            {
+                EventTime = time;
+                foreach (Session session in World.mSessions)
+                {
+                    session.PushDailyAction();
+                }
+            }
+        }
+
+        /// <summary>
+        /// For tests: marks the account's dungeons passed, as their last fights would.
+        /// </summary>
+        public void PassDungeons(string account, params int[] ids)
+        {
+            lock (World)
+            {
+                World.mAccounts[account].mPassedDungeons.UnionWith(ids);
             }
         }
 

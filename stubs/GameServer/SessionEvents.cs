@@ -16,25 +16,33 @@ namespace GameServer
 
         private int mDailyAction = -1;
 
-        private static bool InHours(int begin, int end)
+        /// <summary>
+        /// The time the events go by: the clock's, or the one a test set (Server.SetEventTime).
+        /// </summary>
+        private DateTime Now
         {
-            return DateTime.Now.Hour >= begin && DateTime.Now.Hour < end;
+            get { return mServer.EventTime ?? DateTime.Now; }
+        }
+
+        private bool InHours(int begin, int end)
+        {
+            return Now.Hour >= begin && Now.Hour < end;
         }
 
         /// <summary>
         /// Seconds from now until the clock next shows that hour.
         /// </summary>
-        private static int SecondsUntil(int hour)
+        private int SecondsUntil(int hour)
         {
-            DateTime at = DateTime.Today.AddHours(hour);
-            if (at <= DateTime.Now)
+            DateTime at = Now.Date.AddHours(hour);
+            if (at <= Now)
             {
                 at = at.AddDays(1);
             }
-            return (int)(at - DateTime.Now).TotalSeconds;
+            return (int)(at - Now).TotalSeconds;
         }
 
-        private static int DailyAction()
+        private int DailyAction()
         {
             return InHours(BOSS_BEGIN, BOSS_END) ? 1 : InHours(HEROES_BEGIN, HEROES_END) ? 2 : 0;
         }
@@ -57,7 +65,7 @@ namespace GameServer
                 mDailyAction = type;
                 Send(new Text("S2C_ActivityIdentifyID").Add(type));
             }
-            if (type == 2 && a.mHeroesSignUp == DateTime.Today && !a.mHeroesEntered)
+            if (type == 2 && a.mHeroesSignUp == Now.Date && !a.mHeroesEntered)
             {
                 a.mHeroesEntered = true;
                 Send(new Text("S2C_JoinHeroesFight").Add("Enter").Add(1));
@@ -93,10 +101,10 @@ namespace GameServer
                 {
                     // "SignUp": 1 signed up (for today's fight, let in at once while it runs), 2
                     // below level 40, 3 already signed up.
-                    int result = a.Level < HEROES_LEVEL ? 2 : a.mHeroesSignUp == DateTime.Today ? 3 : 1;
+                    int result = a.Level < HEROES_LEVEL ? 2 : a.mHeroesSignUp == Now.Date ? 3 : 1;
                     if (result == 1)
                     {
-                        a.mHeroesSignUp = DateTime.Today;
+                        a.mHeroesSignUp = Now.Date;
                         a.mHeroesEntered = false;
                     }
                     Send(new Text("S2C_JoinHeroesFight").Add("SignUp").Add(result));

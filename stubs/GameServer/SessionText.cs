@@ -198,8 +198,10 @@ namespace GameServer
                     Send(new Text("S2C_GetHeroesFightDesc").Add("Desc").Add(1).Add("群英战每天20:00开放，报名后自动参战。"));
                     break;
                 case "C2S_GetHeroesFightInfo":
-                    Send(new Text("S2C_GetHeroesFightInfo").Add("Info").Add(1).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0)
-                        .Add(0).Add(0).Add(0).Add(0).Add(a.mRoles.Count).Add(a.mRoles.Count).Add(string.Empty).Add(0).Add(0).Add(0));
+                    // No fights, credit or souls yet (current soul -1); seconds left of a running fight.
+                    Send(new Text("S2C_GetHeroesFightInfo").Add("Info").Add(1).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0)
+                        .Add(DailyAction() == 2 ? SecondsUntil(HEROES_END) : 0).Add(0).Add(0).Add(-1).Add(0).Add(a.mRoles.Count).Add(a.mRoles.Count)
+                        .Add(string.Empty).Add(0).Add(0).Add(0));
                     break;
                 case "C2S_OpenMagicShop":
                     if (a.mMagicGoods == null)
