@@ -58,6 +58,57 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HeroDungeonIsEnteredFromTheDailyMenuAndFoughtThrough()
+        {
+            AtLevel(22, game =>
+            {
+                // The hero dungeon 风暴海峡 follows the city's three dungeons.
+                game.Server.PassDungeons("jobs", 1001, 1002, 1003);
+                game.Click("Normal");
+                Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
+                game.Click("herodungeonBtn");
+                Assert.True(game.RunUntil(() => game.Window<MobYXFBUI>("MobYXFBUI") != null
+                    && game.Window<MobYXFBUI>("MobYXFBUI").mDungeonLabel.text == "0. [ffdd8b]风暴海峡[-] [15f158]可挑战[-]\n", 5), game.Show());
+                int vitality = Me.mVitality;
+                game.Click("dungeon_0");
+                Assert.True(game.RunUntil(() => game.Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), game.Show());
+                Assert.Equal(2001, SceneManager.Instance.CurMapID);
+                Assert.Equal(vitality - 10, Me.mVitality);
+                game.Click("btn_GoOn");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
+                Assert.Equal("[ffd130]风暴海峡[-] 通关", game.Window<MobDungeonReward>("MobDungeonReward").mTitleLabel.text);
+                game.Click("okBtn");
+                game.Click("exitBtn");
+                Assert.True(game.RunUntil(() => !GameClient.Instance.MyDungeon.IsDungeon && SceneManager.Instance.CurMapID == 1
+                    && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+            });
+        }
+
+        [Fact]
+        public void DungeonIsSweptFromItsEntryOnTheBoard()
+        {
+            AtLevel(18, game =>
+            {
+                game.Server.PassDungeons("jobs", 1001);
+                game.Click("DungeonPoint");
+                Assert.True(game.RunUntil(() => GameObject.Find("Button_1001_1") != null, 10), game.Show());
+                game.Click("Button_1001_1");
+                Assert.True(game.RunUntil(() => game.Window<InitMobDungeonSao>("MobDungeonSao") != null, 5), game.Show());
+                Assert.Null(game.Window<MobDungeonBoardUI>("MobDungeonBoardUI"));
+                Assert.Contains("lab_role: 海盗营地", game.Show());
+
+                // Three runs of 5 vitality, each giving the dungeon's 100 experience, 5 sophisticate and 50 silver.
+                int vitality = Me.mVitality;
+                game.Click("btn_sao_3");
+                Assert.True(game.RunUntil(() => game.Show().Contains("经验[57DD86]+300[f9ce3d] 阅历[57DD86]+15[f9ce3d] 银币[57DD86]+150[-]"), 10), game.Show());
+                Assert.Contains("第3轮", game.Show());
+                Assert.Equal(vitality - 15, Me.mVitality);
+                game.Click("btn_exit");
+                Assert.Null(game.Window<InitMobDungeonSao>("MobDungeonSao"));
+            });
+        }
+
+        [Fact]
         public void HeroesFightIsSignedUpForAndLetsThePlayerInWhenItRuns()
         {
             AtLevel(40, game =>
@@ -86,7 +137,8 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => Me.mMapID == 101 && game.Window<InitBossFightUi>(BossFight.WINDOW_NAME) != null, 10), game.Show());
                 // The boss stands where the player does (no ground to place it on here): once the fight
                 // begins the player attacks at once and, the fights being won, the boss falls to that blow.
-                Assert.True(game.RunUntil(() => game.Show().Contains("lab_val: 0/50000") && game.Show().Contains("myInfo: 50000"), 10), game.Show());
+                Assert.True(game.RunUntil(() => game.Show().Contains("lab_val: 0/50000") && game.Show().Contains("myInfo: 50000")
+                    && GameClient.Instance.MyDungeon.m_FightRender.FightState == FightRender.FightRenderState.Exit, 10), game.Show());
 
                 game.Click("exitBtn");
                 Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>("MobMessageboxUI") != null, 5), game.Show());
