@@ -100,6 +100,13 @@ namespace GameServer
         public int mBossFromMap;
         public System.DateTime mHeroesSignUp;
         public bool mHeroesEntered;
+        // Nine-ring tasks: rings handed in and tasks accepted today, the accepted task (0 none) and
+        // whether it is done, stars bought for tasks (task ID → stars).
+        public int mNineRing;
+        public int mNineAccepted;
+        public int mNineTask;
+        public bool mNineDone;
+        public Dictionary<int, int> mNineStars = new Dictionary<int, int>();
 
         public Role MainRole
         {

@@ -14,9 +14,9 @@ namespace GameServer
             "\"Single\":[{\"Title\":\"1000元宝\",\"Description\":\"单次充值1000元宝以上，还能获得：额外100元宝\",\"Items\":[]}]}";
 
         /// <summary>
-        /// Answers by name. Not answered (no reply any job needs or no data in res/): the nine
-        /// tasks (C2S_Nine*), a magic-shop buy or free item that fails, heroes-fight souls. The daily
-        /// events are in SessionEvents.cs.
+        /// Answers by name. Not answered (no reply any job needs or no data in res/): a magic-shop
+        /// buy or free item that fails, heroes-fight souls. The daily events are in SessionEvents.cs,
+        /// the nine-ring tasks in SessionNine.cs.
         /// </summary>
         private void HandleText(List<object> v)
         {
@@ -380,7 +380,7 @@ namespace GameServer
                     Send(new Text("S2C_GetRefreshUseGoldMoney").Add("GoldMoney").Add(1).Add(1).Add(GOLD_PRICE));
                     break;
                 default:
-                    if (!HandleEventText(name, v))
+                    if (!HandleEventText(name, v) && !HandleNineText(name, v))
                     {
                         Console.WriteLine("game text not answered: " + name);
                     }

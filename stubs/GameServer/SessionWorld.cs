@@ -453,6 +453,11 @@ namespace GameServer
                     a.mTaskState = 2;
                     TraceTask();
                 }
+                if (a.mDungeonID == a.mNineTask && !a.mNineDone)
+                {
+                    a.mNineDone = true;
+                    SendNineProgress();
+                }
             }
             else
             {

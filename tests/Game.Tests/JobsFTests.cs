@@ -109,6 +109,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NineRingTaskIsAcceptedDoneInItsDungeonAndHandedIn()
+        {
+            AtLevel(32, game =>
+            {
+                MobNineTaskUI ui = NineTasks(game);
+                Assert.StartsWith("0. [ffdd8b]通关海盗营地[-] 难度 [ffd130]1[-]\n通关副本海盗营地1次  阅历 [ffd130]10[-] 银币 [ffd130]100[-]\n1.", ui.mTaskLabel.text);
+                game.Click("acceptBtn_0");
+                Assert.True(game.RunUntil(() => ui.mTaskLabel.text.Contains("(进行中 0/1)"), 5), game.Show());
+
+                // "Go" follows the task's link to the dungeon board, with the dungeon marked.
+                game.Click("goBtn");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null && GameObject.Find("Icon_1001_0") != null, 10), game.Show());
+                Assert.Equal(1001, UIManager.Instance.m_nDungeonTipNum);
+                game.Click("Icon_1001_0");
+                Assert.True(game.RunUntil(() => game.Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), game.Show());
+                game.Click("btn_GoOn");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
+                game.Click("okBtn");
+                game.Click("exitBtn");
+                Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 1 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+
+                ui = NineTasks(game);
+                Assert.True(game.RunUntil(() => ui.mTaskLabel.text.Contains("(已完成)"), 5), game.Show());
+                int money = Me.mMoney;
+                game.Click("commitBtn");
+                Assert.True(game.RunUntil(() => ui.mInfoLabel.text.Contains("当前环数：[ffd130]1[-]") && Me.mMoney == money + 100, 5), game.Show());
+                Assert.DoesNotContain("(已完成)", ui.mTaskLabel.text);
+            });
+        }
+
+        private static MobNineTaskUI NineTasks(GameFixture game)
+        {
+            game.Click("Normal");
+            Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
+            game.Click("defendbossBtn");
+            Assert.True(game.RunUntil(() => game.Window<MobNineTaskUI>("MobNineTaskUI") != null
+                && game.Window<MobNineTaskUI>("MobNineTaskUI").mTaskLabel.text != string.Empty, 5), game.Show());
+            return game.Window<MobNineTaskUI>("MobNineTaskUI");
+        }
+
+        [Fact]
         public void HeroesFightIsSignedUpForAndLetsThePlayerInWhenItRuns()
         {
             AtLevel(40, game =>
