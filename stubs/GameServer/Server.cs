@@ -81,7 +81,7 @@ namespace GameServer
 
         /// <summary>
         /// For tests: sets the time the daily events go by (null: the clock's again) and tells the
-        /// connected clients the day's activity at once, as their next ping would.
+        /// connected clients the day's activity at once.
         /// </summary>
         public void SetEventTime(DateTime? time)
         {
@@ -90,7 +90,7 @@ namespace GameServer
                 EventTime = time;
                 foreach (Session session in World.mSessions)
                 {
-                    session.PushDailyAction();
+                    session.PushDailyAction(true);
                 }
             }
         }

@@ -50,9 +50,9 @@ namespace GameServer
         /// <summary>
         /// Pushes the day's activity type (S2C_ActivityIdentifyID) when it is not the one last told;
         /// a signed-up player is let into a running heroes fight ("Enter" 1). Called after the
-        /// account info and with each ping.
+        /// account info and with each ping; retell: even when it is the one last told.
         /// </summary>
-        internal void PushDailyAction()
+        internal void PushDailyAction(bool retell = false)
         {
             Account a = mAccount;
             if (a == null || !a.mCreated)
@@ -60,7 +60,7 @@ namespace GameServer
                 return;
             }
             int type = DailyAction();
-            if (type != mDailyAction)
+            if (type != mDailyAction || retell)
             {
                 mDailyAction = type;
                 Send(new Text("S2C_ActivityIdentifyID").Add(type));
