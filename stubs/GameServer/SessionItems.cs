@@ -596,8 +596,13 @@ namespace GameServer
                 }
                 case Code.GetStoneComposeInfo:
                 {
+                    // The stone ComposeStone makes from the first one picked: its element (Quality); the
+                    // stand-in keeps no attribute codes, so the attribute shows as random.
                     int count = r.I32();
-                    Send(new Writer((int)code).I32(count).I32(500 * count).I32(1).I32(100).I32(2).I32(0).I32(0).I32(0).Bool(false).Bool(false));
+                    Item first = count > 0 ? Account.FindIn(a.mBags[0], r.I32()) : null;
+                    Dictionary<string, string> next = first != null ? mTables.NextRow(14, first.mID, false) : null;
+                    Send(new Writer((int)code).I32(count).I32(500 * count).I32(1).I32(100).I32(2).I32(0)
+                        .I32(Tables.Int(next, "Quality")).I32(0).Bool(next == null).Bool(true));
                     return true;
                 }
                 case Code.ComposeStone:
