@@ -43,7 +43,8 @@ namespace ObneTra
         /// <summary>
         /// The task the one-key button follows, -1 for none: the one picked in the task window
         /// while it is still listed, else the first current main task, else the first current
-        /// task, else the first can-accept task with no level limit.
+        /// task, else the first can-accept task with no level limit, else the first
+        /// can-accept task (the HUD shows its level and the task button opens MobLimitUI).
         /// </summary>
         public int CurOneKeyTaskId
         {
@@ -70,6 +71,10 @@ namespace ObneTra
                     {
                         return info.mTaskID;
                     }
+                }
+                foreach (TaskCanAcceptInfo info in mCanAcceptDict.Values)
+                {
+                    return info.mTaskID;
                 }
                 return -1;
             }
