@@ -95,8 +95,10 @@ namespace Game.Tests
         {
             if (Worn(type) == null)
             {
-                RoleWindow(game);
-                TapTip(game, "space" + Slot(type) + "/pic");
+                MobRoleUI role = RoleWindow(game);
+                int slot = Slot(type);
+                Assert.True(game.RunUntil(() => role.mSpacePics[slot].GetComponent<DungeonIcon>().TableID.StartsWith(type + "_"), 10), game.Show());
+                TapTip(game, "space" + slot + "/pic");
                 game.Click("0equipbtn");
                 Assert.True(game.RunUntil(() => Noted("装备成功！") && Worn(type) != null, 10), game.Show());
             }
