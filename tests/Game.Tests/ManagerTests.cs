@@ -166,12 +166,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OneKeyTaskFollowsPickThenMainThenAnyThenUnlockedCanAcceptUntilCleared()
+        public void OneKeyTaskFollowsPickThenMainThenAnyThenUnlockedThenLockedCanAcceptUntilCleared()
         {
             Start();
             Trace.UpdateOneCanAcceptDict(new TaskCanAcceptInfo(401, 1, "锁住", 5, 11));
-            Assert.Equal(-1, Trace.CurOneKeyTaskId);
-            Assert.Null(Trace.CurOneKeyTaskMessage);
+            Assert.Equal(401, Trace.CurOneKeyTaskId);
+            Assert.Equal("{Npc:11}锁住{-}", Trace.CurOneKeyTaskMessage);
             Trace.UpdateOneCanAcceptDict(new TaskCanAcceptInfo(402, 1, "可接", 0, 12));
             Assert.Equal(402, Trace.CurOneKeyTaskId);
             Assert.Equal("{Npc:12}可接{-}", Trace.CurOneKeyTaskMessage);
