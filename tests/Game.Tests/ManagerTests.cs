@@ -319,5 +319,41 @@ namespace Game.Tests
                 Assert.Contains("1. [ffdd8b]海盗来袭[-]", menu.mMenuLabel.text);
             }
         }
+
+        [Fact]
+        public void HandedInTaskLeavesOneForAHigherLevelThatTheTaskButtonShows()
+        {
+            using (GameFixture game = Play("limit"))
+            {
+                game.Click("Task");
+                Assert.True(game.RunUntil(() => game.Window<MobNpcMenuUI>("MobNpcMenuUI") != null, 10), game.Show());
+                game.Click("menu_1");
+                Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("领取任务成功！"), 5), game.Show());
+                game.Click("Task");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null && GameObject.Find("Icon_1001_0") != null, 10), game.Show());
+                game.Click("Icon_1001_0");
+                Assert.True(game.RunUntil(() => game.Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), game.Show());
+                game.Click("btn_GoOn");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
+                game.Click("okBtn");
+                game.Click("exitBtn");
+                Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 1 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+
+                // The hand-in: the task's link leads to its NPC again.
+                game.Click("Task");
+                Assert.True(game.RunUntil(() => game.Window<MobNpcMenuUI>("MobNpcMenuUI") != null, 10), game.Show());
+                game.Click("menu_1");
+                Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("任务完成！"), 5), game.Show());
+
+                // The next task needs a higher level: once the main window redraws it (a map load), its task
+                // button opens the level-limit window.
+                game.Click("worldmap");
+                Assert.True(game.RunUntil(() => GameObject.Find("btn_2") != null, 5), game.Show());
+                game.Click("btn_2");
+                Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 2 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+                game.Click("Task");
+                Assert.True(game.RunUntil(() => game.Window<MobLimitUI>("MobLimitUI") != null, 5), game.Show());
+            }
+        }
     }
 }
