@@ -106,26 +106,6 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Runs the job with the main role at that level (the stand-in's level push), back at 1 afterwards.
-        /// </summary>
-        private void AtLevel(int level, Action<GameFixture> job)
-        {
-            GameFixture game = mMain.Game;
-            try
-            {
-                game.Server.SetLevel("jobs", level);
-                Assert.True(game.RunUntil(() => Me.mLevel == level, 5), game.Show());
-                job(Home());
-            }
-            finally
-            {
-                game.Server.SetLevel("jobs", 1);
-                game.RunUntil(() => Me.mLevel == 1, 5);
-                Home();
-            }
-        }
-
-        /// <summary>
         /// The shop from the role window (level 7 and up).
         /// </summary>
         private static MobShopUI Shop(GameFixture game)
@@ -176,7 +156,7 @@ namespace Game.Tests
         [Fact]
         public void ShopBuysSellsAndBuysBack()
         {
-            AtLevel(7, game =>
+            mMain.AtLevel(7, game =>
             {
                 MobShopUI shop = Shop(game);
                 Buy(game, 12, 1);
@@ -216,7 +196,7 @@ namespace Game.Tests
         [Fact]
         public void CombineMakesTheNextCharmFromMaterial()
         {
-            AtLevel(7, game =>
+            mMain.AtLevel(7, game =>
             {
                 Shop(game);
                 if (Worn(5) == null)
@@ -259,7 +239,7 @@ namespace Game.Tests
         public void SkillsUpgradeWithSophistication()
         {
             // A skill goes no higher than the role's level.
-            AtLevel(2, game =>
+            mMain.AtLevel(2, game =>
             {
                 game.Click("Role");
                 game.Click("1keji");

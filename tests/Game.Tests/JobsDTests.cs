@@ -197,23 +197,13 @@ namespace Game.Tests
         [Fact]
         public void SkyTempleHallIsFoughtAndRefreshed()
         {
-            GameFixture game = mMain.Game;
-            try
+            mMain.AtLevel(50, game =>
             {
-                game.Server.SetLevel("jobs", 50);
-                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mLevel == 50 && game.Window<MobLevelUpUI>("MobLevelUpUI") != null, 5), game.Show());
-                mMain.Home();
                 game.Click("Normal");
                 Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
                 game.Click("arenaBtn");
                 SkyTemple(game);
-            }
-            finally
-            {
-                game.Server.SetLevel("jobs", 1);
-                game.RunUntil(() => GameClient.Instance.MyAccount.mLevel == 1, 5);
-                mMain.Home();
-            }
+            });
         }
 
         private static void SkyTemple(GameFixture game)

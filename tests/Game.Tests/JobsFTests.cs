@@ -24,34 +24,6 @@ namespace Game.Tests
             get { return GameClient.Instance.MyAccount; }
         }
 
-        /// <summary>
-        /// Runs the job at that level (and event time, if any) from the main window; level 1 and the
-        /// clock's time come back afterwards.
-        /// </summary>
-        private void AtLevel(int level, Action<GameFixture> job, int eventHour = -1)
-        {
-            GameFixture game = mMain.Game;
-            MobMainUi hud = game.Window<MobMainUi>(UIManager.MAINUI_NAME);
-            try
-            {
-                game.Server.SetLevel("jobs", level);
-                Assert.True(game.RunUntil(() => Me.mLevel == level && hud.mLevel.text == level.ToString(), 5), game.Show());
-                game.Server.SetEventTime(eventHour < 0 ? (DateTime?)null : new DateTime(2000, 1, 1, eventHour, 30, 0));
-                game.Frames(0.3);
-                mMain.Home();
-                MessageBoxManager.Instance.mNotes.Clear();
-                job(game);
-            }
-            finally
-            {
-                game.Server.SetEventTime(null);
-                game.Server.SetLevel("jobs", 1);
-                game.RunUntil(() => Me.mLevel == 1, 5);
-                mMain.Home();
-                MessageBoxManager.Instance.mNotes.Clear();
-            }
-        }
-
         private static bool Note(GameFixture game, string text)
         {
             return game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains(text), 5);
@@ -60,7 +32,7 @@ namespace Game.Tests
         [Fact]
         public void HeroDungeonIsEnteredFromTheDailyMenuAndFoughtThrough()
         {
-            AtLevel(22, game =>
+            mMain.AtLevel(22, game =>
             {
                 // The hero dungeon 风暴海峡 follows the city's three dungeons.
                 game.Server.PassDungeons("jobs", 1001, 1002, 1003);
@@ -87,7 +59,7 @@ namespace Game.Tests
         [Fact]
         public void DungeonIsSweptFromItsEntryOnTheBoard()
         {
-            AtLevel(18, game =>
+            mMain.AtLevel(18, game =>
             {
                 game.Server.PassDungeons("jobs", 1001);
                 game.Click("DungeonPoint");
@@ -111,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void NineRingTaskIsAcceptedDoneInItsDungeonAndHandedIn()
         {
-            AtLevel(32, game =>
+            mMain.AtLevel(32, game =>
             {
                 MobNineTaskUI ui = NineTasks(game);
                 Assert.StartsWith("0. [ffdd8b]通关海盗营地[-] 难度 [ffd130]1[-]\n通关副本海盗营地1次  阅历 [ffd130]10[-] 银币 [ffd130]100[-]\n1.", ui.mTaskLabel.text);
@@ -152,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void HeroesFightIsSignedUpForAndLetsThePlayerInWhenItRuns()
         {
-            AtLevel(40, game =>
+            mMain.AtLevel(40, game =>
             {
                 game.Click("dailyActBtn");
                 Assert.True(game.RunUntil(() => game.Window<MobDailyActionUI>("MobDailyActionUI") != null, 5), game.Show());
@@ -171,7 +143,7 @@ namespace Game.Tests
         [Fact]
         public void BossFightIsJoinedFromTheDailyButtonFoughtAndLeft()
         {
-            AtLevel(20, game =>
+            mMain.AtLevel(20, game =>
             {
                 int map = Me.mMapID;
                 game.Click("dailyActBtn");

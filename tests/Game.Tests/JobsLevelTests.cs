@@ -23,37 +23,6 @@ namespace Game.Tests
             get { return GameClient.Instance.MyAccount; }
         }
 
-        /// <summary>
-        /// Sets the level on the server, waits until the main window shows it, then runs the job from
-        /// the main window alone; the level is back to 1 afterwards, whatever the job did.
-        /// </summary>
-        private void AtLevel(int level, Action<GameFixture> job)
-        {
-            try
-            {
-                Assert.True(SetLevel(level), mMain.Game.Show());
-                GameFixture game = mMain.Home();
-                MessageBoxManager.Instance.mNotes.Clear();
-                job(game);
-            }
-            finally
-            {
-                SetLevel(1);
-                mMain.Home();
-                MessageBoxManager.Instance.mNotes.Clear();
-            }
-        }
-
-        private bool SetLevel(int level)
-        {
-            GameFixture game = mMain.Game;
-            MobMainUi hud = game.Window<MobMainUi>(UIManager.MAINUI_NAME);
-            game.Server.SetLevel("jobs", level);
-            // The push also opens the level-up window (Home closes it).
-            return game.RunUntil(() => Me.mLevel == level && hud.mLevel.text == level.ToString()
-                && game.Window<MobLevelUpUI>("MobLevelUpUI") != null, 5);
-        }
-
         private static bool Note(GameFixture game, string text)
         {
             return game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains(text), 5);
@@ -81,7 +50,7 @@ namespace Game.Tests
         [Fact]
         public void GoalsShowTheLevelGoalAndPayItOut()
         {
-            AtLevel(10, game =>
+            mMain.AtLevel(10, game =>
             {
                 DailyMenu(game);
                 game.Click("targetsystemBtn");
@@ -101,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void LoginGiftAndGiftBagGiveTodaysGifts()
         {
-            AtLevel(10, game =>
+            mMain.AtLevel(10, game =>
             {
                 MobDailyUI menu = DailyMenu(game);
                 Assert.Equal("[ffd130]进入", menu.mLoginGiftBtnLabel.text);
@@ -124,7 +93,7 @@ namespace Game.Tests
         [Fact]
         public void ActivityPointsShowTodaysActivityAndGiveTheFirstReward()
         {
-            AtLevel(15, game =>
+            mMain.AtLevel(15, game =>
             {
                 DailyMenu(game);
                 game.Click("activegiftBtn");
@@ -139,7 +108,7 @@ namespace Game.Tests
         [Fact]
         public void DailyEventsShowTheTimesAndSignUpForTheHeroesFight()
         {
-            AtLevel(40, game =>
+            mMain.AtLevel(40, game =>
             {
                 game.Click("dailyActBtn");
                 Assert.True(game.RunUntil(() => game.Window<MobDailyActionUI>("MobDailyActionUI") != null, 5), game.Show());
@@ -154,7 +123,7 @@ namespace Game.Tests
         [Fact]
         public void MeditationOpensWithCountdownAndSpeedUpsRunOut()
         {
-            AtLevel(20, game =>
+            mMain.AtLevel(20, game =>
             {
                 GoFromActivity(game, 7);
                 Assert.True(Note(game, "开始打坐！"), game.Show());
@@ -185,7 +154,7 @@ namespace Game.Tests
         [Fact]
         public void ManorUpgradesABuildingAndOffersTheStockToTheBlackMarket()
         {
-            AtLevel(30, game =>
+            mMain.AtLevel(30, game =>
             {
                 GoFromActivity(game, 14);
                 Assert.True(game.RunUntil(() => game.Window<MobGardenUI>("MobGardenUI") != null, 5), game.Show());
@@ -214,7 +183,7 @@ namespace Game.Tests
         [Fact]
         public void MagicShopOpensFromTheDailyMenu()
         {
-            AtLevel(35, game =>
+            mMain.AtLevel(35, game =>
             {
                 MobDailyUI menu = DailyMenu(game);
                 Assert.NotEqual("[f3390d]35级开启", menu.mExtra1BtnLabel.text);
@@ -230,7 +199,7 @@ namespace Game.Tests
         [Fact]
         public void SilverIsBoughtForGold()
         {
-            AtLevel(21, game =>
+            mMain.AtLevel(21, game =>
             {
                 GoFromActivity(game, 9);
                 Assert.True(game.RunUntil(() => game.Window<MobBuyMoneyUI>("MobBuyMoneyUI") != null, 5), game.Show());
@@ -250,7 +219,7 @@ namespace Game.Tests
         [Fact]
         public void ShopOpensFromTheRoleWindow()
         {
-            AtLevel(7, game =>
+            mMain.AtLevel(7, game =>
             {
                 game.Click("HeadImg");
                 Assert.True(game.RunUntil(() => game.Window<MobRoleUI>("MobRoleUI") != null, 5), game.Show());

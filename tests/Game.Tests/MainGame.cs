@@ -50,6 +50,35 @@ namespace Game.Tests
             return Game;
         }
 
+        /// <summary>
+        /// Runs the job from the main window with the main role at that level (the stand-in's level push, whose
+        /// level-up window Home closes) and, for eventHour 0-23, the daily events at that hour of a fixed day; level
+        /// 1 and the clock come back afterwards.
+        /// </summary>
+        public void AtLevel(int level, Action<GameFixture> job, int eventHour = -1)
+        {
+            MobMainUi hud = Game.Window<MobMainUi>(UIManager.MAINUI_NAME);
+            try
+            {
+                Game.Server.SetLevel("jobs", level);
+                Require(Game.RunUntil(() => GameClient.Instance.MyAccount.mLevel == level && hud.mLevel.text == level.ToString()
+                    && Game.Window<MobLevelUpUI>("MobLevelUpUI") != null, 5), "level " + level);
+                Game.Server.SetEventTime(eventHour < 0 ? (DateTime?)null : new DateTime(2000, 1, 1, eventHour, 30, 0));
+                Game.Frames(0.3);
+                GameFixture game = Home();
+                MessageBoxManager.Instance.mNotes.Clear();
+                job(game);
+            }
+            finally
+            {
+                Game.Server.SetEventTime(null);
+                Game.Server.SetLevel("jobs", 1);
+                Game.RunUntil(() => GameClient.Instance.MyAccount.mLevel == 1, 5);
+                Home();
+                MessageBoxManager.Instance.mNotes.Clear();
+            }
+        }
+
         private void Require(bool ok, string what)
         {
             if (!ok)
