@@ -86,6 +86,8 @@ namespace GameServer
         // The one task of the stand-in (Session.TASK_*): 0 can accept, 1 accepted, 2 completed, 3 handed in.
         public int mTaskState;
         public HashSet<int> mPassedDungeons = new HashSet<int>();
+        // Hero dungeons entered today; the gold reset (UseGoldMoney 6) opens them again.
+        public HashSet<int> mHeroDungeonsToday = new HashSet<int>();
         public int mDungeonID;
         public int mDungeonFight;
         public int[] mManorLevel = { 1, 1, 1 };

@@ -205,6 +205,7 @@ namespace GameServer
                     break;
                 case 6:
                     a.mResetHeroNum--;
+                    a.mHeroDungeonsToday.Clear();
                     break;
                 case 7:
                     a.mArenaColddownEnd = DateTime.MinValue;

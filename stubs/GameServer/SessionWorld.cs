@@ -174,7 +174,7 @@ namespace GameServer
                     Writer w = new Writer((int)code).I32(ids.Count);
                     foreach (int id in ids)
                     {
-                        w.I32(id).Bool(EnterDungeonResult(id) == 1);
+                        w.I32(id).Bool(!a.mHeroDungeonsToday.Contains(id));
                     }
                     Send(w);
                     return true;
@@ -189,6 +189,10 @@ namespace GameServer
                         LeaveMap();
                         a.mDungeonID = id;
                         a.mDungeonFight = 0;
+                        if (Tables.Int(Tables.Find(mTables.mDungeons, "ID", id), "IsHero") == 1)
+                        {
+                            a.mHeroDungeonsToday.Add(id);
+                        }
                     }
                     Send(new Writer((int)code).U8(result).I32(id));
                     if (result == 1)
@@ -265,7 +269,8 @@ namespace GameServer
         /// Tells the client where the task stands: can accept (S2C_NotifyTaskCanAccept), accepted
         /// (S2C_NotifyTaskAccepted and the trace link to the dungeon) or completed (also
         /// S2C_NotifyTaskCompleted, the trace links back to the NPC); once handed in, the next task
-        /// as waiting for its level (S2C_NotifyTaskCanAcceptButLevel) while the level is below it.
+        /// as waiting for its level (S2C_NotifyTaskCanAcceptButLevel) while the level is below it, and the
+        /// current task list.
         /// </summary>
         private void PushTask()
         {
@@ -282,6 +287,8 @@ namespace GameServer
                     Send(new Writer((int)Code.S2C_NotifyTaskCanAcceptButLevel).I32(NEXT_TASK_ID).Name(NEXT_TASK_NAME).I32(1)
                         .I32(NEXT_TASK_LEVEL).I32(TASK_NPC));
                 }
+                // The current task list, now empty: the main window redraws its task from the lists.
+                Send(new Writer((int)Code.GetTaskList).U8(0).I16(0));
                 return;
             }
             Send(new Writer((int)Code.S2C_NotifyTaskAccepted).I32(TASK_ID).Name(TASK_NAME).I32(1).I32(TASK_NPC));

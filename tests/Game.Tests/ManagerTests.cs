@@ -345,12 +345,7 @@ namespace Game.Tests
                 game.Click("menu_1");
                 Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("任务完成！"), 5), game.Show());
 
-                // The next task needs a higher level: once the main window redraws it (a map load), its task
-                // button opens the level-limit window.
-                game.Click("worldmap");
-                Assert.True(game.RunUntil(() => GameObject.Find("btn_2") != null, 5), game.Show());
-                game.Click("btn_2");
-                Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 2 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+                // The next task needs a higher level: the main window's task button opens the level-limit window.
                 game.Click("Task");
                 Assert.True(game.RunUntil(() => game.Window<MobLimitUI>("MobLimitUI") != null, 5), game.Show());
             }
