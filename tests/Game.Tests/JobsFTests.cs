@@ -50,6 +50,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
                 Assert.Equal("[ffd130]风暴海峡[-] 通关", game.Window<MobDungeonReward>("MobDungeonReward").mTitleLabel.text);
                 game.Click("okBtn");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") == null, 5), game.Show());
                 game.Click("exitBtn");
                 Assert.True(game.RunUntil(() => !GameClient.Instance.MyDungeon.IsDungeon && SceneManager.Instance.CurMapID == 1
                     && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
@@ -99,6 +100,7 @@ namespace Game.Tests
                 game.Click("btn_GoOn");
                 Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
                 game.Click("okBtn");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") == null, 5), game.Show());
                 game.Click("exitBtn");
                 Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 1 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
 

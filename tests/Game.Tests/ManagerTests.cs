@@ -336,6 +336,7 @@ namespace Game.Tests
                 game.Click("btn_GoOn");
                 Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
                 game.Click("okBtn");
+                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") == null, 5), game.Show());
                 game.Click("exitBtn");
                 Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 1 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
 
