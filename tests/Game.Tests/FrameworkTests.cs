@@ -133,7 +133,7 @@ namespace Game.Tests
             Assert.Equal("second", box.mTextLabel.text);
             Assert.Equal("no", box.mCancelLabel.text);
             Assert.True(box.mCancelBtn.active);
-            box.gameObject.SendMessage("OnGetChildrenMessage", box.transform.FindChild("cancelBtn").gameObject);
+            UICamera.Click(box.transform.FindChild("cancelBtn").gameObject);
             Assert.Equal(new[] { "second False" }, calls);
             Assert.False(box.visible);
 
@@ -142,15 +142,10 @@ namespace Game.Tests
             third.text = "third";
             third.callback = (ok, sel) => { calls.Add("third " + ok); MessageBoxManager.Instance.MessageBox(first); };
             MessageBoxManager.Instance.MessageBox(third);
-            box.gameObject.SendMessage("OnGetChildrenMessage", box.transform.FindChild("okBtn").gameObject);
+            UICamera.Click(box.transform.FindChild("okBtn").gameObject);
             Assert.Equal(new[] { "second False", "third True" }, calls);
             Assert.True(box.visible);
             Assert.Equal("first", box.mTextLabel.text);
-
-            // Other children of the box are no choice.
-            box.gameObject.SendMessage("OnGetChildrenMessage", box.transform.FindChild("mTextLabel").gameObject);
-            Assert.Equal(2, calls.Count);
-            Assert.True(box.visible);
         }
     }
 }

@@ -255,7 +255,7 @@ namespace Game.Tests
             Assert.Equal("礼包到了", notice.mNoticeLabel.text);
             Assert.Equal("去看看", notice.mBtnLabel.text);
 
-            notice.gameObject.SendMessage("OnGetChildrenMessage", notice.transform.FindChild("okBtn").gameObject);
+            UICamera.Click(notice.transform.FindChild("okBtn").gameObject);
             Assert.Empty(MobNoticeUI.matchinfoList);
             Assert.False(UIManager.Instance.isVisible("MobNoticeUI"));
             Assert.True(Pump(() => UIManager.Instance.isVisible("MobWorldMap")));
