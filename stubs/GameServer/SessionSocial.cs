@@ -228,8 +228,9 @@ namespace GameServer
             {
                 online += mWorld.Online(mWorld.FindByName(name)) != null ? 1 : 0;
             }
+            // Pickups with award: none used of 5 today; helps left on friends' manors: the same 5.
             Writer w = new Writer((int)Code.GetManorInfo).Bool(true).Bool(self).I32(m.mPlayerIndex).I16(0).I16(5)
-                .I32(m.mFriends.Count).I32(FRIEND_MAX).I32(online).I32(0);
+                .I32(m.mFriends.Count).I32(FRIEND_MAX).I32(online).I32(5);
             for (int type = 0; type < 3; ++type)
             {
                 int level = m.mManorLevel[type];

@@ -333,14 +333,15 @@ namespace GameServer
                 }
                 case "C2S_GetSkyTempleGift":
                 {
-                    // A passed layer's gift, once: one stone (ID by layer, 1-3) into the bag; 2 and
+                    // A passed layer's gift, once: one stone (the stone table's rows in turn by layer) into the bag; 2 and
                     // the places needed when the bag is full; -1 no gift.
                     if (SkyTempleGift() == 0)
                     {
                         Send(new Text("S2C_GetSkyTempleGift").Add("Gift").Add(-1));
                         break;
                     }
-                    int stone = (a.mSkyTempleLayer - 1) % 3 + 1;
+                    List<Dictionary<string, string>> stones = mTables.mItems[14];
+                    int stone = Tables.Int(stones[(a.mSkyTempleLayer - 1) % stones.Count], "ID");
                     if (a.AddItem(a.mBags[0], 14, stone, 1) == null)
                     {
                         Send(new Text("S2C_GetSkyTempleGift").Add("Gift").Add(2).Add(1));
