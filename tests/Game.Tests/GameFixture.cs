@@ -118,6 +118,21 @@ namespace Game.Tests
             return true;
         }
 
+        /// <summary>
+        /// A tap on the dungeon board's entry, then its fight's result, the reward and the exit back to the city.
+        /// </summary>
+        public void FightDungeon(string entry)
+        {
+            Click(entry);
+            Assert.True(RunUntil(() => Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), Show());
+            Click("btn_GoOn");
+            Assert.True(RunUntil(() => Window<MobDungeonReward>("MobDungeonReward") != null, 5), Show());
+            Click("okBtn");
+            Assert.True(RunUntil(() => Window<MobDungeonReward>("MobDungeonReward") == null, 5), Show());
+            Click("exitBtn");
+            Assert.True(RunUntil(() => SceneManager.Instance.CurMapID == 1 && Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), Show());
+        }
+
         public void Frames(double seconds)
         {
             RunUntil(() => false, seconds);

@@ -23,13 +23,6 @@ namespace Game.Tests
         /// <summary>
         /// The main window alone, with no notes left from earlier tests.
         /// </summary>
-        private GameFixture Home()
-        {
-            GameFixture game = mMain.Home();
-            MessageBoxManager.Instance.mNotes.Clear();
-            return game;
-        }
-
         private static Account Me
         {
             get { return GameClient.Instance.MyAccount; }
@@ -102,7 +95,7 @@ namespace Game.Tests
                 game.Click("0equipbtn");
                 Assert.True(game.RunUntil(() => Noted("装备成功！") && Worn(type) != null, 10), game.Show());
             }
-            return Home();
+            return mMain.Home();
         }
 
         /// <summary>
@@ -128,7 +121,7 @@ namespace Game.Tests
         [Fact]
         public void RoleWindowEquipsFromTheTipAndRefusesBelowTheLevels()
         {
-            GameFixture game = Wear(Home(), 0);
+            GameFixture game = Wear(mMain.Home(), 0);
             MobRoleUI role = RoleWindow(game);
             Assert.Contains("rolename: [e5f3f2]Tester[-]", game.Show());
             // Level 1: no unequipping (from level 5) and no shop (from level 7).
@@ -144,7 +137,7 @@ namespace Game.Tests
         [Fact]
         public void PropertyWindowShowsTheRolesAttributes()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             RoleWindow(game);
             game.Click("attrBtn");
             Assert.True(game.RunUntil(() => game.Window<MobPropertyUI>("MobPropertyUI") != null
@@ -180,7 +173,7 @@ namespace Game.Tests
         [Fact]
         public void StrengthenCostsSilverAndRaisesTheWeapon()
         {
-            GameFixture game = Wear(Home(), 0);
+            GameFixture game = Wear(mMain.Home(), 0);
             int weapon = Worn(0).mID;
             game.Click("Role");
             game.Click("2Enhance");
@@ -205,7 +198,7 @@ namespace Game.Tests
                 }
                 Buy(game, 12, 1);
                 Buy(game, 12, 1);
-                game = Wear(Home(), 5);
+                game = Wear(mMain.Home(), 5);
                 RoleWindow(game);
                 MobTipsUI tip = TapTip(game, "equip0/pic");
                 Assert.True(game.RunUntil(() => tip.mTipItemRoom == MobTipsUI.ItemRoom.IR_EQUIPEDCANLVUP, 10), game.Show());
@@ -220,7 +213,7 @@ namespace Game.Tests
         [Fact]
         public void TrainPreviewsThenApplies()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("Role");
             game.Click("1Train");
             Assert.True(game.RunUntil(() => game.Window<MobPeiYangUI>("MobPeiYangUI") != null && game.Show().Contains("costlabel: [ffd130]100"), 10), game.Show());
@@ -257,7 +250,7 @@ namespace Game.Tests
         [Fact]
         public void DestinyBagConvertsItsStarsAndLocksDrawingBelow25()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("Role");
             game.Click("0Destiny");
             MobDestinyBagUI bag = null;
@@ -285,7 +278,7 @@ namespace Game.Tests
         /// </summary>
         private MobStoneUI StoneWindow()
         {
-            GameFixture game = Wear(Home(), 0);
+            GameFixture game = Wear(mMain.Home(), 0);
             game.Click("Role");
             game.Click("-1Stone");
             MobStoneUI ui = null;

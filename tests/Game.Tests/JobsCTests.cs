@@ -21,13 +21,6 @@ namespace Game.Tests
             mMain = main;
         }
 
-        private GameFixture Home()
-        {
-            GameFixture game = mMain.Home();
-            MessageBoxManager.Instance.mNotes.Clear();
-            return game;
-        }
-
         private static bool Noted(string text)
         {
             return MessageBoxManager.Instance.mNotes.Contains(text);
@@ -36,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void TavernRecruitsAPartnerOnlyOnce()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             int roleID = new[] { 11, 12, 13, 14, 15 }.First(id => GameClient.Instance.MyPlayer.mRoles.All(r => r.mRoleID != id));
             string joined = "【" + RoleTable.Instance.mRoleInfo[roleID].mName + "】加入了您的队伍！";
             int money = GameClient.Instance.MyAccount.mMoney;
@@ -57,7 +50,7 @@ namespace Game.Tests
         [Fact]
         public void FormationInUseIsSwitchedAndSwitchedBack()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("2buzhen");
             MobFormationUI ui = null;
             Assert.True(game.RunUntil(() => (ui = game.Window<MobFormationUI>("MobFormationUI")) != null && ui.mFormationLabel.text.Contains("(使用中)"), 10), game.Show());
@@ -86,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void ChatLineGoesOutAndComesBackOnTheWorldChannel()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("chatBtn");
             Assert.True(game.RunUntil(() => game.Window<MobChatUI>("MobChatUI") != null, 10), game.Show());
             game.Click("textbg");
@@ -105,7 +98,7 @@ namespace Game.Tests
         [Fact]
         public void BugReportReachesTheServer()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("settingsBtn");
             Assert.True(game.RunUntil(() => game.Window<MobSettingsUI>("MobSettingsUI") != null, 10), game.Show());
             game.Click("feedbackBtn");
@@ -120,7 +113,7 @@ namespace Game.Tests
         [Fact]
         public void FriendIsAddedAndListedButNotTwiceNorSelfNorUnknown()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             string friend = OtherPlayer(game);
             game.Click("Social");
             game.Click("friend");

@@ -22,17 +22,10 @@ namespace Game.Tests
             mMain = main;
         }
 
-        private GameFixture Home()
-        {
-            GameFixture game = mMain.Home();
-            MessageBoxManager.Instance.mNotes.Clear();
-            return game;
-        }
-
         [Fact]
         public void GuildIsCreatedShownAndLeft()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             if (GameClient.Instance.MyPlayer.mFamilyName != string.Empty)
             {
                 Leave(game);
@@ -63,7 +56,7 @@ namespace Game.Tests
         [Fact]
         public void GuildTreeIsWateredOnceADay()
         {
-            MobTongUI tong = Guild(Home(), "Waterers");
+            MobTongUI tong = Guild(mMain.Home(), "Waterers");
             GameFixture game = mMain.Game;
             game.Click("tabAction");
             pageFamilyAction action = tong.GetComponentInChildren<pageFamilyAction>();
@@ -79,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void GuildLearnTeamIsJoined()
         {
-            MobTongUI tong = Guild(Home(), "Scholars");
+            MobTongUI tong = Guild(mMain.Home(), "Scholars");
             GameFixture game = mMain.Game;
             game.Click("tabAction");
             Assert.True(game.RunUntil(() => pageFamilyAction.ms_learnInfo != null && game.Show().Contains("Label: 加入"), 5), game.Show());
@@ -90,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void GuildFightShowsTheBossAndLocksTheBloodRiteBelow35()
         {
-            MobTongUI tong = Guild(Home(), "Fighters");
+            MobTongUI tong = Guild(mMain.Home(), "Fighters");
             GameFixture game = mMain.Game;
             game.Click("tabFight");
             pageFamilyFight fight = tong.GetComponentInChildren<pageFamilyFight>();
@@ -103,7 +96,7 @@ namespace Game.Tests
         [Fact]
         public void GuildApplicationAndItsRefusals()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             if (GameClient.Instance.MyPlayer.mFamilyName != string.Empty)
             {
                 Leave(game);
@@ -138,7 +131,7 @@ namespace Game.Tests
         [Fact]
         public void ArenaChallengeWinsTheRivalsRank()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             MobArenaUI arena = OpenArena(game);
             if (UIArenaManager.Instance.mArenaInfo.mRank == 0)
             {
@@ -167,7 +160,7 @@ namespace Game.Tests
         [Fact]
         public void ArenaAttemptIsBoughtWithGold()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             MobArenaUI arena = OpenArena(game);
             int points = UIArenaManager.Instance.mArenaInfo.mArenaPoint;
             int gold = GameClient.Instance.MyAccount.mGoldMoney;

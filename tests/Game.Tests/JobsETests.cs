@@ -17,17 +17,10 @@ namespace Game.Tests
             mMain = main;
         }
 
-        private GameFixture Home()
-        {
-            GameFixture game = mMain.Home();
-            MessageBoxManager.Instance.mNotes.Clear();
-            return game;
-        }
-
         [Fact]
         public void DailyMenuLocksRowsByLevel()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             Assert.True(GameClient.Instance.MyAccount.mLevel < 10);
             game.Click("Normal");
             Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
@@ -43,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void TopUpShowsVipLevelsAndTheGiftBoardReturnsToIt()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("chongzhi");
             Assert.True(game.RunUntil(() => game.Window<MobIapUI>("MobIapUI") != null, 5), game.Show());
             MobIapUI iap = game.Window<MobIapUI>("MobIapUI");
@@ -52,7 +45,7 @@ namespace Game.Tests
             game.Click("nextBtn");
             Assert.Equal("[6d3412]VIP1特权", iap.mRuleTitleLabel.text);
 
-            game = Home();
+            game = mMain.Home();
             game.Click("chongzhilibaoBtn");
             Assert.True(game.RunUntil(() => game.Window<MobActionUI>("MobActionUI") != null, 5), game.Show());
             MobActionUI board = game.Window<MobActionUI>("MobActionUI");
@@ -67,7 +60,7 @@ namespace Game.Tests
         [Fact]
         public void AnnouncementsShowTheServerText()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("AnnounBtn");
             Assert.True(game.RunUntil(() => game.Window<MobAnnounUI>("MobAnnounUI") != null, 5), game.Show());
             MobAnnounUI ui = game.Window<MobAnnounUI>("MobAnnounUI");
@@ -80,7 +73,7 @@ namespace Game.Tests
         [Fact]
         public void SettingsToggleRoleNames()
         {
-            GameFixture game = Home();
+            GameFixture game = mMain.Home();
             game.Click("settingsBtn");
             Assert.True(game.RunUntil(() => game.Window<MobSettingsUI>("MobSettingsUI") != null, 5), game.Show());
             MobSettingsUI ui = game.Window<MobSettingsUI>("MobSettingsUI");

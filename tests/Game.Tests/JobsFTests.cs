@@ -95,14 +95,7 @@ namespace Game.Tests
                 game.Click("goBtn");
                 Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null && GameObject.Find("Icon_1001_0") != null, 10), game.Show());
                 Assert.Equal(1001, UIManager.Instance.m_nDungeonTipNum);
-                game.Click("Icon_1001_0");
-                Assert.True(game.RunUntil(() => game.Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), game.Show());
-                game.Click("btn_GoOn");
-                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
-                game.Click("okBtn");
-                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") == null, 5), game.Show());
-                game.Click("exitBtn");
-                Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 1 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+                game.FightDungeon("Icon_1001_0");
 
                 ui = NineTasks(game);
                 Assert.True(game.RunUntil(() => ui.mTaskLabel.text.Contains("(已完成)"), 5), game.Show());

@@ -83,7 +83,6 @@ namespace Game.Tests
 
                 // The main window's gift bag (from level 5) is claimed once and then hides.
                 game = mMain.Home();
-                MessageBoxManager.Instance.mNotes.Clear();
                 game.Click("giftbagBtn");
                 Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Count > 0, 5), game.Show());
                 Assert.True(game.RunUntil(() => !UIManager.Instance.mHaveGetGiftBag, 5));

@@ -35,7 +35,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Closes every window but the main one and lets the replies in flight arrive.
+        /// Closes every window but the main one, lets the replies in flight arrive and clears the notes shown.
         /// </summary>
         public GameFixture Home()
         {
@@ -47,6 +47,7 @@ namespace Game.Tests
                 }
             }
             Game.Frames(0.3);
+            MessageBoxManager.Instance.mNotes.Clear();
             return Game;
         }
 
@@ -65,9 +66,7 @@ namespace Game.Tests
                     && Game.Window<MobLevelUpUI>("MobLevelUpUI") != null, 5), "level " + level);
                 Game.Server.SetEventTime(eventHour < 0 ? (DateTime?)null : new DateTime(2000, 1, 1, eventHour, 30, 0));
                 Game.Frames(0.3);
-                GameFixture game = Home();
-                MessageBoxManager.Instance.mNotes.Clear();
-                job(game);
+                job(Home());
             }
             finally
             {
@@ -75,7 +74,6 @@ namespace Game.Tests
                 Game.Server.SetLevel("jobs", 1);
                 Game.RunUntil(() => GameClient.Instance.MyAccount.mLevel == 1, 5);
                 Home();
-                MessageBoxManager.Instance.mNotes.Clear();
             }
         }
 

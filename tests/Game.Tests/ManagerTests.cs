@@ -331,14 +331,7 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("领取任务成功！"), 5), game.Show());
                 game.Click("Task");
                 Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null && GameObject.Find("Icon_1001_0") != null, 10), game.Show());
-                game.Click("Icon_1001_0");
-                Assert.True(game.RunUntil(() => game.Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), game.Show());
-                game.Click("btn_GoOn");
-                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") != null, 5), game.Show());
-                game.Click("okBtn");
-                Assert.True(game.RunUntil(() => game.Window<MobDungeonReward>("MobDungeonReward") == null, 5), game.Show());
-                game.Click("exitBtn");
-                Assert.True(game.RunUntil(() => SceneManager.Instance.CurMapID == 1 && game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 10), game.Show());
+                game.FightDungeon("Icon_1001_0");
 
                 // The hand-in: the task's link leads to its NPC again.
                 game.Click("Task");

@@ -31,7 +31,6 @@ namespace Game.Tests
         private GameFixture Home()
         {
             GameFixture game = mMain.Home();
-            MessageBoxManager.Instance.mNotes.Clear();
             if (ms_palServer != game.Server)
             {
                 string code = new HttpClient().GetStringAsync("http://127.0.0.1:" + game.Server.HttpPort + "/loginex?username=palB&password=pw").Result;
