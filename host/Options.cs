@@ -4,7 +4,7 @@ using System.IO;
 namespace Host
 {
     /// <summary>
-    /// Command line of the host: where the server stand-in listens, the data folder, the account, a phone.
+    /// Command line of the host: where the server stand-in listens, the data folder, the account, the phone.
     /// </summary>
     public class Options
     {
@@ -14,9 +14,9 @@ namespace Host
         public string ResourcesRoot = "res/Resources";
         public string Account = "test";
         public string Password = "a";
-        // --phone DEVICE: the player is an Android phone with that graphics device (its name picks the resource
-        // subfolder, e.g. "Adreno 320" gives QS_L/); null plays the desktop player.
-        public string Phone;
+        // The player is an Android phone, as the mobile build's users run it; --phone DEVICE names its graphics
+        // device (the name picks the resource subfolder: "Adreno 320" gives QS_L/).
+        public string Phone = "Adreno 320";
 
         public static Options Parse(string[] args)
         {

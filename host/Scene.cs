@@ -21,32 +21,49 @@ namespace Host
             Directory.CreateDirectory(o.DataPath);
             Engine.DataPath = Path.GetFullPath(o.DataPath);
             Engine.ResourcesRoot = o.ResourcesRoot;
-            Engine.Platform = o.Phone != null ? RuntimePlatform.Android : RuntimePlatform.WindowsPlayer;
-            Engine.GraphicsDeviceName = o.Phone != null ? o.Phone : "Headless";
+            Engine.Platform = RuntimePlatform.Android;
+            Engine.GraphicsDeviceName = o.Phone;
 
             GameObject cam = new GameObject("uicamera");
             Camera uiCamera = cam.AddComponent<Camera>();
             cam.AddComponent<UICamera>();
-            new GameObject("RoleRoot");
-            new GameObject("NoDestory").AddComponent<NoDestory>();
+            GameObject reconnect = Engine.NewAsset("Reconnect");
+            StartObjects(reconnect.transform, o, uiCamera);
+            Engine.Assets["UI/Reconnect"] = reconnect;
+            InitGame init = StartObjects(null, o, uiCamera);
 
-            GameObject start = new GameObject("MobStartGame");
+            Scene s = new Scene();
+            s.Init = init;
+            s.Options = o;
+            return s;
+        }
+
+        /// <summary>
+        /// The start's objects under parent (null: the scene's roots): "RoleRoot", "NoDestory", the start screen, the
+        /// cursor and InitGame with its fields. The same, under the asset "UI/Reconnect", start the game over.
+        /// </summary>
+        private static InitGame StartObjects(Transform parent, Options o, Camera uiCamera)
+        {
+            Child(parent, "RoleRoot");
+            Child(parent, "NoDestory").AddComponent<NoDestory>();
+
+            GameObject start = Child(parent, "MobStartGame");
             InitStartGameUI startUi = start.AddComponent<InitStartGameUI>();
-            startUi.mBg = Child(start, "bg");
-            startUi.mRoad = Child(start, "road");
-            Child(Child(start, "mid"), "mid0").AddComponent<UISprite>();
-            Child(Child(start, "front"), "front0").AddComponent<UISprite>();
-            startUi.Down = Child(start, "Down");
-            startUi.mNumLabel = Child(startUi.Down, "num").AddComponent<UILabel>();
-            startUi.Road = Child(start, "Road");
-            Child(startUi.Road, "flash_npc");
+            startUi.mBg = Child(start.transform, "bg");
+            startUi.mRoad = Child(start.transform, "road");
+            Child(Child(start.transform, "mid").transform, "mid0").AddComponent<UISprite>();
+            Child(Child(start.transform, "front").transform, "front0").AddComponent<UISprite>();
+            startUi.Down = Child(start.transform, "Down");
+            startUi.mNumLabel = Child(startUi.Down.transform, "num").AddComponent<UILabel>();
+            startUi.Road = Child(start.transform, "Road");
+            Child(startUi.Road.transform, "flash_npc");
             startUi.Road.SetActiveRecursively(false);
 
-            GameObject cursor = new GameObject("Cursor");
+            GameObject cursor = Child(parent, "Cursor");
             cursor.active = false;
-            cursor.AddComponent<UICursor>().mSprite = Child(cursor, "Sprite").AddComponent<UISprite>();
+            cursor.AddComponent<UICursor>().mSprite = Child(cursor.transform, "Sprite").AddComponent<UISprite>();
 
-            GameObject initObj = new GameObject("InitGame");
+            GameObject initObj = Child(parent, "InitGame");
             initObj.active = false;
             InitGame init = initObj.AddComponent<InitGame>();
             string http = "http://127.0.0.1:" + o.HttpPort + "/";
@@ -64,17 +81,13 @@ namespace Host
             init.mStartGamePanle = start.transform;
             init.mStartGameUi = startUi;
             initObj.active = true;
-
-            Scene s = new Scene();
-            s.Init = init;
-            s.Options = o;
-            return s;
+            return init;
         }
 
-        private static GameObject Child(GameObject parent, string name)
+        private static GameObject Child(Transform parent, string name)
         {
             GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
+            go.transform.parent = parent;
             return go;
         }
 

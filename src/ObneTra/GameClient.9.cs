@@ -648,6 +648,11 @@ namespace ObneTra
             GuidProcesser.instance.Clear();
             TasktraceMsg.Instance.Clear();
             UnityNetWork.Instance.StopNetWork();
+            UIArenaManager.Instance.UDispose();
+            SkyTempleManager.Instance.UDispose();
+            LoadData.Instance.UDispose();
+            mActorManager.UDispose();
+            UDispose();
             UnityEngine.Object.Instantiate(Resources.Load("UI/Reconnect"));
             Global.isReconnected = true;
         }

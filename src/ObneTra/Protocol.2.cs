@@ -30,12 +30,14 @@ namespace ObneTra
         }
 
         /// <summary>
-        /// Stops handling messages; whatever is queued or half received is dropped.
+        /// Stops handling messages; whatever is queued or half received is dropped, and so are the
+        /// handlers of the session that ends (the next GameClient's Init subscribes anew).
         /// </summary>
         public void EndTime()
         {
             lock (mMessages)
             {
+                mEvent = new ProtocolEvent();
                 mStarted = false;
                 mMessages.Clear();
                 mReceived = 0;

@@ -141,11 +141,21 @@ namespace ObneTra
         }
 
         /// <summary>
-        /// Once at start, after InitGame has handed over the UI camera: makes the root of the head
-        /// names and markers.
+        /// At each start, after InitGame has handed over the UI camera: drops the windows and names of an
+        /// earlier start (a reconnect), then makes the root of the head names and markers.
         /// </summary>
         public void Init()
         {
+            foreach (UiBase ui in mWindows.Values)
+            {
+                if (ui != null)
+                {
+                    Object.Destroy(ui.gameObject);
+                }
+            }
+            mWindows.Clear();
+            mLoadingWindows.Clear();
+            Object.Destroy(roleNameRoot);
             roleNameRoot = new GameObject("RoleNameRoot");
             if (mUICamera != null)
             {

@@ -96,6 +96,19 @@ namespace GameServer
         }
 
         /// <summary>
+        /// For tests: closes the account's connection, as a dropped network would.
+        /// </summary>
+        public void Drop(string account)
+        {
+            Session session;
+            lock (World)
+            {
+                session = World.Online(World.mAccounts[account]);
+            }
+            session.Close();
+        }
+
+        /// <summary>
         /// For tests: marks the account's dungeons passed, as their last fights would.
         /// </summary>
         public void PassDungeons(string account, params int[] ids)

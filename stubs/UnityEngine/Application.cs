@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (headless): Application, the player Engine.Platform names (a desktop player unless the host plays a phone); paths from Engine.DataPath.
+// Stand-in for the Unity engine (headless): Application, the player Engine.Platform names (a phone); paths from Engine.DataPath.
 namespace UnityEngine
 {
     public static class Application

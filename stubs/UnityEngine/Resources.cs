@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (headless): Resources, files under Engine.ResourcesRoot; a missing one is a blank placeholder.
+// Stand-in for the Unity engine (headless): Resources, the host's prefabs (Engine.Assets), else files under Engine.ResourcesRoot; a missing one is a blank placeholder.
 using System;
 using System.IO;
 
@@ -13,6 +13,8 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            if (Engine.Assets.ContainsKey(path))
+                return Engine.Assets[path];
             string file = Path.Combine(Engine.ResourcesRoot, path);
             string dir = Path.GetDirectoryName(file);
             string found = null;

@@ -35,7 +35,7 @@ namespace Game.Tests
         private TextWriter mOldOut;
         private TextWriter mOldError;
 
-        public GameFixture(string account = "tester", string password = "a", string phone = null)
+        public GameFixture()
         {
             Clear();
             mOldOut = Console.Out;
@@ -51,10 +51,37 @@ namespace Game.Tests
             o.HttpPort = Server.HttpPort;
             o.DataPath = DataDir;
             o.ResourcesRoot = Path.Combine(Root, "res", "Resources");
-            o.Account = account;
-            o.Password = password;
-            o.Phone = phone;
             Scene = Host.Scene.Create(o);
+            Commands = new Host.Commands(Scene);
+        }
+
+        /// <summary>
+        /// The phone's start for a new account: the login window's NewGameBtn, the platform's sign-in screen
+        /// (ACCOUNT pw), a new role of class 2 named role, the main window.
+        /// </summary>
+        public void NewRole(string account, string role)
+        {
+            Assert.True(RunUntil(() => Window<MobLoginUI>("MobLoginUI") != null, 60), "login window\n" + Show() + Log);
+            Frames(1);
+            Click("NewGameBtn");
+            Type(account + " pw");
+            Assert.True(RunUntil(() => Window<CreateRole>("CreateRole") != null, 30), "create-role window\n" + Show() + Log);
+            Click("2pojin");
+            Click("input");
+            Type(role);
+            Click("login");
+            Assert.True(RunUntil(() => Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 30), "main window\n" + Show() + Log);
+            Frames(0.5);
+        }
+
+        /// <summary>
+        /// The app closed and started again on the same phone: the same data folder and server.
+        /// </summary>
+        public void Restart()
+        {
+            UnityNetWork.Instance.StopNetWork();
+            Clear();
+            Scene = Host.Scene.Create(Scene.Options);
             Commands = new Host.Commands(Scene);
         }
 

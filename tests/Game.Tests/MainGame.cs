@@ -21,17 +21,8 @@ namespace Game.Tests
 
         public MainGame()
         {
-            Game = new GameFixture("jobs", "pw");
-            Require(Game.RunUntil(() => Game.Window<MobLoginUI>("MobLoginUI") != null, 60), "login window");
-            Game.Frames(1);
-            Game.Click("ComfirmBtn");
-            Require(Game.RunUntil(() => Game.Window<CreateRole>("CreateRole") != null, 30), "create-role window");
-            Game.Click("2pojin");
-            Game.Click("input");
-            Game.Type("Tester");
-            Game.Click("login");
-            Require(Game.RunUntil(() => Game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 30), "main window");
-            Game.Frames(1);
+            Game = new GameFixture();
+            Game.NewRole("jobs", "Tester");
         }
 
         /// <summary>

@@ -266,17 +266,8 @@ namespace Game.Tests
         /// </summary>
         private static GameFixture Play(string account)
         {
-            GameFixture game = new GameFixture(account, "pw");
-            Assert.True(game.RunUntil(() => game.Window<MobLoginUI>("MobLoginUI") != null, 60), game.Show());
-            game.Frames(1);
-            game.Click("ComfirmBtn");
-            Assert.True(game.RunUntil(() => game.Window<CreateRole>("CreateRole") != null, 30), game.Show());
-            game.Click("2pojin");
-            game.Click("input");
-            game.Type("Hero");
-            game.Click("login");
-            Assert.True(game.RunUntil(() => game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 30), game.Show());
-            game.Frames(0.5);
+            GameFixture game = new GameFixture();
+            game.NewRole(account, "Hero");
             return game;
         }
 
