@@ -5,7 +5,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// The start (jobs.md §A) with the README's commands: download, login window, sign-in, a new account
-    /// creates its role, main window.
+    /// creates its role (a class picked, then another: the camera clips' events), main window.
     /// </summary>
     [Collection("Game")]
     public class StartChainTests
@@ -20,6 +20,8 @@ namespace Game.Tests
                 game.Click("ComfirmBtn");
                 Assert.True(game.RunUntil(() => game.Window<CreateRole>("CreateRole") != null, 30), "create-role window\n" + game.Show() + game.Log);
                 game.Click("2pojin");
+                game.Click("3anyu");
+                Assert.Contains("desc: 黑夜的代言人", game.Show());
                 game.Click("input");
                 game.Type("Hero");
                 game.Click("login");
@@ -29,6 +31,7 @@ namespace Game.Tests
                 Assert.Equal("Hero", main.mName.text);
                 Assert.Contains("window MobMainUI (MobMainUi)", game.Show());
                 Assert.Contains("mName: Hero", game.Show());
+                Assert.Equal(3, GameClient.Instance.MyMainRole.mJob);
             }
         }
     }
