@@ -227,11 +227,13 @@ namespace Game.Tests
             protocol.Update();
             Assert.Equal(new[] { 7021, 11, 12, 13 }, seen);
 
-            // After EndTime nothing is raised, and what was queued or half received is dropped.
+            // After EndTime nothing is raised, and what was queued or half received is dropped with the ended
+            // session's handlers: only the next session's handler gets what comes after StartTime.
             protocol.Receive(a, a.Length);
             protocol.Receive(b, 5);
             protocol.EndTime();
             protocol.Update();
+            protocol.MyEvent.OnNotifyTaskOver += id => seen.Add(id);
             protocol.StartTime();
             protocol.Receive(c, c.Length);
             protocol.Update();
