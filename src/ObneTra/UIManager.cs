@@ -4,10 +4,11 @@ using UnityEngine;
 namespace ObneTra
 {
     /// <summary>
-    /// The window registry. A window is the bundle "ui/&lt;name&gt;.unity3D": the first OpenUi loads it,
-    /// makes one instance named after the window under the UI camera and keeps it, hidden or shown,
-    /// until it is destroyed. Opening shows the window and calls its OpenWindow; closing calls
-    /// CloseWindow and hides it. Also holds the UI state shared between windows.
+    /// The window registry. A window is the bundle "ui/&lt;name&gt;.unity3D": the first OpenUi (for the
+    /// tips window, Init) loads it, makes one instance named after the window under the UI camera
+    /// and keeps it, hidden or shown, until it is destroyed. Opening shows the window and calls its
+    /// OpenWindow; closing calls CloseWindow and hides it. Also holds the UI state shared between
+    /// windows.
     /// </summary>
     public class UIManager
     {
@@ -142,7 +143,8 @@ namespace ObneTra
 
         /// <summary>
         /// Once at start, after InitGame has handed over the UI camera: makes the root of the head
-        /// names and markers.
+        /// names and markers, and loads the tips window hidden with the start resources (its
+        /// callers get it with getwindowui and fill it before they open it).
         /// </summary>
         public void Init()
         {
@@ -156,6 +158,8 @@ namespace ObneTra
             {
                 Object.DontDestroyOnLoad(roleNameRoot);
             }
+            LoadUi("MobTipsUI");
+            mLoadingWindows["MobTipsUI"] = false;
         }
 
         /// <summary>
