@@ -71,14 +71,16 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// The tip of a slot of the role window: the first tap loads the tip window, the next fills it.
+        /// The tip of a slot of the role window, from one tap: it names the slot's item.
         /// </summary>
         private static MobTipsUI TapTip(GameFixture game, string slot)
         {
             game.Click(slot);
-            Assert.True(game.RunUntil(() => game.Window<MobTipsUI>("MobTipsUI") != null, 10), game.Show());
-            game.Click(slot);
-            return game.Window<MobTipsUI>("MobTipsUI");
+            MobTipsUI tip = game.Window<MobTipsUI>("MobTipsUI");
+            Assert.True(tip != null, game.Show());
+            string[] id = tip.TipId.Split('_');
+            Assert.Contains(ItemTable.Instance.getItemInfo(int.Parse(id[0]), int.Parse(id[1])).mName, tip.mLabel.text);
+            return tip;
         }
 
         /// <summary>

@@ -190,8 +190,17 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => game.Window<MobMagicShopUI>("MobMagicShopUI") != null, 5), game.Show());
                 MobMagicShopUI ui = game.Window<MobMagicShopUI>("MobMagicShopUI");
                 Assert.Null(game.Window<MobDailyUI>("MobDailyUI"));
-                Assert.True(game.RunUntil(() => ui.mTitleName.text == "琅琊寰洞", 5), game.Show());
+                Assert.True(game.RunUntil(() => ui.mTitleName.text == "琅琊寰洞" && ui.mGoodsGrid.transform.childCount > 1, 5), game.Show());
                 Assert.False(MobMagicShopUI.msOpenOnProtocol);
+
+                // A good's tip opens on one tap; its buy button and the box's ok pay its price (silver or gold).
+                int price = MobMagicShopUI.mGoods[0].sPrice;
+                int purse = Me.mMoney + Me.mGoldMoney;
+                game.Click("0/rect");
+                game.Click("10buybtn");
+                Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
+                game.Click("okBtn");
+                Assert.True(game.RunUntil(() => Me.mMoney + Me.mGoldMoney == purse - price, 5), game.Show());
             });
         }
 
