@@ -141,7 +141,9 @@ namespace Host
         }
 
         /// <summary>
-        /// Each shown window with the text of its active labels, then the message box and notes.
+        /// Each shown window with the text of its active labels; during a fight the fighters on the map (name,
+        /// side, life from its blood bar); the numbers shown over fighters since the last show; then the message
+        /// box and notes.
         /// </summary>
         public string Show()
         {
@@ -157,6 +159,30 @@ namespace Host
                     }
                 }
             }
+            FightRender fight = GameClient.Instance.MyDungeon.m_FightRender;
+            if (fight.FightState != FightRender.FightRenderState.Exit)
+            {
+                foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(ActorFighter2D)))
+                {
+                    ActorFighter2D fighter = (ActorFighter2D)o;
+                    ActorInfo info = fighter.GetComponent<ActorInfo>();
+                    sb.Append("fighter ").Append(info.displayname).Append(fighter.IsLeft() ? " (left)" : " (right)");
+                    GameObject bar = GameObject.Find("BloodBar" + info.index);
+                    foreach (UISlider slider in bar != null ? bar.GetComponentsInChildren<UISlider>() : new UISlider[0])
+                    {
+                        if (slider.name == "ProgressBar2")
+                        {
+                            sb.Append(": life ").Append(Mathf.RoundToInt(slider.sliderValue * 100f)).Append('%');
+                        }
+                    }
+                    sb.Append('\n');
+                }
+            }
+            foreach (string number in fight.mShownNumbers)
+            {
+                sb.Append("number: ").Append(number).Append('\n');
+            }
+            fight.mShownNumbers.Clear();
             MessageBoxManager mbm = MessageBoxManager.Instance;
             if (mbm.mInfo != null && UIManager.Instance.isVisible(MessageBoxManager.MESSAGEBOX_NAME))
             {
