@@ -31,6 +31,21 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null && GameObject.Find("Icon_1001_0") != null, 10), game.Show());
         }
 
+        private static System.Collections.Generic.List<ActorFighter2D> Fighters()
+        {
+            return new System.Collections.Generic.List<Object>(Object.FindObjectsOfType(typeof(ActorFighter2D))).ConvertAll(o => (ActorFighter2D)o);
+        }
+
+        /// <summary>
+        /// The life shown by fighter i's blood bar (its ProgressBar2), or null with no bar.
+        /// </summary>
+        private static float? Life(int i)
+        {
+            GameObject bar = GameObject.Find("BloodBar" + i);
+            UISlider life = bar == null ? null : System.Array.Find(bar.GetComponentsInChildren<UISlider>(), s => s.name == "ProgressBar2");
+            return life == null ? (float?)null : life.sliderValue;
+        }
+
         [Fact]
         public void HudShowsTheAccountAndBuysVitality()
         {
@@ -126,7 +141,15 @@ namespace Game.Tests
             // The map's dungeon entrance: walking there opens the board.
             Board(game);
             game.Click("Icon_1001_0");
+            // The fight is played on the map: both sides stand there with their blood bars, and the first
+            // target's bar drops to the life its record gives.
+            Assert.True(game.RunUntil(() => Fighters().Exists(f => f.IsLeft()) && Fighters().Exists(f => !f.IsLeft()), 30), game.Show());
+            Assert.All(Fighters(), f => Assert.NotNull(Life(f.GetComponent<ActorInfo>().index)));
+            FightResult fight = MessageBoxManager.Instance.mDungeonFightResult.mFightResult;
+            FightRecordOneTarget hit = fight.mFightRecord[0].mFightRecord[0].mRecords[0];
+            Assert.True(game.RunUntil(() => Life(hit.mDstIndex) == (float)hit.mDstLife / fight.mRoles[hit.mDstIndex].mLife, 10), game.Show());
             Assert.True(game.RunUntil(() => game.Window<InitMobDungeonOver>("MobDungeonOver") != null, 30), game.Show());
+            Assert.Empty(Fighters());
             Assert.True(GameClient.Instance.MyDungeon.IsDungeon);
             Assert.True(MessageBoxManager.Instance.mDungeonFightResult.mWin);
             Assert.Equal(1001, SceneManager.Instance.CurMapID);
