@@ -87,7 +87,7 @@ namespace Game.Tests
             mMain.AtLevel(32, game =>
             {
                 MobNineTaskUI ui = NineTasks(game);
-                Assert.StartsWith("0. [ffdd8b]通关海盗营地[-] 难度 [ffd130]1[-]\n通关副本海盗营地1次  阅历 [ffd130]10[-] 银币 [ffd130]100[-]\n1.", ui.mTaskLabel.text);
+                Assert.True(game.RunUntil(() => ui.mTaskLabel.text.StartsWith("0. [ffdd8b]通关海盗营地[-] 难度 [ffd130]1[-]\n通关副本海盗营地1次  阅历 [ffd130]10[-] 银币 [ffd130]100[-]\n1."), 5), ui.mTaskLabel.text);
                 game.Click("acceptBtn_0");
                 Assert.True(game.RunUntil(() => ui.mTaskLabel.text.Contains("(进行中 0/1)"), 5), game.Show());
 
