@@ -152,11 +152,13 @@ namespace GameServer
                             ids.Add(int.Parse(id));
                         }
                     }
+                    // The open dungeons (the board draws only those listed), each with whether it can be
+                    // swept (passed before).
+                    ids.RemoveAll(id => EnterDungeonResult(id) != 1 && EnterDungeonResult(id) != 2);
                     Writer w = new Writer((int)code).I32(ids.Count);
                     foreach (int id in ids)
                     {
-                        int result = EnterDungeonResult(id);
-                        w.I32(id).Bool(result == 1 || result == 2);
+                        w.I32(id).Bool(a.mPassedDungeons.Contains(id));
                     }
                     Send(w);
                     return true;

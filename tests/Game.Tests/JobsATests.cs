@@ -153,16 +153,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DungeonBoardRefusesALockedDungeon()
+        public void DungeonBoardLeavesALockedDungeonOff()
         {
             GameFixture game = mMain.Home();
             Board(game);
-            MessageBoxManager.Instance.mNotes.Clear();
-            // 1003 needs level 5 and 1002 passed.
-            game.Click("Icon_1003_0");
-            Assert.True(game.RunUntil(() => Noted("无法进入副本"), 5), game.Show());
-            Assert.False(GameClient.Instance.MyDungeon.IsDungeon);
-            Assert.Equal(1, SceneManager.Instance.CurMapID);
+            // 1003 needs level 5 and 1002 passed: the board has no entry for it.
+            Assert.NotNull(GameObject.Find("Dungeon_1001"));
+            Assert.Null(GameObject.Find("Dungeon_1003"));
+            Assert.Null(GameObject.Find("Icon_1003_0"));
         }
     }
 }

@@ -34,8 +34,8 @@ namespace Game.Tests
         {
             mMain.AtLevel(22, game =>
             {
-                // The hero dungeon 风暴海峡 follows the city's three dungeons.
-                game.Server.PassDungeons("jobs", 1001, 1002, 1003);
+                // The hero dungeon 风暴海峡 follows the city's last dungeon (1002 stays unpassed for the sweep's board).
+                game.Server.PassDungeons("jobs", 1003);
                 game.Click("Normal");
                 Assert.True(game.RunUntil(() => game.Window<MobDailyUI>("MobDailyUI") != null, 5), game.Show());
                 game.Click("herodungeonBtn");
@@ -65,6 +65,9 @@ namespace Game.Tests
                 game.Server.PassDungeons("jobs", 1001);
                 game.Click("DungeonPoint");
                 Assert.True(game.RunUntil(() => GameObject.Find("Button_1001_1") != null, 10), game.Show());
+                // A dungeon never passed offers no sweep.
+                Assert.NotNull(GameObject.Find("Icon_1002_0"));
+                Assert.Null(GameObject.Find("Button_1002_1"));
                 game.Click("Button_1001_1");
                 Assert.True(game.RunUntil(() => game.Window<InitMobDungeonSao>("MobDungeonSao") != null, 5), game.Show());
                 Assert.Null(game.Window<MobDungeonBoardUI>("MobDungeonBoardUI"));
