@@ -9,6 +9,9 @@ namespace GameServer
     {
         // ChatType of S2C_Chat.
         private const int CHAT_NORMAL = 0, CHAT_MSG = 2, CHAT_PRIVATE = 4, CHAT_PRIVATESELF = 5;
+        // ManorTradingNpcType, ManorTradingResult; each merchant's price of one unit of stock.
+        private const int MTNT_PLAYER = 0, MTNT_VIP = 2, MTR_OK = 1, MTR_NOT_ENOUGH = 4;
+        private const int MANOR_PRICE_NORMAL = 10, MANOR_PRICE_PLAYER = 12, MANOR_PRICE_HOT = 15, MANOR_PRICE_VIP = 20;
         // Creating a family costs FAMILY_MONEY silver or FAMILY_GOLD gold; FAMILY_MAX members at level 1.
         private const int FAMILY_MONEY = 1000, FAMILY_GOLD = 50, FAMILY_MAX = 20, FAMILY_EVENTS = 20, FAMILY_BASE_MONEY = 100, FRIEND_MAX = 50;
         // FamilyOperationResult.
@@ -83,23 +86,35 @@ namespace GameServer
                 }
                 case Code.ManorTrade:
                 {
-                    // Sells stock for 10 money each.
-                    r.U8();
+                    // Sells the amounts asked for, up to the stock, at the merchant's price (a friend pays
+                    // his hot price when he marks the kind hot); nothing to sell: MTR_ProductivityNotEnough.
+                    // The reply names the amounts sold.
+                    int npc = r.U8();
                     r.I32();
+                    int[] sold = new int[3];
+                    for (int type = 0; type < 3; ++type)
+                    {
+                        sold[type] = Math.Max(0, Math.Min(r.I32(), a.mManorStock[type]));
+                    }
+                    r.U8();
+                    bool hot = r.U8() == 1;
+                    int price = npc == MTNT_VIP ? MANOR_PRICE_VIP : npc != MTNT_PLAYER ? MANOR_PRICE_NORMAL : hot ? MANOR_PRICE_HOT : MANOR_PRICE_PLAYER;
                     int earned = 0;
                     for (int type = 0; type < 3; ++type)
                     {
-                        int sold = Math.Max(0, Math.Min(r.I32(), a.mManorStock[type]));
-                        a.mManorStock[type] -= sold;
-                        earned += sold * 10;
+                        a.mManorStock[type] -= sold[type];
+                        earned += sold[type] * price;
                     }
-                    Writer w = new Writer((int)code).U8(1).I32(3);
+                    Writer w = new Writer((int)code).U8(earned > 0 ? MTR_OK : MTR_NOT_ENOUGH).I32(3);
                     for (int type = 0; type < 3; ++type)
                     {
-                        w.U8(type).I32(a.mManorStock[type]);
+                        w.U8(type).I32(sold[type]);
                     }
                     Send(w.I32(earned));
-                    Change(MAT_MONEY, ref a.mMoney, earned);
+                    if (earned > 0)
+                    {
+                        Change(MAT_MONEY, ref a.mMoney, earned);
+                    }
                     return true;
                 }
                 case Code.UpgradeManor:
@@ -236,7 +251,7 @@ namespace GameServer
                 int level = m.mManorLevel[type];
                 w.U8(type).I16(level).I32(ManorProductivity(m, type)).I32(ManorLimit(m, type)).I32(level * 10).I32(60)
                     .I32(m.mManorStock[type]).I32(ManorCapacity(m, type)).I32(0).I32(level * 1000).I32(level * 10).I32(10).I32(ManorTimeLeft(m, type))
-                    .I32((level + 1) * 100).I32((level + 1) * 10).I32(60).I32((level + 1) * 500).I32(10).I32(10).I32(15).I32(20).I32(0);
+                    .I32((level + 1) * 100).I32((level + 1) * 10).I32(60).I32((level + 1) * 500).I32(MANOR_PRICE_NORMAL).I32(MANOR_PRICE_PLAYER).I32(MANOR_PRICE_HOT).I32(MANOR_PRICE_VIP).I32(0);
             }
             w.Bool(true).I16(m.mManorTradingLevel).I32(1000).I32(0).I32(0).I32(0).I32(10).I32(0).I32(m.mManorTradingLevel * 1000).I32(10);
             if (self)

@@ -175,7 +175,10 @@ namespace Game.Tests
                 game.Click("tradeBtn");
                 Assert.Contains("NameLabel: 黑市商人", game.Show());
                 game.Click("t-1/bg");
-                Assert.True(game.RunUntil(() => game.Show().Contains("个黑铁给黑市商人？"), 5), game.Show());
+                Assert.True(game.RunUntil(() => game.Show().Contains("您是否确定以0银币的价格，出售0个黑铁给黑市商人？"), 5), game.Show());
+                // Nothing has been picked up: the sale of nothing is refused.
+                game.Click("okBtn");
+                Assert.True(Note(game, "交易数量不足，交易失败"), game.Show());
             });
         }
 
