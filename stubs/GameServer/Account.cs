@@ -95,6 +95,11 @@ namespace GameServer
         public int mSkyTempleTemple;
         // The last sky temple layer whose gift was taken (0 none).
         public int mSkyTempleGiftLayer;
+        // The highest sky temple hall reached, and the mysterious hall's enemy (-1 none) and whether it is beaten.
+        public int mSkyTempleMaxLayer = 1;
+        public int mSkyTempleMaxTemple;
+        public int mSkyTempleMysterious = -1;
+        public bool mSkyTempleMysteryPassed;
         // Gold bought with money (billing answers unpaid here, so it stays 0 unless set).
         public int mGoldPurchased;
         // The map left for the world boss fight; the day signed up for the heroes fight and

@@ -23,6 +23,8 @@ namespace GameServer
         public int PingSeconds = 30;
         // The level the main role of each account created from now on starts at (--level).
         public int Level = 1;
+        // The chance, in percent, that a sky temple refresh activates the mysterious hall.
+        public int MysteriousPercent = 30;
         // The time the daily events (the world boss fight, the heroes fight) go by; null: the clock's.
         internal DateTime? EventTime;
 

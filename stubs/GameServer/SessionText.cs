@@ -258,10 +258,12 @@ namespace GameServer
                     }
                     break;
                 case "C2S_GetSkyTempleInfo":
-                    // Halls count from 0 (10: the layer is passed); no mysterious hall (-1).
+                    // Halls count from 0 (10: the layer is passed); the highest reached; the mysterious
+                    // hall's enemy (-1 none) and whether it is beaten.
                     Send(new Text("S2C_GetSkyTempInfo").Add("Info").Add(1).Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple)
-                        .Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple).Add(SkyTempleGift()).Add(1).Add(GOLD_PRICE).Add(-1).Add(0).Add(a.mName)
-                        .Add(a.mSkyTempleLayer).Add(a.mSkyTempleTemple));
+                        .Add(a.mSkyTempleMaxLayer).Add(a.mSkyTempleMaxTemple).Add(SkyTempleGift()).Add(1).Add(GOLD_PRICE)
+                        .Add(a.mSkyTempleMysterious).Add(a.mSkyTempleMysteryPassed).Add(a.mName)
+                        .Add(a.mSkyTempleMaxLayer).Add(a.mSkyTempleMaxTemple));
                     break;
                 case "C2S_GetSkyTempleReward":
                     Send(new Text("S2C_GetSkyTempleReward").Add("Reward").Add(1).Add(10 * (int)v[2]).Add(0));
@@ -288,18 +290,9 @@ namespace GameServer
                     }
                     Change(MAT_SOPHISTICATE, ref a.mSophisticate, 10 * layer);
                     a.mSkyTempleTemple++;
+                    SkyTempleReached();
                     Send(t.Add(1).Add(10 * layer).Add(layer).Add(temple).Add(0).Add(0).Add(0));
-                    Dictionary<string, string> enemy = null;
-                    foreach (Dictionary<string, string> row in mTables.mSkyTemples)
-                    {
-                        if (Tables.Int(row, "Layer") == layer && Tables.Int(row, "Temple") == temple)
-                        {
-                            enemy = Tables.Find(mTables.mEnemies, "ID", Tables.Int(row, "EnemyID"));
-                        }
-                    }
-                    Writer w = new Writer((int)Code.S2C_SkyTempleFight);
-                    WriteFight(w, a.mName, TeamOf(a), enemy != null ? enemy["Name"] : string.Empty, EnemyTeam(enemy), true);
-                    Send(w);
+                    SendSkyTempleFight(Tables.Find(mTables.mEnemies, "ID", SkyTempleEnemy(layer, temple)));
                     break;
                 }
                 case "C2S_SkyTempleUpstairs":
@@ -315,20 +308,29 @@ namespace GameServer
                     {
                         a.mSkyTempleLayer++;
                         a.mSkyTempleTemple = 0;
+                        SkyTempleReached();
                     }
                     Send(new Text("S2C_SkyTempleUpstairs").Add("Upstairs").Add(result).Add(a.mSkyTempleLayer));
                     break;
                 }
                 case "C2S_RefreshSkyTemple":
                 {
-                    // Back to the first hall for GOLD_PRICE gold: 9 already there, 8 not enough gold.
+                    // Back to the first hall for GOLD_PRICE gold: 9 already there, 8 not enough gold. By
+                    // chance (Server.MysteriousPercent) it activates the mysterious hall, the layer's
+                    // last enemy: its ID follows, else -1.
                     int result = a.mSkyTempleTemple == 0 ? 9 : a.mGoldMoney < GOLD_PRICE ? 8 : 1;
+                    int mysterious = -1;
                     if (result == 1)
                     {
                         Change(MAT_GOLD, ref a.mGoldMoney, -GOLD_PRICE);
                         a.mSkyTempleTemple = 0;
+                        if (ms_random.Next(100) < mServer.MysteriousPercent)
+                        {
+                            mysterious = a.mSkyTempleMysterious = SkyTempleEnemy(a.mSkyTempleLayer, 9);
+                            a.mSkyTempleMysteryPassed = false;
+                        }
                     }
-                    Send(new Text("S2C_RefreshSkyTemple").Add("Refresh").Add(result).Add(-1));
+                    Send(new Text("S2C_RefreshSkyTemple").Add("Refresh").Add(result).Add(mysterious));
                     break;
                 }
                 case "C2S_GetSkyTempleGift":
@@ -352,13 +354,39 @@ namespace GameServer
                     break;
                 }
                 case "C2S_FarmSkyTemple":
-                    // Halls are passed one at a time here, so there is never a passed hall above the
-                    // current one to sweep: 4.
-                    Send(new Text("S2C_FarmSkyTemple").Add("Farm").Add(4));
+                {
+                    // Sweeps the current hall while it is below the highest reached on this layer: the
+                    // hall's fight's sophisticate, the hall number after it, then 1 (the client asks for
+                    // the next hall) or 5 at the highest; 4 nothing left to sweep; -1 another hall.
+                    int layer = (int)v[2];
+                    int top = a.mSkyTempleMaxLayer > layer ? 10 : a.mSkyTempleMaxTemple;
+                    int result = layer != a.mSkyTempleLayer || (int)v[3] != a.mSkyTempleTemple ? -1 : a.mSkyTempleTemple >= top ? 4 : 1;
+                    Text t = new Text("S2C_FarmSkyTemple").Add("Farm");
+                    if (result != 1)
+                    {
+                        Send(t.Add(result));
+                        break;
+                    }
+                    Change(MAT_SOPHISTICATE, ref a.mSophisticate, 10 * layer);
+                    a.mSkyTempleTemple++;
+                    Send(t.Add(a.mSkyTempleTemple < top ? 1 : 5).Add(a.mSkyTempleTemple).Add(10 * layer).Add(0));
                     break;
+                }
                 case "C2S_FightSTMysterious":
-                    Send(new Text("S2C_FightSTMysterious").Add("FightMysterious").Add(-1));
+                {
+                    // The activated mysterious hall, once: the player wins 20 × layer sophisticate and
+                    // the fight is pushed; -1 none to fight.
+                    if (a.mSkyTempleMysterious < 0 || a.mSkyTempleMysteryPassed)
+                    {
+                        Send(new Text("S2C_FightSTMysterious").Add("FightMysterious").Add(-1));
+                        break;
+                    }
+                    a.mSkyTempleMysteryPassed = true;
+                    Change(MAT_SOPHISTICATE, ref a.mSophisticate, 20 * a.mSkyTempleLayer);
+                    Send(new Text("S2C_FightSTMysterious").Add("FightMysterious").Add(1).Add(1).Add(20 * a.mSkyTempleLayer).Add(0));
+                    SendSkyTempleFight(Tables.Find(mTables.mEnemies, "ID", a.mSkyTempleMysterious));
                     break;
+                }
                 case "C2S_PK_Friend":
                 {
                     // A spar with a friend costs level × 25 + 100 sophisticate (the count the client
@@ -387,6 +415,44 @@ namespace GameServer
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// Raises the highest sky temple hall reached to the current one.
+        /// </summary>
+        private void SkyTempleReached()
+        {
+            Account a = mAccount;
+            if (a.mSkyTempleLayer > a.mSkyTempleMaxLayer || (a.mSkyTempleLayer == a.mSkyTempleMaxLayer && a.mSkyTempleTemple > a.mSkyTempleMaxTemple))
+            {
+                a.mSkyTempleMaxLayer = a.mSkyTempleLayer;
+                a.mSkyTempleMaxTemple = a.mSkyTempleTemple;
+            }
+        }
+
+        /// <summary>
+        /// The enemy ID of a sky temple hall (skytempleenemy), or -1.
+        /// </summary>
+        private int SkyTempleEnemy(int layer, int temple)
+        {
+            foreach (Dictionary<string, string> row in mTables.mSkyTemples)
+            {
+                if (Tables.Int(row, "Layer") == layer && Tables.Int(row, "Temple") == temple)
+                {
+                    return Tables.Int(row, "EnemyID");
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Pushes the won sky temple fight against the enemy (S2C_SkyTempleFight).
+        /// </summary>
+        private void SendSkyTempleFight(Dictionary<string, string> enemy)
+        {
+            Writer w = new Writer((int)Code.S2C_SkyTempleFight);
+            WriteFight(w, mAccount.mName, TeamOf(mAccount), enemy != null ? enemy["Name"] : string.Empty, EnemyTeam(enemy), true);
+            Send(w);
         }
 
         /// <summary>

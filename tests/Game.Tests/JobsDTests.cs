@@ -224,14 +224,35 @@ namespace Game.Tests
             Confirm(game);
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("已达到当前通关最高层，无法继续扫荡。"), 5), game.Show());
 
-            // Refresh goes back to the first hall; a second one is refused there.
+            // Refresh goes back to the first hall (here always activating the mysterious hall); a second
+            // one is refused there.
+            game.Server.MysteriousPercent = 100;
             game.Click("refreshBtn");
             Confirm(game);
             Assert.True(game.RunUntil(() => temple.mInfo.mCurTemple == 0, 5), game.Show());
             Assert.StartsWith("当前位置：一重天1层", temple.mBasicInfoLabel.text);
+            Assert.Contains("最高位置：一重天" + (hall + 2) + "层", temple.mBasicInfoLabel.text);
+            Assert.Equal("神秘层已激活", temple.mMysteriousLabel.text);
             game.Click("refreshBtn");
             Confirm(game);
             Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("你已在第一层，不用刷新"), 5), game.Show());
+
+            // The sweep goes through the passed halls up to the highest one.
+            game.Click("fightBtn");
+            Assert.True(game.RunUntil(() => temple.mInfo.mCurTemple == hall + 1
+                && game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 5), game.Show());
+            Assert.Equal("扫荡结束\n获得[ffd130]" + 10 * (hall + 1) + "[-]点阅历", MessageBoxManager.Instance.mInfo.text);
+            Confirm(game);
+
+            // The mysterious hall is fought once.
+            game.Click("boss-1");
+            Assert.True(game.RunUntil(() => game.Window<MobSkyTempleUI>("MobSkyTempleUI") == null, 5), game.Show());
+            Assert.True(game.RunUntil(() => game.Window<MobSkyTempleUI>("MobSkyTempleUI") != null
+                && game.Window<UiBase>(MessageBoxManager.MESSAGEBOX_NAME) != null, 20), game.Show());
+            Assert.Equal("您获得了\n[ffd130]20[-]点阅历\n", MessageBoxManager.Instance.mInfo.text);
+            Confirm(game);
+            Assert.True(game.RunUntil(() => temple.mMysteriousLabel.text == "神秘层:刷新有几率激活", 5), game.Show());
+            game.Server.MysteriousPercent = 30;
         }
 
         /// <summary>
