@@ -107,6 +107,10 @@ namespace GameServer
         public int mBossFromMap;
         public System.DateTime mHeroesSignUp;
         public bool mHeroesEntered;
+        // Heroes-fight souls: hunted ones in the three slots (-1 empty), the one set up (-1 none) and its rounds.
+        public int[] mHeroesSouls = { -1, -1, -1 };
+        public int mHeroesSoul = -1;
+        public int mHeroesSoulRounds;
         // Nine-ring tasks: rings handed in and tasks accepted today, the accepted task (0 none) and
         // whether it is done, stars bought for tasks (task ID → stars).
         public int mNineRing;

@@ -9,13 +9,15 @@ namespace GameServer
         // The client's daily activities: how many times each counts (DailyAwardInfo.g_dailyActionNumber).
         private static readonly int[] DAILY_MAX = { 20, 20, 1, 2, 2, 2, 1, 5, 5, 2, 2, 5, 1, 5, 1, 1, 1, 1, 10, 2 };
         private const int LOGIN_AWARD_DAYS = 7, GOAL_LEVEL = 10, GOAL_MONEY = 1000, MAGIC_GOODS = 6;
+        // A heroes-fight soul hunt's price in gold (the window's text).
+        private const int SOUL_GOLD = 10;
         // The VIP gift board (ServerInfoType 3): VIP and single top-up gifts, items as [type, id, num].
         private const string VIP_BOARD = "{\"Vip\":[{\"Title\":\"VIP1\",\"Description\":\"充值成为VIP1之后，可以获得：额外400元宝\",\"Items\":[]}]," +
             "\"Single\":[{\"Title\":\"1000元宝\",\"Description\":\"单次充值1000元宝以上，还能获得：额外100元宝\",\"Items\":[]}]}";
 
         /// <summary>
-        /// Answers by name. Not answered (no reply any job needs or no data in res/): a magic-shop
-        /// buy or free item that fails, heroes-fight souls. The daily events are in SessionEvents.cs,
+        /// Answers by name. Not answered (no reply any job needs): a magic-shop buy or free item
+        /// that fails. The daily events are in SessionEvents.cs,
         /// the nine-ring tasks in SessionNine.cs.
         /// </summary>
         private void HandleText(List<object> v)
@@ -198,11 +200,56 @@ namespace GameServer
                     Send(new Text("S2C_GetHeroesFightDesc").Add("Desc").Add(1).Add("群英战每天20:00开放，报名后自动参战。"));
                     break;
                 case "C2S_GetHeroesFightInfo":
-                    // No fights, credit or souls yet (current soul -1); seconds left of a running fight.
-                    Send(new Text("S2C_GetHeroesFightInfo").Add("Info").Add(1).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0)
-                        .Add(DailyAction() == 2 ? SecondsUntil(HEROES_END) : 0).Add(0).Add(0).Add(-1).Add(0).Add(a.mRoles.Count).Add(a.mRoles.Count)
-                        .Add(string.Empty).Add(0).Add(0).Add(0));
+                {
+                    // No fights or credit yet; seconds left of a running fight; the soul set up (-1 none)
+                    // and its rounds; the hunted souls of the slots (-1 empty).
+                    Text t = new Text("S2C_GetHeroesFightInfo").Add("Info").Add(1).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0).Add(0)
+                        .Add(DailyAction() == 2 ? SecondsUntil(HEROES_END) : 0).Add(0).Add(0).Add(a.mHeroesSoul).Add(a.mHeroesSoulRounds)
+                        .Add(a.mRoles.Count).Add(a.mRoles.Count).Add(string.Empty).Add(0).Add(a.mHeroesSouls.Length);
+                    foreach (int soul in a.mHeroesSouls)
+                    {
+                        t.Add(soul);
+                    }
+                    Send(t.Add(0));
                     break;
+                }
+                case "C2S_GetNewFightSoul":
+                {
+                    // A hunt: SOUL_GOLD gold for a soul of the heroes-fight state table (at random) in the
+                    // slot asked for, in place of its soul; 2 not enough gold, 0 no such slot.
+                    int pos = (int)v[2];
+                    List<Dictionary<string, string>> souls = mTables.mFightSouls;
+                    int result = pos < 0 || pos >= a.mHeroesSouls.Length || souls.Count == 0 ? 0 : a.mGoldMoney < SOUL_GOLD ? 2 : 1;
+                    Text t = new Text("S2C_GetNewFightSoul").Add("GetSoul").Add(result);
+                    if (result == 1)
+                    {
+                        Change(MAT_GOLD, ref a.mGoldMoney, -SOUL_GOLD);
+                        a.mHeroesSouls[pos] = Tables.Int(souls[ms_random.Next(souls.Count)], "ID");
+                        t.Add(a.mHeroesSouls[pos]).Add(pos);
+                    }
+                    Send(t);
+                    break;
+                }
+                case "C2S_SetupFightSoul":
+                {
+                    // Sets up a hunted soul for its EffectLast rounds; it leaves the slots holding it.
+                    int soul = (int)v[2];
+                    bool ok = soul >= 0 && Array.IndexOf(a.mHeroesSouls, soul) >= 0;
+                    if (ok)
+                    {
+                        for (int i = 0; i < a.mHeroesSouls.Length; ++i)
+                        {
+                            if (a.mHeroesSouls[i] == soul)
+                            {
+                                a.mHeroesSouls[i] = -1;
+                            }
+                        }
+                        a.mHeroesSoul = soul;
+                        a.mHeroesSoulRounds = Tables.Int(Tables.Find(mTables.mFightSouls, "ID", soul), "EffectLast");
+                    }
+                    Send(new Text("S2C_SetupFightSoul").Add("Setup").Add(ok ? "True" : "False").Add(soul));
+                    break;
+                }
                 case "C2S_OpenMagicShop":
                     if (a.mMagicGoods == null)
                     {

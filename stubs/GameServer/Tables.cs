@@ -24,6 +24,7 @@ namespace GameServer
         public List<Dictionary<string, string>> mPassiveSkills;
         public List<Dictionary<string, string>> mTalkNpcs;
         public List<Dictionary<string, string>> mSkyTemples;
+        public List<Dictionary<string, string>> mFightSouls;
         // Item type (the file's index in ITEM_FILES) → rows.
         public List<Dictionary<string, string>>[] mItems = new List<Dictionary<string, string>>[ITEM_FILES.Length];
 
@@ -39,6 +40,7 @@ namespace GameServer
             mPassiveSkills = Load(Path.Combine(dir, "passiveskills.unity3D"));
             mTalkNpcs = Load(Path.Combine(dir, "talknpc.unity3D"));
             mSkyTemples = Load(Path.Combine(dir, "skytempleenemy.unity3D"));
+            mFightSouls = Load(Path.Combine(dir, "task", "heroesfight", "fightsoulstate.unity3D"));
             for (int i = 0; i < ITEM_FILES.Length; ++i)
             {
                 mItems[i] = Load(Path.Combine(dir, "items", ITEM_FILES[i] + ".unity3D"));

@@ -135,6 +135,20 @@ namespace Game.Tests
                 MobHeroesFightUI ui = game.Window<MobHeroesFightUI>("MobHeroesFightUI");
                 Assert.True(game.RunUntil(() => ui.mInfo != null, 5), game.Show());
                 Assert.StartsWith("[e5f3f2]胜 [ffd130]0", ui.mFightRecordLabel.text);
+
+                // A soul is hunted into the first slot for 10 gold, then set up.
+                Assert.Equal("猎 魂", ui.mSouls[0].mBtnName.text);
+                int gold = Me.mGoldMoney;
+                game.Click("getSoulBtn0");
+                Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>("MobMessageboxUI") != null, 5), game.Show());
+                game.Click("okBtn");
+                Assert.True(game.RunUntil(() => ui.mSouls[0].mBtnName.text == "注 入" && Me.mGoldMoney == gold - 10, 5), game.Show());
+                Assert.Contains(MessageBoxManager.Instance.mNotes, n => n.StartsWith("猎魂成功，"));
+                THeroesFightState soul = HeroesFightStateTable.Instance.mHeroesFightStateDict[ui.mInfo.mSouls[0]];
+                game.Click("getSoulBtn0");
+                Assert.True(Note(game, "注入成功"), game.Show());
+                Assert.Contains(soul.mName + "[-]", ui.mCurSoulLabel.text);
+                Assert.Equal("猎 魂", ui.mSouls[0].mBtnName.text);
             }, 19);
         }
 
