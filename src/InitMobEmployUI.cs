@@ -125,7 +125,7 @@ public class InitMobEmployUI : UiBase
 					
 					// Renamed buttons are read back by OnGetChildrenMessage, which splits the name
 					// on '_' for the action and role id.
-					if(childChild.name.StartsWith("Ok") && childChild.name != "OkBtn") 
+					if((childChild.name.StartsWith("Ok") && childChild.name != "OkBtn") || childChild.name.StartsWith("Hand_"))
 					{
 						if(bCredit)
 						{
