@@ -5,7 +5,11 @@ namespace GameServer
 {
     internal partial class Session
     {
-        private const int RECRUIT_MONEY = 1000, MAX_ROLES = 8, SKILL_SOPHISTICATE = 100, TRAIN_SOPHISTICATE = 10,
+        // The tavern's heroes (server data): role ID, silver, reputation, the liked item's type and ID, and
+        // the reputation one such item handed in stands for.
+        private static readonly int[][] TAVERN = { new[] { 11, 1000, 0, 12, 1, 10 }, new[] { 12, 1500, 0, 12, 1, 10 },
+            new[] { 13, 1500, 30, 12, 1, 10 }, new[] { 14, 3000, 200, 12, 2, 20 }, new[] { 15, 3000, 200, 12, 2, 20 } };
+        private const int MAX_ROLES = 8, SKILL_SOPHISTICATE = 100, TRAIN_SOPHISTICATE = 10,
             TRAIN_GOLD = 2, TRAIN_MAX = 100, CTRAIN_MONEY = 100;
 
         private bool HandleRoles(Code code, Reader r)
@@ -15,29 +19,31 @@ namespace GameServer
             {
                 case Code.GetTavernInfo:
                 {
-                    List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
-                    foreach (Dictionary<string, string> row in TavernRoles())
+                    List<int[]> heroes = new List<int[]>(TAVERN);
+                    heroes.RemoveAll(h => FindRoleByID(h[0]) != null);
+                    Writer w = new Writer((int)code).I32(a.mCredit).I16(heroes.Count);
+                    foreach (int[] h in heroes)
                     {
-                        if (FindRoleByID(Tables.Int(row, "ID")) == null)
-                        {
-                            rows.Add(row);
-                        }
-                    }
-                    Writer w = new Writer((int)code).I32(a.mCredit).I16(rows.Count);
-                    foreach (Dictionary<string, string> row in rows)
-                    {
-                        w.I32(Tables.Int(row, "ID")).U8(Tables.Int(row, "Job")).Bool(false).I32(RECRUIT_MONEY).I32(0).I32(0).I32(0).I32(0).I32(0);
+                        Item liked = FindStack(h[3], h[4]);
+                        w.I32(h[0]).U8(Tables.Int(Tables.Find(mTables.mRoles, "ID", h[0]), "Job")).Bool(false).I32(h[1]).I32(h[2])
+                            .I32(h[3]).I32(h[4]).I32(h[5]).I32(liked != null ? liked.mNum : 0);
                     }
                     Send(w);
                     return true;
                 }
                 case Code.RecruitRole:
                 {
-                    // 0 unknown role or already in the team, 1 ok, 2 team full, 3 not enough money.
+                    // 0 not a tavern hero or already in the team, 1 ok, 2 team full, 3 not enough money, 4
+                    // not enough reputation. A hand-in (items > 0) first hands in, from the bag, as many
+                    // liked items (up to items) as the missing reputation needs, for their reputation.
                     int roleID = r.I32();
+                    int items = r.I32();
                     Dictionary<string, string> row = Tables.Find(mTables.mRoles, "ID", roleID);
+                    int[] hero = System.Array.Find(TAVERN, h => h[0] == roleID);
+                    Item liked = hero != null ? FindStack(hero[3], hero[4]) : null;
+                    int need = hero != null ? (System.Math.Max(0, hero[2] - a.mCredit) + hero[5] - 1) / hero[5] : 0;
                     int result = 1;
-                    if (row == null || !TavernRoles().Contains(row) || FindRoleByID(roleID) != null)
+                    if (row == null || hero == null || FindRoleByID(roleID) != null)
                     {
                         result = 0;
                     }
@@ -45,13 +51,25 @@ namespace GameServer
                     {
                         result = 2;
                     }
-                    else if (a.mMoney < RECRUIT_MONEY)
+                    else if (a.mMoney < hero[1])
                     {
                         result = 3;
                     }
+                    else if (need > 0 && (need > items || liked == null || liked.mNum < need))
+                    {
+                        result = 4;
+                    }
                     else
                     {
-                        Change(MAT_MONEY, ref a.mMoney, -RECRUIT_MONEY);
+                        if (need > 0)
+                        {
+                            if ((liked.mNum -= need) == 0)
+                            {
+                                a.mBags[0].Remove(liked.mPosition);
+                            }
+                            Change(MAT_CREDIT, ref a.mCredit, need * hero[5]);
+                        }
+                        Change(MAT_MONEY, ref a.mMoney, -hero[1]);
                         a.mRoles.Add(new Role(a.mNextRoleIndex++, roleID, Tables.Int(row, "Job"), row));
                     }
                     Send(new Writer((int)code).I32(result).I32(roleID));
@@ -314,28 +332,18 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The roles a tavern offers: the rolenormal rows that are neither a job's first row (the
-        /// main role's template) nor an enemy (named in an enemies slot).
+        /// The bag's stack of (type, id), or null.
         /// </summary>
-        private List<Dictionary<string, string>> TavernRoles()
+        private Item FindStack(int type, int id)
         {
-            List<Dictionary<string, string>> roles = new List<Dictionary<string, string>>();
-            HashSet<string> enemies = new HashSet<string>();
-            foreach (Dictionary<string, string> enemy in mTables.mEnemies)
+            foreach (Item item in mAccount.mBags[0].Values)
             {
-                for (int i = 0; i < Account.FORMATION_SIZE; ++i)
+                if (item.mType == type && item.mID == id)
                 {
-                    enemies.Add(enemy["Slot" + i].Split(',')[0]);
+                    return item;
                 }
             }
-            foreach (Dictionary<string, string> row in mTables.mRoles)
-            {
-                if (Tables.Find(mTables.mRoles, "Job", Tables.Int(row, "Job")) != row && !enemies.Contains(row["ID"]))
-                {
-                    roles.Add(row);
-                }
-            }
-            return roles;
+            return null;
         }
 
         private Role FindRoleByID(int roleID)

@@ -27,24 +27,51 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TavernRecruitsAPartnerOnlyOnce()
+        public void TavernRecruitsAPartnerOnlyOnceAndOneForHandedInItems()
         {
-            GameFixture game = mMain.Home();
-            int roleID = new[] { 11, 12, 13, 14, 15 }.First(id => GameClient.Instance.MyPlayer.mRoles.All(r => r.mRoleID != id));
-            string joined = "【" + RoleTable.Instance.mRoleInfo[roleID].mName + "】加入了您的队伍！";
-            int money = GameClient.Instance.MyAccount.mMoney;
+            mMain.AtLevel(7, game =>
+            {
+                // 石敢当 (1000 silver) needs no reputation; 聂小倩 (1500 silver) needs 30, three 精铁 handed in.
+                int money = GameClient.Instance.MyAccount.mMoney;
+                Tavern(game);
+                Assert.True(game.RunUntil(() => game.Show().Contains("LoveNumber: [e5f3f2]需求[-][DC143C]0/3[-][e5f3f2]个"), 5), game.Show());
+                Assert.Contains("Hand_13: 上 缴", game.Show());
+                game.Click("Ok_11");
+                Assert.True(game.RunUntil(() => Noted("【石敢当】加入了您的队伍！") && GameClient.Instance.MyPlayer.mRoles.Any(r => r.mRoleID == 11), 5), game.Show());
+                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney == money - 1000, 5), game.Show());
+
+                // The partner is in the party now: the refreshed tavern offers him no more (the cards kept move up).
+                Assert.True(game.RunUntil(() => !game.Show().Contains("Ok_11") && game.Show().Contains("Hand_15: 上 缴"), 5), game.Show());
+                game.Click("Ok_11");
+                Assert.Equal(money - 1000, GameClient.Instance.MyAccount.mMoney);
+                game.Click("Hand_13");
+                Assert.True(game.RunUntil(() => Noted("声望或喜好品不足，招募失败！"), 5), game.Show());
+
+                game.Click("exit");
+                game.Click("HeadImg");
+                Assert.True(game.RunUntil(() => game.Window<MobRoleUI>("MobRoleUI") != null, 5), game.Show());
+                game.Click("shopBtn");
+                Assert.True(game.RunUntil(() => UIShopManager.Instance.mShopInfo != null && game.Window<MobShopUI>("MobShopUI") != null, 5), game.Show());
+                int iron = UIShopManager.Instance.mShopInfo.mCommodities.FindIndex(c => c.mType == 12 && c.mID == 1);
+                for (int i = 0; i < 3; ++i)
+                {
+                    game.Click("buy_" + iron);
+                    game.Frames(0.2);
+                }
+                game.Click("closeBtn");
+                Tavern(game);
+                Assert.True(game.RunUntil(() => game.Show().Contains("LoveNumber: [e5f3f2]需求[-][ffd130]3/3[-][e5f3f2]个"), 5), game.Show());
+                game.Click("Hand_13");
+                Assert.True(game.RunUntil(() => Noted("【聂小倩】加入了您的队伍！") && game.Show().Contains("shengwang: [e5f3f2]声望 [-][ffd130]30"), 5), game.Show());
+                Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney == money - 1000 - 150 - 1500, 5), game.Show());
+            });
+        }
+
+        private static void Tavern(GameFixture game)
+        {
             game.Click("Role");
             game.Click("3zhaomu");
-            Assert.True(game.RunUntil(() => game.Window<InitMobEmployUI>("MobEmployUI") != null && game.Show().Contains("Ok_" + roleID + ": 招 募"), 10), game.Show());
-
-            game.Click("Ok_" + roleID);
-            Assert.True(game.RunUntil(() => Noted(joined) && GameClient.Instance.MyPlayer.mRoles.Any(r => r.mRoleID == roleID), 5), game.Show());
-            Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney == money - 1000, 5), game.Show());
-
-            // The partner is in the party now: the refreshed tavern offers him no more.
-            Assert.True(game.RunUntil(() => !game.Show().Contains("Ok_" + roleID), 5), game.Show());
-            game.Click("Ok_" + roleID);
-            Assert.Equal(money - 1000, GameClient.Instance.MyAccount.mMoney);
+            Assert.True(game.RunUntil(() => game.Window<InitMobEmployUI>("MobEmployUI") != null, 10), game.Show());
         }
 
         [Fact]
