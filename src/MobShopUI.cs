@@ -36,7 +36,6 @@ public class MobShopUI : UiBase
         GameClient.Instance.getRepurchaseList();
         DisplayGoodsList();
         BagListChanged();
-        UpdateMoneyLabel();
     }
 
     public void DisplayGoodsList()
@@ -88,6 +87,9 @@ public class MobShopUI : UiBase
             }
         }
         mBagLabel.text = text;
+        // Only a silver change redraws the purse; the bag that every purchase asks for again comes
+        // after the gold change, so the purse is redrawn with the bag.
+        UpdateMoneyLabel();
     }
 
     public void UpdateMoneyLabel()

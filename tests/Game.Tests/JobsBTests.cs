@@ -155,6 +155,10 @@ namespace Game.Tests
                 Buy(game, 12, 1);
                 Assert.True(game.RunUntil(() => Noted("购买成功！"), 5), game.Show());
                 Assert.Contains(Me.mMoney.ToString(), shop.mMoneyLabel.text);
+                // A purchase for gold alone: the purse shows the new gold.
+                int gold = Me.mGoldMoney;
+                game.Click("buy_" + UIShopManager.Instance.mShopInfo.mCommodities.FindIndex(g => ItemTable.Instance.getItemInfo(g.mType, g.mID).mBuyPrice == 0));
+                Assert.True(game.RunUntil(() => Me.mGoldMoney < gold && shop.mMoneyLabel.text.EndsWith("元宝：[ff7f32]" + Me.mGoldMoney + "[-]"), 10), game.Show());
 
                 Assert.True(game.RunUntil(() => shop.mBagLabel.text.Contains("精铁"), 10));
                 int line = Array.FindIndex(shop.mBagLabel.text.Split('\n'), l => l.Contains("精铁"));
