@@ -179,7 +179,10 @@ public class MobFormationUI : UiBase
         }
         else if (btn == "upgradeBtn")
         {
+            // The upgrade's reply redraws only the PC window; the formation asked for after it
+            // redraws this one.
             GameClient.Instance.upgradeFormation(mCurFormationInfo.mFormationID);
+            GameClient.Instance.getFormation();
         }
         else if (btn.StartsWith("role_"))
         {

@@ -50,30 +50,37 @@ namespace Game.Tests
         [Fact]
         public void FormationInUseIsSwitchedAndSwitchedBack()
         {
-            GameFixture game = mMain.Home();
-            game.Click("2buzhen");
-            MobFormationUI ui = null;
-            Assert.True(game.RunUntil(() => (ui = game.Window<MobFormationUI>("MobFormationUI")) != null && ui.mFormationLabel.text.Contains("(使用中)"), 10), game.Show());
-            Formation formation = GameClient.Instance.MyPlayer.CurFormation;
-            int used = formation.mFormations.FindIndex(f => f.mFormationID == formation.mCurFormationID);
-            int other = (used + 1) % formation.mFormations.Count;
-            int otherID = formation.mFormations[other].mFormationID;
+            mMain.AtLevel(20, game =>
+            {
+                game.Click("2buzhen");
+                MobFormationUI ui = null;
+                Assert.True(game.RunUntil(() => (ui = game.Window<MobFormationUI>("MobFormationUI")) != null && ui.mFormationLabel.text.Contains("(使用中)"), 10), game.Show());
+                Formation formation = GameClient.Instance.MyPlayer.CurFormation;
+                int used = formation.mFormations.FindIndex(f => f.mFormationID == formation.mCurFormationID);
+                int other = (used + 1) % formation.mFormations.Count;
+                int otherID = formation.mFormations[other].mFormationID;
 
-            game.Click("formation_" + other);
-            game.Click("useBtn");
-            string name = FormationTable.Instance.mFormations[otherID].mName;
-            Assert.True(game.RunUntil(() => Noted("使用【" + name + "】成功！") && GameClient.Instance.MyPlayer.CurFormation.mCurFormationID == otherID, 5), game.Show());
-            Assert.Contains(other + ". " + name + " Lv1 (使用中)", ui.mFormationLabel.text);
+                game.Click("formation_" + other);
+                game.Click("useBtn");
+                string name = FormationTable.Instance.mFormations[otherID].mName;
+                Assert.True(game.RunUntil(() => Noted("使用【" + name + "】成功！") && GameClient.Instance.MyPlayer.CurFormation.mCurFormationID == otherID, 5), game.Show());
+                Assert.Contains(other + ". " + name + " Lv1 (使用中)", ui.mFormationLabel.text);
 
-            // Using the formation already in use sends nothing.
-            int notes = MessageBoxManager.Instance.mNotes.Count;
-            game.Click("useBtn");
-            game.Frames(0.3);
-            Assert.Equal(notes, MessageBoxManager.Instance.mNotes.Count);
+                // Using the formation already in use sends nothing.
+                int notes = MessageBoxManager.Instance.mNotes.Count;
+                game.Click("useBtn");
+                game.Frames(0.3);
+                Assert.Equal(notes, MessageBoxManager.Instance.mNotes.Count);
 
-            game.Click("formation_" + used);
-            game.Click("useBtn");
-            Assert.True(game.RunUntil(() => GameClient.Instance.MyPlayer.CurFormation.mCurFormationID == formation.mFormations[used].mFormationID, 5), game.Show());
+                game.Click("formation_" + used);
+                game.Click("useBtn");
+                Assert.True(game.RunUntil(() => GameClient.Instance.MyPlayer.CurFormation.mCurFormationID == formation.mFormations[used].mFormationID, 5), game.Show());
+
+                // The upgrade: the open window shows the new level once the reply is in.
+                name = FormationTable.Instance.mFormations[formation.mFormations[used].mFormationID].mName;
+                game.Click("upgradeBtn");
+                Assert.True(game.RunUntil(() => Noted("【" + name + "】等级提升！") && ui.mFormationLabel.text.Contains(name + " Lv2 (使用中)"), 5), game.Show());
+            });
         }
 
         [Fact]
