@@ -275,6 +275,25 @@ namespace Game.Tests
             game.Click("okBtn");
             Assert.True(game.RunUntil(() => Me.mDestinyFragmentNum == fragments + 10 * stars && bag.mItems.Count == 0, 5), game.Show());
             Assert.Contains("numberLabel: [ff7200]星力 " + Me.mDestinyFragmentNum, game.Show());
+
+            // From level 25 two stars are drawn; the one picked up leaves the other and goes to the bag.
+            mMain.AtLevel(25, g =>
+            {
+                g.Click("Role");
+                g.Click("0Destiny");
+                Assert.True(g.RunUntil(() => g.Window<MobDestinyBagUI>("MobDestinyBagUI") != null, 10), g.Show());
+                g.Click("getBtn");
+                MobGetDestinyUI get = null;
+                Assert.True(g.RunUntil(() => (get = g.Window<MobGetDestinyUI>("MobGetDestinyUI")) != null, 10), g.Show());
+                g.Click("getBtn");
+                Assert.True(g.RunUntil(() => get.mItems.Count == 1 && UIManager.Instance.mCanGetDestiny, 5), g.Show());
+                g.Click("getBtn");
+                Assert.True(g.RunUntil(() => get.mItemsLabel.text.StartsWith("0. ") && get.mItemsLabel.text.Contains("\n1. "), 5), g.Show());
+                g.Click("item_0");
+                Assert.True(g.RunUntil(() => get.mItems.Count == 1 && !get.mItemsLabel.text.Contains("\n1. "), 5), g.Show());
+                g.Click("returnBtn");
+                Assert.True(g.RunUntil(() => (bag = g.Window<MobDestinyBagUI>("MobDestinyBagUI")) != null && bag.mItems.Count == 1, 10), g.Show());
+            });
         }
 
         /// <summary>

@@ -30,8 +30,12 @@ namespace Game.Tests
             {
                 Leave(game);
             }
+            int money = GameClient.Instance.MyAccount.mMoney;
+            int gold = GameClient.Instance.MyAccount.mGoldMoney;
             MobTongUI tong = Guild(game, "Dragons");
             Assert.Contains("1000银币", MessageBoxManager.Instance.mInfo.text);
+            Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mMoney < money, 5), game.Show());
+            Assert.Equal(gold, GameClient.Instance.MyAccount.mGoldMoney);
             pageFamilyInfo info = tong.GetComponentInChildren<pageFamilyInfo>();
             Assert.True(game.RunUntil(() => info.lblTongName.text == "Dragons", 5), game.Show());
             Assert.Equal("Tester", info.lblMaster.text);
@@ -41,7 +45,7 @@ namespace Game.Tests
             game.Click("tabBuild");
             pageFamilyBuild build = tong.GetComponentInChildren<pageFamilyBuild>();
             Assert.True(game.RunUntil(() => build.lblCurLvl.text == "当前等级：1", 5), game.Show());
-            int money = GameClient.Instance.MyAccount.mMoney;
+            money = GameClient.Instance.MyAccount.mMoney;
             game.Click("1tier/offer/btnOffer");
             Assert.Equal("您确定花费[ff0000]100银币[-]提升[ffff00]10[-]点贡献度吗", MessageBoxManager.Instance.mInfo.text);
             Confirm(game);
@@ -126,6 +130,12 @@ namespace Game.Tests
             // The refreshed list marks the family as applied to and the button cannot apply again.
             Assert.True(game.RunUntil(() => row.FindChild("applyInBtn").GetComponentInChildren<UILabel>().text == "申请中", 5), game.Show());
             Assert.False(row.FindChild("applyInBtn").GetComponentInChildren<MobUIClickButton>().clickEnabled);
+
+            // The master approves: the note names him and the player is in his guild.
+            OtherPlayer(game, "Chief", Request(107, Name("Tester"), new byte[] { 1 }));
+            Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("Chief同意你加入公会！")
+                && GameClient.Instance.MyPlayer.mFamilyName == "Cloud", 5), game.Show());
+            Leave(mMain.Home());
         }
 
         [Fact]

@@ -207,11 +207,12 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => ui.mRemainLabel.text == left, 5), game.Show());
                 int money = Me.mMoney;
                 int gold = Me.mGoldMoney;
+                left = "[ffcf00]剩余次数：[-][15f158]" + (Me.mBuyMoneyNum - 1) + "次[-]";
                 game.Click("buyBtn");
                 // A purchase may be a critical one, with its own note.
                 Assert.True(game.RunUntil(() => MessageBoxManager.Instance.mNotes.Contains("购买银币成功！")
                     || MessageBoxManager.Instance.mNotes.Contains("天降奇财，招财获得多倍奖励。"), 5), game.Show());
-                Assert.True(game.RunUntil(() => Me.mMoney > money && Me.mGoldMoney < gold, 5), game.Show());
+                Assert.True(game.RunUntil(() => Me.mMoney > money && Me.mGoldMoney < gold && ui.mRemainLabel.text == left, 5), game.Show());
             });
         }
 
