@@ -157,6 +157,10 @@ namespace Game.Tests
                 Buy(game, 12, 1);
                 Assert.True(game.RunUntil(() => Noted("购买成功！"), 5), game.Show());
                 Assert.Contains(Me.mMoney.ToString(), shop.mMoneyLabel.text);
+                // A purchase for gold alone: the purse shows the new gold.
+                int gold = Me.mGoldMoney;
+                game.Click("buy_" + UIShopManager.Instance.mShopInfo.mCommodities.FindIndex(g => ItemTable.Instance.getItemInfo(g.mType, g.mID).mBuyPrice == 0));
+                Assert.True(game.RunUntil(() => Me.mGoldMoney < gold && shop.mMoneyLabel.text.EndsWith("元宝：[ff7f32]" + Me.mGoldMoney + "[-]"), 10), game.Show());
 
                 Assert.True(game.RunUntil(() => shop.mBagLabel.text.Contains("精铁"), 10));
                 int line = Array.FindIndex(shop.mBagLabel.text.Split('\n'), l => l.Contains("精铁"));
@@ -273,6 +277,25 @@ namespace Game.Tests
             game.Click("okBtn");
             Assert.True(game.RunUntil(() => Me.mDestinyFragmentNum == fragments + 10 * stars && bag.mItems.Count == 0, 5), game.Show());
             Assert.Contains("numberLabel: [ff7200]星力 " + Me.mDestinyFragmentNum, game.Show());
+
+            // From level 25 two stars are drawn; the one picked up leaves the other and goes to the bag.
+            mMain.AtLevel(25, g =>
+            {
+                g.Click("Role");
+                g.Click("0Destiny");
+                Assert.True(g.RunUntil(() => g.Window<MobDestinyBagUI>("MobDestinyBagUI") != null, 10), g.Show());
+                g.Click("getBtn");
+                MobGetDestinyUI get = null;
+                Assert.True(g.RunUntil(() => (get = g.Window<MobGetDestinyUI>("MobGetDestinyUI")) != null, 10), g.Show());
+                g.Click("getBtn");
+                Assert.True(g.RunUntil(() => get.mItems.Count == 1 && UIManager.Instance.mCanGetDestiny, 5), g.Show());
+                g.Click("getBtn");
+                Assert.True(g.RunUntil(() => get.mItemsLabel.text.StartsWith("0. ") && get.mItemsLabel.text.Contains("\n1. "), 5), g.Show());
+                g.Click("item_0");
+                Assert.True(g.RunUntil(() => get.mItems.Count == 1 && !get.mItemsLabel.text.Contains("\n1. "), 5), g.Show());
+                g.Click("returnBtn");
+                Assert.True(g.RunUntil(() => (bag = g.Window<MobDestinyBagUI>("MobDestinyBagUI")) != null && bag.mItems.Count == 1, 10), g.Show());
+            });
         }
 
         /// <summary>
