@@ -20,6 +20,8 @@ namespace ObneTra
 
         private bool mIsDungeon = false;
         private int mCurDungeonID = 0;
+        // Enemies pushed before the dungeon's map is in (id, x, y): they are put on it once it loads.
+        private List<int[]> mWaitingEnemies = new List<int[]>();
 
         public bool IsDungeon
         {
@@ -97,6 +99,11 @@ namespace ObneTra
             if (mIsDungeon && mapID == mCurDungeonID)
             {
                 GameClient.Instance.addCurPlayer(true);
+                foreach (int[] enemy in mWaitingEnemies)
+                {
+                    onDungeonAction(DungeonActionType.DAT_Enemy, enemy[0], enemy[1], enemy[2]);
+                }
+                mWaitingEnemies.Clear();
             }
         }
 
@@ -114,12 +121,17 @@ namespace ObneTra
         }
 
         /// <summary>
-        /// DAT_Enemy puts enemy id at (x, y) and starts it: it patrols and chases a player who comes
-        /// near; reaching the player (or the player reaching it) starts the fight.
+        /// DAT_Enemy puts enemy id at (x, y) on the dungeon's map (once it is loaded) and starts it: it
+        /// patrols and chases a player who comes near; reaching the player (or the player reaching it)
+        /// starts the fight.
         /// </summary>
         public void onDungeonAction(DungeonActionType type, int id, int x, int y)
         {
-            if (type == DungeonActionType.DAT_Enemy && EnemyTable.Instance.mEnemies.ContainsKey(id))
+            if (type == DungeonActionType.DAT_Enemy && SceneManager.Instance.CurMapID != mCurDungeonID)
+            {
+                mWaitingEnemies.Add(new int[] { id, x, y });
+            }
+            else if (type == DungeonActionType.DAT_Enemy && EnemyTable.Instance.mEnemies.ContainsKey(id))
             {
                 TEnemy enemy = EnemyTable.Instance.mEnemies[id];
                 GameObject enemyObj = GameClient.Instance.mActorManager.AddActor(id, enemy.mName, new Vector2(x, y), EActorType.E_DungeonNpc);
