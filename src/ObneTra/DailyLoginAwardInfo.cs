@@ -10,9 +10,10 @@ namespace ObneTra
         public int mDays;
         public List<DailyLoginInfo> mLoginInfo;
         /// <summary>
-        /// Reward text of each login day, indexed by DailyLoginInfo.mDay (days 1 to 7).
+        /// Reward text of each login day, indexed by DailyLoginInfo.mDay (days 1 to 7): the client's own table,
+        /// as DailyAwardInfo.g_rewardvalue holds the activity rewards' (the reply carries no texts).
         /// </summary>
-        public static string[] g_rewardvalue = new string[8];
+        public static string[] g_rewardvalue = {string.Empty, "5000银币", "10体力", "1000阅历", "10元宝", "20000银币", "20体力", "50元宝"};
         /// <summary>
         /// List layout: mDays:int; mLoginInfo:int count, then that many <DailyLoginInfo>.
         /// </summary>

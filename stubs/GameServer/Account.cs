@@ -81,6 +81,8 @@ namespace GameServer
         public int mLoginDays = 1;
         public bool[] mLoginAwardGot = new bool[7];
         public bool[] mDailyAwardGot = new bool[10];
+        // Times each daily activity was done today (Session.DA_*).
+        public int[] mDailyDone = new int[20];
         public HashSet<int> mGoalsGot = new HashSet<int>();
         public bool mHasGift = true;
         // The one task of the stand-in (Session.TASK_*): 0 can accept, 1 accepted, 2 completed, 3 handed in.

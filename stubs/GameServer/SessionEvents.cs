@@ -105,6 +105,7 @@ namespace GameServer
                     if (result == 1)
                     {
                         a.mHeroesSignUp = Now.Date;
+                        Did(DA_HEROES_FIGHT);
                         a.mHeroesEntered = false;
                     }
                     Send(new Text("S2C_JoinHeroesFight").Add("SignUp").Add(result));
@@ -185,6 +186,7 @@ namespace GameServer
                     int own;
                     mWorld.mBossDamage.TryGetValue(a.mName, out own);
                     mWorld.mBossDamage[a.mName] = own + mWorld.mBossLife;
+                    Did(DA_BOSS);
                     mWorld.mBossLife = 0;
                     foreach (Session session in mWorld.mSessions)
                     {

@@ -235,6 +235,7 @@ namespace GameServer
                         Change(MAT_MONEY, ref a.mMoney, -price);
                         item.mID = Tables.Int(next, "ID");
                         a.mStrengthenColddownEnd = System.DateTime.Now.AddSeconds(StrengthenColddown() + STRENGTHEN_CD);
+                        Did(DA_STRENGTHEN);
                     }
                     Writer w = new Writer((int)code).U8(result);
                     (item ?? new Item(0, 0, 0, 0, 0)).Write(w);
@@ -279,6 +280,7 @@ namespace GameServer
                             a.mBags[0].Remove(iron.mPosition);
                         }
                         item.mID = Tables.Int(next, "ID");
+                        Did(DA_COMBINE);
                     }
                     Send(new Writer((int)code).U8(result).I32(main).I32(combine));
                     return true;

@@ -194,9 +194,11 @@ namespace GameServer
                     result = ms_random.Next(100) < MONEY_CRITICAL_PERCENT ? 2 : 1;
                     Change(MAT_MONEY, ref a.mMoney, result == 2 ? MONEY_GAIN * MONEY_CRITICAL_TIMES : MONEY_GAIN);
                     Change(MAT_BUY_MONEY, ref a.mBuyMoneyNum, -1);
+                    Did(DA_BUY_MONEY);
                     break;
                 case 3:
                     a.mBuyPracticeNum--;
+                    Did(DA_PRACTICE);
                     GainExperience(PRACTICE_BUY_EXP);
                     break;
                 case 5:

@@ -70,6 +70,7 @@ namespace GameServer
                     a.mNineStars.Remove(a.mNineTask);
                     a.mNineTask = 0;
                     a.mNineRing++;
+                    Did(DA_NINE);
                     Change(MAT_SOPHISTICATE, ref a.mSophisticate, NINE_SOPH * stars);
                     Change(MAT_MONEY, ref a.mMoney, NINE_SILVER * stars + (a.mNineRing == NINE_RINGS ? NINE_LAST_SILVER : 0));
                     Send(new Text("S2C_NineTaskCancelTask"));

@@ -96,6 +96,7 @@ namespace GameServer
                     {
                         Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
                         main.mSkillID = next;
+                        Did(DA_SKILL);
                     }
                     Send(new Writer((int)code).U8(result).I32(old).I32(main.mSkillID));
                     return true;
@@ -125,6 +126,7 @@ namespace GameServer
                     {
                         Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
                         a.mPassiveSkills[index] = next;
+                        Did(DA_SKILL);
                     }
                     Send(new Writer((int)code).U8(result).I32(old).I32(result == 1 ? next : old));
                     return true;
@@ -297,6 +299,7 @@ namespace GameServer
                             pending[i] = System.Math.Min(TRAIN_MAX, role.mTrained[i] + 1);
                         }
                         a.mCTrainRole = role.mRoleIndex;
+                        Did(DA_TRAIN);
                     }
                     Send(new Writer((int)code).U8(result).I32(role.mRoleIndex).I32(pending[0]).I32(pending[1]).I32(pending[2]));
                     return true;
@@ -451,6 +454,7 @@ namespace GameServer
                         int position = a.FreePosition(a.mDestinyDraw);
                         a.mDestinyDraw[position] = new Item(a.mNextItemIndex++, position, 7, itemID, 1);
                         a.mDestinyStep = (a.mDestinyStep + 1) % 5;
+                        Did(DA_DESTINY);
                     }
                     Send(new Writer((int)code).U8(result).I32(itemID).I32(a.mDestinyStep).I32(DestinyMoney()));
                     return true;

@@ -77,6 +77,7 @@ namespace GameServer
                     {
                         m.mManorStock[type] = Math.Min(ManorCapacity(m, type), m.mManorStock[type] + got);
                         m.mManorTime[type] = DateTime.Now;
+                        Did(DA_HARVEST);
                     }
                     Send(new Writer((int)code).U8(type).U8(got > 0 ? 1 : 2).I32(playerIndex).I32(got));
                     return true;
@@ -100,6 +101,10 @@ namespace GameServer
                     }
                     Send(w.I32(earned));
                     Change(MAT_MONEY, ref a.mMoney, earned);
+                    if (earned > 0)
+                    {
+                        Did(DA_TRADE);
+                    }
                     return true;
                 }
                 case Code.UpgradeManor:

@@ -6,8 +6,16 @@ namespace GameServer
 {
     internal partial class Session
     {
-        // The client's daily activities: how many times each counts (DailyAwardInfo.g_dailyActionNumber).
-        private static readonly int[] DAILY_MAX = { 20, 20, 1, 2, 2, 2, 1, 5, 5, 2, 2, 5, 1, 5, 1, 1, 1, 1, 10, 2 };
+        // The client's daily activities (DailyAwardInfo.g_dailyname): how many times a day each counts, and the
+        // activity each time gives (DailyAwardInfo.g_dailyActionNumber).
+        private static readonly int[] DAILY_MAX = { 1, 1, 20, 5, 5, 5, 10, 3, 1, 3, 3, 2, 10, 1, 3, 3, 5, 3, 1, 10 };
+        private static readonly int[] DAILY_POINTS = { 20, 20, 1, 2, 2, 2, 1, 5, 5, 2, 2, 5, 1, 5, 1, 1, 1, 1, 10, 2 };
+        // The rewards as the client's texts say them: the activity's (DailyAwardInfo.g_rewardvalue, award i needs
+        // 20 × (i + 1) activity) and each login day's (DailyLoginAwardInfo.g_rewardvalue, day 1 to 7).
+        private static readonly string[] DAILY_AWARDS = { "2000阅历", "50000银币", "25体力", "100声望", "20元宝", "5000阅历", "100000银币", "50体力", "300声望", "80元宝" };
+        private static readonly string[] LOGIN_AWARDS = { "5000银币", "10体力", "1000阅历", "10元宝", "20000银币", "20体力", "50元宝" };
+        private const int DA_LOGIN_GIFT = 1, DA_DUNGEON = 2, DA_STRENGTHEN = 3, DA_TRAIN = 4, DA_SKILL = 5, DA_ARENA = 6, DA_PRACTICE = 7,
+            DA_BOSS = 8, DA_BUY_MONEY = 9, DA_HERO_DUNGEON = 10, DA_COMBINE = 11, DA_DESTINY = 12, DA_HARVEST = 14, DA_TRADE = 15, DA_NINE = 16, DA_MAGIC_SHOP = 17, DA_HEROES_FIGHT = 18, DA_SKY_TEMPLE = 19;
         private const int LOGIN_AWARD_DAYS = 7, GOAL_LEVEL = 10, GOAL_MONEY = 1000, MAGIC_GOODS = 6;
         // The VIP gift board (ServerInfoType 3): VIP and single top-up gifts, items as [type, id, num].
         private const string VIP_BOARD = "{\"Vip\":[{\"Title\":\"VIP1\",\"Description\":\"充值成为VIP1之后，可以获得：额外400元宝\",\"Items\":[]}]," +
@@ -33,19 +41,19 @@ namespace GameServer
                     }
                     for (int i = 0; i < DAILY_MAX.Length; ++i)
                     {
-                        t.Add(i == 0 ? 1 : 0).Add(DAILY_MAX[i]);
+                        t.Add(DailyDone(i)).Add(DAILY_MAX[i]);
                     }
                     Send(t);
                     break;
                 }
                 case "C2S_GetDailyAward":
                 {
-                    // Award i needs 20 × (i + 1) activity; logging in today gives 20.
                     int index = (int)v[1];
                     bool ok = index >= 0 && index < a.mDailyAwardGot.Length && !a.mDailyAwardGot[index] && DailyActivity() >= 20 * (index + 1);
                     if (ok)
                     {
                         a.mDailyAwardGot[index] = true;
+                        Pay(DAILY_AWARDS[index]);
                     }
                     Send(new Text("S2C_GetDailyAward").Add(ok).Add(index));
                     break;
@@ -67,6 +75,8 @@ namespace GameServer
                     if (ok)
                     {
                         a.mLoginAwardGot[day - 1] = true;
+                        Pay(LOGIN_AWARDS[day - 1]);
+                        Did(DA_LOGIN_GIFT);
                     }
                     Send(new Text("S2C_GetDailyLoginAward").Add(ok).Add(day));
                     break;
@@ -245,6 +255,7 @@ namespace GameServer
                             Change(MAT_MONEY, ref a.mMoney, -good[7]);
                         }
                         a.mMagicGoods.Remove(good);
+                        Did(DA_MAGIC_SHOP);
                         Send(new Text("S2C_BuyedMagicItem").Add(good[0]));
                     }
                     break;
@@ -287,6 +298,7 @@ namespace GameServer
                         break;
                     }
                     Change(MAT_SOPHISTICATE, ref a.mSophisticate, 10 * layer);
+                    Did(DA_SKY_TEMPLE);
                     a.mSkyTempleTemple++;
                     Send(t.Add(1).Add(10 * layer).Add(layer).Add(temple).Add(0).Add(0).Add(0));
                     Dictionary<string, string> enemy = null;
@@ -397,9 +409,65 @@ namespace GameServer
             return mAccount.mSkyTempleTemple >= 10 && mAccount.mSkyTempleGiftLayer < mAccount.mSkyTempleLayer ? 1 : 0;
         }
 
+        /// <summary>
+        /// Today's activity: each daily activity's times (up to its count) by its activity.
+        /// </summary>
         private int DailyActivity()
         {
-            return 20;
+            int activity = 0;
+            for (int i = 0; i < DAILY_MAX.Length; ++i)
+            {
+                activity += DailyDone(i) * DAILY_POINTS[i];
+            }
+            return activity;
+        }
+
+        /// <summary>
+        /// The times daily activity i was done today, up to its count; being logged in is the first (每日登陆).
+        /// </summary>
+        private int DailyDone(int i)
+        {
+            return Math.Min(i == 0 ? 1 : mAccount.mDailyDone[i], DAILY_MAX[i]);
+        }
+
+        /// <summary>
+        /// Counts one more time of daily activity i today.
+        /// </summary>
+        private void Did(int i)
+        {
+            mAccount.mDailyDone[i]++;
+        }
+
+        /// <summary>
+        /// Pays a reward text: an amount, then 阅历, 银币, 体力, 声望 or 元宝.
+        /// </summary>
+        private void Pay(string reward)
+        {
+            Account a = mAccount;
+            int digits = 0;
+            while (char.IsDigit(reward[digits]))
+            {
+                ++digits;
+            }
+            int amount = int.Parse(reward.Substring(0, digits));
+            switch (reward.Substring(digits))
+            {
+                case "阅历":
+                    Change(MAT_SOPHISTICATE, ref a.mSophisticate, amount);
+                    break;
+                case "银币":
+                    Change(MAT_MONEY, ref a.mMoney, amount);
+                    break;
+                case "体力":
+                    Change(MAT_VITALITY, ref a.mVitality, amount);
+                    break;
+                case "声望":
+                    Change(MAT_CREDIT, ref a.mCredit, amount);
+                    break;
+                case "元宝":
+                    Change(MAT_GOLD, ref a.mGoldMoney, amount);
+                    break;
+            }
         }
 
         private static bool Full(Family f)

@@ -192,6 +192,7 @@ namespace GameServer
                         if (Tables.Int(Tables.Find(mTables.mDungeons, "ID", id), "IsHero") == 1)
                         {
                             a.mHeroDungeonsToday.Add(id);
+                            Did(DA_HERO_DUNGEON);
                         }
                     }
                     Send(new Writer((int)code).U8(result).I32(id));
@@ -454,6 +455,7 @@ namespace GameServer
             if (last)
             {
                 a.mPassedDungeons.Add(a.mDungeonID);
+                Did(DA_DUNGEON);
                 Reward(row);
                 if (a.mDungeonID == TASK_DUNGEON && a.mTaskState == 1)
                 {
@@ -651,6 +653,7 @@ namespace GameServer
             WriteFight(w, a.mName, TeamOf(a), other.mName, TeamOf(other), true);
             Send(w);
             Change(MAT_ARENA_POINT, ref a.mArenaPoint, -1);
+            Did(DA_ARENA);
             Change(MAT_ARENA_WIN, ref a.mArenaWinNum, 1);
             a.mArenaColddownEnd = DateTime.Now.AddSeconds(ARENA_COLDDOWN);
             int own = mWorld.mArena.IndexOf(a.mPlayerIndex) + 1;

@@ -78,8 +78,16 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => game.Window<MobGiftUI>("MobGiftUI") != null, 5), game.Show());
                 MobGiftUI ui = game.Window<MobGiftUI>("MobGiftUI");
                 Assert.True(game.RunUntil(() => ui.loginDays.text == "已连续登录1天", 5), game.Show());
+                Assert.Equal("5000银币", ui.mGridUp.transform.FindChild("1/desc").GetComponent<UILabel>().text);
+                int money = Me.mMoney;
                 game.Click("1/btn/btnget");
                 Assert.True(Note(game, "获取每日登录礼包成功"), game.Show());
+                Assert.True(game.RunUntil(() => Me.mMoney == money + 5000, 5));
+
+                // Taking it is today's 领取登陆礼包 in the activity window.
+                game.Click("opendailyhelp");
+                Assert.True(game.RunUntil(() => game.Window<MobDailyHelpUI>("MobDailyHelpUI") != null && game.Show().Contains("2count"), 5), game.Show());
+                Assert.Equal("1/1", game.Window<MobDailyHelpUI>("MobDailyHelpUI").mGridUp.transform.FindChild("1/2count").GetComponent<UILabel>().text);
 
                 // The main window's gift bag (from level 5) is claimed once and then hides.
                 game = mMain.Home();
@@ -98,9 +106,12 @@ namespace Game.Tests
                 game.Click("activegiftBtn");
                 Assert.True(game.RunUntil(() => game.Window<MobDailyHelpUI>("MobDailyHelpUI") != null, 5), game.Show());
                 MobDailyHelpUI ui = game.Window<MobDailyHelpUI>("MobDailyHelpUI");
-                Assert.True(game.RunUntil(() => ui.mTodayPower.text == "今日活跃度:[ff8000]20", 5), game.Show());
+                Assert.True(game.RunUntil(() => ui.mTodayPower.text.StartsWith("今日活跃度:[ff8000]"), 5), game.Show());
+                Assert.Equal("1/1", ui.mGridUp.transform.FindChild("0/2count").GetComponent<UILabel>().text);
+                int sophisticate = Me.mSophisticate;
                 game.Click("0/3btnReward/btnget");
                 Assert.True(Note(game, "领取活跃度奖励成功"), game.Show());
+                Assert.True(game.RunUntil(() => Me.mSophisticate == sophisticate + 2000, 5));
             });
         }
 
