@@ -272,23 +272,30 @@ namespace GameServer
                             .I32(role.mTrained[0]).I32(role.mTrained[1]).I32(role.mTrained[2]).I32(TRAIN_MAX).I32(TRAIN_MAX).I32(TRAIN_MAX)
                             .I32(pending[0]).I32(pending[1]).I32(pending[2]);
                     }
-                    w.U8(2).I32(0).I32(TRAIN_GOLD).I32(1).I32(TRAIN_GOLD * 5);
+                    w.U8(CTRAIN_OPTIONS.Length);
+                    foreach (int[] option in CTRAIN_OPTIONS)
+                    {
+                        w.I32(option[0]).I32(option[1]);
+                    }
                     Send(w);
                     return true;
                 }
                 case Code.CTrain:
                 {
-                    // RoleCTrainResult: 1 ok, 2 not enough silver (the client's "没有足够的银币"), 3 not enough gold, 4 at the maximum.
+                    // RoleCTrainResult: 1 ok, 2 not enough silver (the client's "没有足够的银币"), 3 not enough gold
+                    // or a gold option above the VIP level (the client offers the top-up), 4 at the maximum.
                     Role role = a.FindRole(r.I32()) ?? a.MainRole;
                     bool useGold = r.U8() == 1;
+                    int optionIndex = r.U8();
+                    int[] option = useGold && optionIndex < CTRAIN_OPTIONS.Length ? CTRAIN_OPTIONS[optionIndex] : null;
                     int[] pending = CTrainPending(role);
-                    int result = role.mTrained[0] >= TRAIN_MAX ? 4 : useGold ? (a.mGoldMoney < TRAIN_GOLD ? 3 : 1)
+                    int result = role.mTrained[0] >= TRAIN_MAX ? 4 : useGold ? (option == null || a.mVipLevel < option[0] || a.mGoldMoney < option[1] ? 3 : 1)
                         : (a.mMoney < CTRAIN_MONEY ? 2 : 1);
                     if (result == 1)
                     {
                         if (useGold)
                         {
-                            Change(MAT_GOLD, ref a.mGoldMoney, -TRAIN_GOLD);
+                            Change(MAT_GOLD, ref a.mGoldMoney, -option[1]);
                         }
                         else
                         {
@@ -410,6 +417,9 @@ namespace GameServer
             w.I32(TRAIN_SOPHISTICATE).I32(TRAIN_SOPHISTICATE).I32(TRAIN_SOPHISTICATE).I32(100).I32(100).I32(100)
                 .I32(TRAIN_GOLD).I32(TRAIN_GOLD).I32(TRAIN_GOLD);
         }
+
+        // The gold training options (易筋, 淬骨; RoleCTrainOption): the VIP level each needs and its gold.
+        private static readonly int[][] CTRAIN_OPTIONS = { new int[] { 0, TRAIN_GOLD }, new int[] { 1, TRAIN_GOLD * 5 } };
 
         private int[] CTrainPending(Role role)
         {

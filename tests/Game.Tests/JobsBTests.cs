@@ -226,6 +226,19 @@ namespace Game.Tests
                 && shown.text.EndsWith("+1"), 10), game.Show());
             game.Click("btnok");
             Assert.True(game.RunUntil(() => shown.text == "[ffd130]" + (command + 1), 10), game.Show());
+
+            // The gold options as the buttons say: 易筋 (VIP0) takes its 2 gold; 淬骨 (VIP1) is refused at VIP0.
+            Assert.Contains("costlabel: [ff7f32]VIP1[-] [e5f3f2]10", game.Show());
+            int gold = Me.mGoldMoney;
+            game.Click("btn1/btn");
+            Assert.True(game.RunUntil(() => Me.mGoldMoney == gold - 2 && shown.text.EndsWith("+1"), 10), game.Show());
+            game.Click("btnok");
+            Assert.True(game.RunUntil(() => shown.text == "[ffd130]" + (command + 2), 10), game.Show());
+            game.Click("btn2/btn");
+            MobMessageboxUI box = null;
+            Assert.True(game.RunUntil(() => (box = game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME)) != null, 5), game.Show());
+            Assert.Equal("元宝不足，是否进入充值界面获取元宝？", box.mTextLabel.text);
+            Assert.Equal(gold - 2, Me.mGoldMoney);
         }
 
         [Fact]
