@@ -110,8 +110,7 @@ namespace GameServer
                     foreach (int id in a.mPassiveSkills)
                     {
                         int next = NextLevel(mTables.mPassiveSkills, id);
-                        w.I32(id).I32(next).Bool(next != 0).I32(Tables.Int(Tables.Find(mTables.mPassiveSkills, "ID", id), "LevelLimitation"))
-                            .I32(SKILL_SOPHISTICATE);
+                        w.I32(id).I32(next).Bool(next != 0).I32(PassiveSkillCap(id)).I32(SKILL_SOPHISTICATE);
                     }
                     Send(w);
                     return true;
@@ -121,7 +120,10 @@ namespace GameServer
                     int old = r.I32();
                     int index = a.mPassiveSkills.IndexOf(old);
                     int next = NextLevel(mTables.mPassiveSkills, old);
-                    int result = index < 0 ? 3 : next == 0 ? 5 : a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1;
+                    // PassiveSkillUpgradeResult: 1 ok, 2 not enough sophistication, 3 not owned, 4 the level's
+                    // LevelLimitation (the tip's 升级需求) above the main role's level, 5 at the highest level.
+                    int result = index < 0 ? 3 : next == 0 ? 5 : Tables.Int(Tables.Find(mTables.mPassiveSkills, "ID", old), "LevelLimitation") > a.Level ? 4
+                        : a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1;
                     if (result == 1)
                     {
                         Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
@@ -364,6 +366,23 @@ namespace GameServer
         /// The ID of the row with the same Name and the next Level (skills, passive skills,
         /// formations), or 0.
         /// </summary>
+        /// <summary>
+        /// The highest level of passive skill id that the main role's level reaches (a level is left
+        /// from its LevelLimitation on, as the tip's 升级需求 says): the info's limit, at which
+        /// MobKejiUI turns the upgrade off.
+        /// </summary>
+        private int PassiveSkillCap(int id)
+        {
+            Dictionary<string, string> row = Tables.Find(mTables.mPassiveSkills, "ID", id);
+            int next = NextLevel(mTables.mPassiveSkills, id);
+            while (next != 0 && Tables.Int(row, "LevelLimitation") <= mAccount.Level)
+            {
+                row = Tables.Find(mTables.mPassiveSkills, "ID", next);
+                next = NextLevel(mTables.mPassiveSkills, next);
+            }
+            return Tables.Int(row, "Level");
+        }
+
         private static int NextLevel(List<Dictionary<string, string>> rows, int id)
         {
             Dictionary<string, string> row = Tables.Find(rows, "ID", id);

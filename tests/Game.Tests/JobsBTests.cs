@@ -244,7 +244,7 @@ namespace Game.Tests
         [Fact]
         public void SkillsUpgradeWithSophistication()
         {
-            // A skill goes no higher than the role's level.
+            // A skill goes no higher than the role's level; a passive skill is upgraded from its level's LevelLimitation.
             mMain.AtLevel(2, game =>
             {
                 game.Click("Role");
@@ -257,6 +257,18 @@ namespace Game.Tests
                 int sophisticate = Me.mSophisticate;
                 game.Click("rskill/lvlup/btnlvlup");
                 Assert.True(game.RunUntil(() => Noted("升级成功！") && Me.mSophisticate == sophisticate - 100, 10), game.Show());
+
+                // At level 2 铁壁 goes from level 1 (LevelLimitation 1) to 2 (6); 坚韧 stays at 1 (10).
+                UnityEngine.Transform rows = ui.mGridObject.transform;
+                Assert.Equal("坚韧", rows.FindChild("5/name").GetComponent<UILabel>().text);
+                Assert.False(rows.FindChild("5/lvlup/btnlvlup").GetComponent<MobUIClickButton>().clickEnabled);
+                Assert.Equal("铁壁", rows.FindChild("0/name").GetComponent<UILabel>().text);
+                MessageBoxManager.Instance.mNotes.Clear();
+                sophisticate = Me.mSophisticate;
+                game.Click("0/lvlup/btnlvlup");
+                Assert.True(game.RunUntil(() => Noted("升级成功！") && Me.mSophisticate == sophisticate - 100
+                    && rows.FindChild("0/lvl").GetComponent<UILabel>().text == "[ffd130]2级[-]", 10), game.Show());
+                Assert.False(rows.FindChild("0/lvlup/btnlvlup").GetComponent<MobUIClickButton>().clickEnabled);
             });
         }
 
