@@ -385,6 +385,16 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The stone table's next row after a bag stone's when it is one level (StrengthenTime) up, or null.
+        /// </summary>
+        private Dictionary<string, string> ComposedStone(Item stone)
+        {
+            Dictionary<string, string> row = StoneRow(stone);
+            Dictionary<string, string> next = row != null ? mTables.NextRow(14, stone.mID, false) : null;
+            return next != null && Tables.Int(next, "StrengthenTime") == Tables.Int(row, "StrengthenTime") + 1 ? next : null;
+        }
+
+        /// <summary>
         /// The iron (material 1) in the bag, or null.
         /// </summary>
         private static Item IronOf(Account a)
@@ -555,9 +565,8 @@ namespace GameServer
                 case Code.RecastingStone:
                 {
                     // The stone (one of a stack) becomes the next stone of the table with its level
-                    // limitation (the colour the client reads from the ID), keeping the element (Quality)
-                    // or the attributes if locked. StoneRecastingResult: 1 ok, 2 no such stone, 3 silver,
-                    // 4 gold.
+                    // (StrengthenTime; res/ holds two of each), keeping the element (Quality) or the
+                    // attributes if locked. StoneRecastingResult: 1 ok, 2 no such stone, 3 silver, 4 gold.
                     Item stone = Account.FindIn(a.mBags[0], r.I32());
                     int option = r.U8();
                     Dictionary<string, string> row = StoneRow(stone);
@@ -572,12 +581,12 @@ namespace GameServer
                             Change(MAT_GOLD, ref a.mGoldMoney, -gold);
                         }
                         List<Dictionary<string, string>> stones = mTables.mItems[14];
-                        string keep = option == 1 ? "Quality" : option == 2 ? "Attributes" : "LevelLimitation";
+                        string keep = option == 1 ? "Quality" : option == 2 ? "Attributes" : "StrengthenTime";
                         Dictionary<string, string> next = row;
                         for (int i = 1; i < stones.Count; ++i)
                         {
                             Dictionary<string, string> each = stones[(stones.IndexOf(row) + i) % stones.Count];
-                            if (each["LevelLimitation"] == row["LevelLimitation"] && each[keep] == row[keep])
+                            if (each["StrengthenTime"] == row["StrengthenTime"] && each[keep] == row[keep])
                             {
                                 next = each;
                                 break;
@@ -598,18 +607,20 @@ namespace GameServer
                 }
                 case Code.GetStoneComposeInfo:
                 {
-                    // The stone ComposeStone makes from the first one picked: its element (Quality); the
-                    // stand-in keeps no attribute codes, so the attribute shows as random.
+                    // The stone ComposeStone makes from the first one picked: its level (sure) and the one
+                    // above (never), its element (Quality); the stand-in keeps no attribute codes, so the
+                    // attribute shows as random.
                     int count = r.I32();
                     Item first = count > 0 ? Account.FindIn(a.mBags[0], r.I32()) : null;
-                    Dictionary<string, string> next = first != null ? mTables.NextRow(14, first.mID, false) : null;
-                    Send(new Writer((int)code).I32(count).I32(500 * count).I32(1).I32(100).I32(2).I32(0)
+                    Dictionary<string, string> next = ComposedStone(first);
+                    int level = Tables.Int(StoneRow(first), "StrengthenTime") + 1;
+                    Send(new Writer((int)code).I32(count).I32(500 * count).I32(level).I32(next != null ? 100 : 0).I32(level + 1).I32(0)
                         .I32(Tables.Int(next, "Quality")).I32(0).Bool(next == null).Bool(true));
                     return true;
                 }
                 case Code.ComposeStone:
                 {
-                    // Stones of one kind make one stone of the next row of the stone table.
+                    // Stones make one stone of the next row of the stone table, one level up.
                     int count = r.I32();
                     List<Item> stones = new List<Item>();
                     for (int i = 0; i < count; ++i)
@@ -620,7 +631,7 @@ namespace GameServer
                             stones.Add(stone);
                         }
                     }
-                    Dictionary<string, string> next = stones.Count > 0 ? mTables.NextRow(14, stones[0].mID, false) : null;
+                    Dictionary<string, string> next = stones.Count > 0 ? ComposedStone(stones[0]) : null;
                     int id = Tables.Int(next, "ID");
                     int result = 1;
                     Item made = null;

@@ -336,6 +336,8 @@ namespace Game.Tests
             Item first = ui.mItems[0];
             game.Click("page0/space0/bg");
             Assert.True(game.RunUntil(() => ui.mDesc.text.Contains("合成消耗银币：[ffd130]500"), 5), game.Show());
+            // The stone of the next level, sure.
+            Assert.Contains("[ffd130]" + (first.mID % 100 + 1) + "[-]级仙石成功率：[15f158]100.00%", ui.mDesc.text);
             int money = Me.mMoney;
             game.Click("combineBtn");
             TItem made = ItemTable.Instance.getItemInfo(14, first.mID == 10101 ? 10102 : 11003);
@@ -350,12 +352,16 @@ namespace Game.Tests
             game.Click("stoneRecastBtn");
             MobStoneRecastUI ui = null;
             Assert.True(game.RunUntil(() => (ui = game.Window<MobStoneRecastUI>("MobStoneRecastUI")) != null && ui.mItems.Count > 0 && ui.mSetedSpaceNumber == -1, 10), game.Show());
+            int stone = ui.mItems[0].mID;
             game.Click("page0/space0/bg");
             Assert.True(game.RunUntil(() => ui.mRecastInfoLabel.text.StartsWith("花费银币："), 5), game.Show());
             int money = Me.mMoney;
             game.Click("recastBtn");
             Assert.True(game.RunUntil(() => ui.mSucessLabel.text == "仙石重铸成功" && Me.mMoney < money, 5), game.Show());
             Assert.Equal("继续重铸", ui.mRecastBtnName.text);
+            // Another stone of the same level (the ID's last two digits).
+            Assert.NotEqual(stone, ui.mItems[0].mID);
+            Assert.Equal(stone % 100, ui.mItems[0].mID % 100);
         }
     }
 }
