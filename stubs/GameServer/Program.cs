@@ -7,8 +7,9 @@
 // Requests with no reply: Logout, DropItem, GetSceneList, GetMapInfo (the client has no reply for
 // them) and the text requests listed in SessionText.cs; there is one task and a level-locked next one
 // (SessionWorld.cs, TASK_*).
-//   dotnet run --project stubs/GameServer -- --http-port 8880 --game-port 8888 --res res [--level N]
+//   dotnet run --project stubs/GameServer -- --http-port 8880 --game-port 8888 --res res [--level N] [--event-time HH:MM]
 // --level N: the main role of each account created starts at level N (default 1).
+// --event-time HH:MM: the daily events go by that time of today (as a test's SetEventTime), not the clock's.
 using System;
 using System.Threading;
 
@@ -22,6 +23,7 @@ namespace GameServer
             int gamePort = 8888;
             string resDir = "res";
             int level = 1;
+            DateTime? eventTime = null;
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -38,10 +40,14 @@ namespace GameServer
                     case "--level":
                         level = int.Parse(args[i + 1]);
                         break;
+                    case "--event-time":
+                        eventTime = DateTime.Today.Add(TimeSpan.Parse(args[i + 1]));
+                        break;
                 }
             }
             Server server = new Server();
             server.Level = level;
+            server.EventTime = eventTime;
             server.Start(httpPort, gamePort, resDir);
             Console.WriteLine("GameServer stand-in: http on 127.0.0.1:" + server.HttpPort + ", game on 127.0.0.1:" + server.GamePort +
                 ", res " + server.ResDir);
