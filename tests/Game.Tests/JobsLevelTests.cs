@@ -43,7 +43,10 @@ namespace Game.Tests
         {
             DailyMenu(game);
             game.Click("activegiftBtn");
-            Assert.True(game.RunUntil(() => game.Window<MobDailyHelpUI>("MobDailyHelpUI") != null && game.Show().Contains("2count"), 5), game.Show());
+            // The rows of an earlier opening (at another level) stay until the reply rebuilds them.
+            MobDailyHelpUI ui = null;
+            Assert.True(game.RunUntil(() => (ui = game.Window<MobDailyHelpUI>("MobDailyHelpUI")) != null && ui.mGridUp.transform.FindChild(index + "/3labelbtn/btngo") != null
+                && ui.mGridUp.transform.FindChild(index + "/3labelbtn/btngo").GetComponent<MobUIClickButton>().clickEnabled, 5), game.Show());
             game.Click(index + "/3labelbtn/btngo");
         }
 
@@ -86,8 +89,9 @@ namespace Game.Tests
 
                 // Taking it is today's 领取登陆礼包 in the activity window.
                 game.Click("opendailyhelp");
-                Assert.True(game.RunUntil(() => game.Window<MobDailyHelpUI>("MobDailyHelpUI") != null && game.Show().Contains("2count"), 5), game.Show());
-                Assert.Equal("1/1", game.Window<MobDailyHelpUI>("MobDailyHelpUI").mGridUp.transform.FindChild("1/2count").GetComponent<UILabel>().text);
+                MobDailyHelpUI help = null;
+                Assert.True(game.RunUntil(() => (help = game.Window<MobDailyHelpUI>("MobDailyHelpUI")) != null && help.mGridUp.transform.FindChild("1/2count") != null
+                    && help.mGridUp.transform.FindChild("1/2count").GetComponent<UILabel>().text == "1/1", 5), game.Show());
 
                 // The main window's gift bag (from level 5) is claimed once and then hides.
                 game = mMain.Home();
