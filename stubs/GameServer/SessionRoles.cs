@@ -484,6 +484,11 @@ namespace GameServer
                         a.mDestinyDraw[position] = new Item(a.mNextItemIndex++, position, 7, itemID, 1);
                         a.mDestinyStep = (a.mDestinyStep + 1) % 5;
                         Did(DA_DESTINY);
+                        if (Tables.Int(mTables.Item(7, itemID), "Quality") == 5)
+                        {
+                            // An orange destiny (the client's quality colour 5).
+                            Did(DA_ORANGE_DESTINY);
+                        }
                     }
                     Send(new Writer((int)code).U8(result).I32(itemID).I32(a.mDestinyStep).I32(DestinyMoney()));
                     return true;

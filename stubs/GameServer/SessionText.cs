@@ -15,7 +15,8 @@ namespace GameServer
         private static readonly string[] DAILY_AWARDS = { "2000阅历", "50000银币", "25体力", "100声望", "20元宝", "5000阅历", "100000银币", "50体力", "300声望", "80元宝" };
         private static readonly string[] LOGIN_AWARDS = { "5000银币", "10体力", "1000阅历", "10元宝", "20000银币", "20体力", "50元宝" };
         private const int DA_LOGIN_GIFT = 1, DA_DUNGEON = 2, DA_STRENGTHEN = 3, DA_TRAIN = 4, DA_SKILL = 5, DA_ARENA = 6, DA_PRACTICE = 7,
-            DA_BOSS = 8, DA_BUY_MONEY = 9, DA_HERO_DUNGEON = 10, DA_COMBINE = 11, DA_DESTINY = 12, DA_HARVEST = 14, DA_TRADE = 15, DA_NINE = 16, DA_MAGIC_SHOP = 17, DA_HEROES_FIGHT = 18, DA_SKY_TEMPLE = 19;
+            DA_BOSS = 8, DA_BUY_MONEY = 9, DA_HERO_DUNGEON = 10, DA_COMBINE = 11, DA_DESTINY = 12, DA_ORANGE_DESTINY = 13, DA_HARVEST = 14,
+            DA_TRADE = 15, DA_NINE = 16, DA_MAGIC_SHOP = 17, DA_HEROES_FIGHT = 18, DA_SKY_TEMPLE = 19;
         private const int LOGIN_AWARD_DAYS = 7, GOAL_LEVEL = 10, GOAL_MONEY = 1000, MAGIC_GOODS = 6;
         // The VIP gift board (ServerInfoType 3): VIP and single top-up gifts, items as [type, id, num].
         private const string VIP_BOARD = "{\"Vip\":[{\"Title\":\"VIP1\",\"Description\":\"充值成为VIP1之后，可以获得：额外400元宝\",\"Items\":[]}]," +
