@@ -114,6 +114,7 @@ namespace GameServer
                     {
                         Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
                         main.mSkillID = next;
+                        Did(DA_SKILL);
                     }
                     Send(new Writer((int)code).U8(result).I32(old).I32(main.mSkillID));
                     return true;
@@ -127,8 +128,7 @@ namespace GameServer
                     foreach (int id in a.mPassiveSkills)
                     {
                         int next = NextLevel(mTables.mPassiveSkills, id);
-                        w.I32(id).I32(next).Bool(next != 0).I32(Tables.Int(Tables.Find(mTables.mPassiveSkills, "ID", id), "LevelLimitation"))
-                            .I32(SKILL_SOPHISTICATE);
+                        w.I32(id).I32(next).Bool(next != 0).I32(PassiveSkillCap(id)).I32(SKILL_SOPHISTICATE);
                     }
                     Send(w);
                     return true;
@@ -138,11 +138,15 @@ namespace GameServer
                     int old = r.I32();
                     int index = a.mPassiveSkills.IndexOf(old);
                     int next = NextLevel(mTables.mPassiveSkills, old);
-                    int result = index < 0 ? 3 : next == 0 ? 5 : a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1;
+                    // PassiveSkillUpgradeResult: 1 ok, 2 not enough sophistication, 3 not owned, 4 the level's
+                    // LevelLimitation (the tip's 升级需求) above the main role's level, 5 at the highest level.
+                    int result = index < 0 ? 3 : next == 0 ? 5 : Tables.Int(Tables.Find(mTables.mPassiveSkills, "ID", old), "LevelLimitation") > a.Level ? 4
+                        : a.mSophisticate < SKILL_SOPHISTICATE ? 2 : 1;
                     if (result == 1)
                     {
                         Change(MAT_SOPHISTICATE, ref a.mSophisticate, -SKILL_SOPHISTICATE);
                         a.mPassiveSkills[index] = next;
+                        Did(DA_SKILL);
                     }
                     Send(new Writer((int)code).U8(result).I32(old).I32(result == 1 ? next : old));
                     return true;
@@ -288,23 +292,30 @@ namespace GameServer
                             .I32(role.mTrained[0]).I32(role.mTrained[1]).I32(role.mTrained[2]).I32(TRAIN_MAX).I32(TRAIN_MAX).I32(TRAIN_MAX)
                             .I32(pending[0]).I32(pending[1]).I32(pending[2]);
                     }
-                    w.U8(2).I32(0).I32(TRAIN_GOLD).I32(1).I32(TRAIN_GOLD * 5);
+                    w.U8(CTRAIN_OPTIONS.Length);
+                    foreach (int[] option in CTRAIN_OPTIONS)
+                    {
+                        w.I32(option[0]).I32(option[1]);
+                    }
                     Send(w);
                     return true;
                 }
                 case Code.CTrain:
                 {
-                    // RoleCTrainResult: 1 ok, 2 not enough silver (the client's "没有足够的银币"), 3 not enough gold, 4 at the maximum.
+                    // RoleCTrainResult: 1 ok, 2 not enough silver (the client's "没有足够的银币"), 3 not enough gold
+                    // or a gold option above the VIP level (the client offers the top-up), 4 at the maximum.
                     Role role = a.FindRole(r.I32()) ?? a.MainRole;
                     bool useGold = r.U8() == 1;
+                    int optionIndex = r.U8();
+                    int[] option = useGold && optionIndex < CTRAIN_OPTIONS.Length ? CTRAIN_OPTIONS[optionIndex] : null;
                     int[] pending = CTrainPending(role);
-                    int result = role.mTrained[0] >= TRAIN_MAX ? 4 : useGold ? (a.mGoldMoney < TRAIN_GOLD ? 3 : 1)
+                    int result = role.mTrained[0] >= TRAIN_MAX ? 4 : useGold ? (option == null || a.mVipLevel < option[0] || a.mGoldMoney < option[1] ? 3 : 1)
                         : (a.mMoney < CTRAIN_MONEY ? 2 : 1);
                     if (result == 1)
                     {
                         if (useGold)
                         {
-                            Change(MAT_GOLD, ref a.mGoldMoney, -TRAIN_GOLD);
+                            Change(MAT_GOLD, ref a.mGoldMoney, -option[1]);
                         }
                         else
                         {
@@ -315,6 +326,7 @@ namespace GameServer
                             pending[i] = System.Math.Min(TRAIN_MAX, role.mTrained[i] + 1);
                         }
                         a.mCTrainRole = role.mRoleIndex;
+                        Did(DA_TRAIN);
                     }
                     Send(new Writer((int)code).U8(result).I32(role.mRoleIndex).I32(pending[0]).I32(pending[1]).I32(pending[2]));
                     return true;
@@ -362,6 +374,23 @@ namespace GameServer
         /// The ID of the row with the same Name and the next Level (skills, passive skills,
         /// formations), or 0.
         /// </summary>
+        /// <summary>
+        /// The highest level of passive skill id that the main role's level reaches (a level is left
+        /// from its LevelLimitation on, as the tip's 升级需求 says): the info's limit, at which
+        /// MobKejiUI turns the upgrade off.
+        /// </summary>
+        private int PassiveSkillCap(int id)
+        {
+            Dictionary<string, string> row = Tables.Find(mTables.mPassiveSkills, "ID", id);
+            int next = NextLevel(mTables.mPassiveSkills, id);
+            while (next != 0 && Tables.Int(row, "LevelLimitation") <= mAccount.Level)
+            {
+                row = Tables.Find(mTables.mPassiveSkills, "ID", next);
+                next = NextLevel(mTables.mPassiveSkills, next);
+            }
+            return Tables.Int(row, "Level");
+        }
+
         private static int NextLevel(List<Dictionary<string, string>> rows, int id)
         {
             Dictionary<string, string> row = Tables.Find(rows, "ID", id);
@@ -416,6 +445,9 @@ namespace GameServer
                 .I32(TRAIN_GOLD).I32(TRAIN_GOLD).I32(TRAIN_GOLD);
         }
 
+        // The gold training options (易筋, 淬骨; RoleCTrainOption): the VIP level each needs and its gold.
+        private static readonly int[][] CTRAIN_OPTIONS = { new int[] { 0, TRAIN_GOLD }, new int[] { 1, TRAIN_GOLD * 5 } };
+
         private int[] CTrainPending(Role role)
         {
             int[] pending;
@@ -459,6 +491,12 @@ namespace GameServer
                         int position = a.FreePosition(a.mDestinyDraw);
                         a.mDestinyDraw[position] = new Item(a.mNextItemIndex++, position, 7, itemID, 1);
                         a.mDestinyStep = (a.mDestinyStep + 1) % 5;
+                        Did(DA_DESTINY);
+                        if (Tables.Int(mTables.Item(7, itemID), "Quality") == 5)
+                        {
+                            // An orange destiny (the client's quality colour 5).
+                            Did(DA_ORANGE_DESTINY);
+                        }
                     }
                     Send(new Writer((int)code).U8(result).I32(itemID).I32(a.mDestinyStep).I32(DestinyMoney()));
                     return true;

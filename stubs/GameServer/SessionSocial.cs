@@ -80,6 +80,7 @@ namespace GameServer
                     {
                         m.mManorStock[type] = Math.Min(ManorCapacity(m, type), m.mManorStock[type] + got);
                         m.mManorTime[type] = DateTime.Now;
+                        Did(DA_HARVEST);
                     }
                     Send(new Writer((int)code).U8(type).U8(got > 0 ? 1 : 2).I32(playerIndex).I32(got));
                     return true;
@@ -114,6 +115,7 @@ namespace GameServer
                     if (earned > 0)
                     {
                         Change(MAT_MONEY, ref a.mMoney, earned);
+                        Did(DA_TRADE);
                     }
                     return true;
                 }

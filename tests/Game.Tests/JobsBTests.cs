@@ -232,12 +232,25 @@ namespace Game.Tests
                 && shown.text.EndsWith("+1"), 10), game.Show());
             game.Click("btnok");
             Assert.True(game.RunUntil(() => shown.text == "[ffd130]" + (command + 1), 10), game.Show());
+
+            // The gold options as the buttons say: 易筋 (VIP0) takes its 2 gold; 淬骨 (VIP1) is refused at VIP0.
+            Assert.Contains("costlabel: [ff7f32]VIP1[-] [e5f3f2]10", game.Show());
+            int gold = Me.mGoldMoney;
+            game.Click("btn1/btn");
+            Assert.True(game.RunUntil(() => Me.mGoldMoney == gold - 2 && shown.text.EndsWith("+1"), 10), game.Show());
+            game.Click("btnok");
+            Assert.True(game.RunUntil(() => shown.text == "[ffd130]" + (command + 2), 10), game.Show());
+            game.Click("btn2/btn");
+            MobMessageboxUI box = null;
+            Assert.True(game.RunUntil(() => (box = game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME)) != null, 5), game.Show());
+            Assert.Equal("元宝不足，是否进入充值界面获取元宝？", box.mTextLabel.text);
+            Assert.Equal(gold - 2, Me.mGoldMoney);
         }
 
         [Fact]
         public void SkillsUpgradeWithSophistication()
         {
-            // A skill goes no higher than the role's level.
+            // A skill goes no higher than the role's level; a passive skill is upgraded from its level's LevelLimitation.
             mMain.AtLevel(2, game =>
             {
                 game.Click("Role");
@@ -250,6 +263,18 @@ namespace Game.Tests
                 int sophisticate = Me.mSophisticate;
                 game.Click("rskill/lvlup/btnlvlup");
                 Assert.True(game.RunUntil(() => Noted("升级成功！") && Me.mSophisticate == sophisticate - 100, 10), game.Show());
+
+                // At level 2 铁壁 goes from level 1 (LevelLimitation 1) to 2 (6); 坚韧 stays at 1 (10).
+                UnityEngine.Transform rows = ui.mGridObject.transform;
+                Assert.Equal("坚韧", rows.FindChild("5/name").GetComponent<UILabel>().text);
+                Assert.False(rows.FindChild("5/lvlup/btnlvlup").GetComponent<MobUIClickButton>().clickEnabled);
+                Assert.Equal("铁壁", rows.FindChild("0/name").GetComponent<UILabel>().text);
+                MessageBoxManager.Instance.mNotes.Clear();
+                sophisticate = Me.mSophisticate;
+                game.Click("0/lvlup/btnlvlup");
+                Assert.True(game.RunUntil(() => Noted("升级成功！") && Me.mSophisticate == sophisticate - 100
+                    && rows.FindChild("0/lvl").GetComponent<UILabel>().text == "[ffd130]2级[-]", 10), game.Show());
+                Assert.False(rows.FindChild("0/lvlup/btnlvlup").GetComponent<MobUIClickButton>().clickEnabled);
             });
         }
 
@@ -336,6 +361,8 @@ namespace Game.Tests
             Item first = ui.mItems[0];
             game.Click("page0/space0/bg");
             Assert.True(game.RunUntil(() => ui.mDesc.text.Contains("合成消耗银币：[ffd130]500"), 5), game.Show());
+            // The stone of the next level, sure.
+            Assert.Contains("[ffd130]" + (first.mID % 100 + 1) + "[-]级仙石成功率：[15f158]100.00%", ui.mDesc.text);
             int money = Me.mMoney;
             game.Click("combineBtn");
             TItem made = ItemTable.Instance.getItemInfo(14, first.mID == 10101 ? 10102 : 11003);
@@ -350,12 +377,16 @@ namespace Game.Tests
             game.Click("stoneRecastBtn");
             MobStoneRecastUI ui = null;
             Assert.True(game.RunUntil(() => (ui = game.Window<MobStoneRecastUI>("MobStoneRecastUI")) != null && ui.mItems.Count > 0 && ui.mSetedSpaceNumber == -1, 10), game.Show());
+            int stone = ui.mItems[0].mID;
             game.Click("page0/space0/bg");
             Assert.True(game.RunUntil(() => ui.mRecastInfoLabel.text.StartsWith("花费银币："), 5), game.Show());
             int money = Me.mMoney;
             game.Click("recastBtn");
             Assert.True(game.RunUntil(() => ui.mSucessLabel.text == "仙石重铸成功" && Me.mMoney < money, 5), game.Show());
             Assert.Equal("继续重铸", ui.mRecastBtnName.text);
+            // Another stone of the same level (the ID's last two digits).
+            Assert.NotEqual(stone, ui.mItems[0].mID);
+            Assert.Equal(stone % 100, ui.mItems[0].mID % 100);
         }
     }
 }
