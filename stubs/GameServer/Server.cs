@@ -82,6 +82,24 @@ namespace GameServer
         }
 
         /// <summary>
+        /// For tests: sets the account's gold and tells its client, if connected, as a gold change is told.
+        /// </summary>
+        public void SetGold(string account, int gold)
+        {
+            lock (World)
+            {
+                Account a = World.mAccounts[account];
+                int delta = gold - a.mGoldMoney;
+                a.mGoldMoney = gold;
+                Session session = World.Online(a);
+                if (session != null)
+                {
+                    session.Notify(Session.MAT_GOLD, delta, gold);
+                }
+            }
+        }
+
+        /// <summary>
         /// For tests: sets the time the daily events go by (null: the clock's again) and tells the
         /// connected clients the day's activity at once.
         /// </summary>

@@ -26,10 +26,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Closes every window but the main one, lets the replies in flight arrive and clears the notes shown.
+        /// Closes every window but the main one, gives the account its 100 gold again (the jobs spend it), lets the
+        /// replies in flight arrive and clears the notes shown.
         /// </summary>
         public GameFixture Home()
         {
+            Game.Server.SetGold("jobs", 100);
             foreach (UiBase ui in UnityEngine.Object.FindObjectsOfType(typeof(UiBase)) as UiBase[])
             {
                 if (ui.visible && ui.name != UIManager.MAINUI_NAME)
