@@ -171,6 +171,19 @@ namespace Game.Tests
             game.Click(row + "/bg/btn");
             Assert.Equal(friend, ui.mSelNameLabel.text);
             Assert.Contains("NameLabel: " + friend, game.Show());
+
+            // A spar costs level x 25 + 100 sophistication and is played on the city, which is loaded again
+            // after it: its dungeon point still leads to the dungeon board.
+            int sophisticate = GameClient.Instance.MyAccount.mSophisticate;
+            game.Click("pkBtn");
+            Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>("MobMessageboxUI") != null, 5), game.Show());
+            game.Click("okBtn");
+            Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mSophisticate == sophisticate - 125
+                && GameClient.Instance.MyDungeon.m_FightRender.FightState == FightRender.FightRenderState.Exit
+                && game.Window<MobFriendUI>("MobFriendUI") != null && game.Window<UiBase>(ChangeSceneMgr.WINDOW_NAME) == null, 20), game.Show());
+            game.Click("closeBtn");
+            game.Click("DungeonPoint");
+            Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null, 10), game.Show());
         }
 
         private static void Add(GameFixture game, string name)
