@@ -144,9 +144,11 @@ namespace ObneTra
             }
             mLoadingMapID = -1;
 
+            // The old map goes at once: onMapLoaded looks the new map's objects up by name
+            // (DungeonPoint), and the same map loaded again would otherwise be found in the old one.
             if (mMapRoot != null)
             {
-                Object.Destroy(mMapRoot);
+                Object.DestroyImmediate(mMapRoot);
             }
             mMapRoot = obj != null ? Object.Instantiate(obj) as GameObject : new GameObject();
             mMapRoot.name = "Map" + mapID;

@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using ObneTra;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -175,12 +176,12 @@ namespace Game.Tests
             // A spar costs level x 25 + 100 sophistication and is played on the city, which is loaded again
             // after it: its dungeon point still leads to the dungeon board.
             int sophisticate = GameClient.Instance.MyAccount.mSophisticate;
+            GameObject city = GameObject.Find("Map1");
             game.Click("pkBtn");
             Assert.True(game.RunUntil(() => game.Window<MobMessageboxUI>("MobMessageboxUI") != null, 5), game.Show());
             game.Click("okBtn");
             Assert.True(game.RunUntil(() => GameClient.Instance.MyAccount.mSophisticate == sophisticate - 125
-                && GameClient.Instance.MyDungeon.m_FightRender.FightState == FightRender.FightRenderState.Exit
-                && game.Window<MobFriendUI>("MobFriendUI") != null && game.Window<UiBase>(ChangeSceneMgr.WINDOW_NAME) == null, 20), game.Show());
+                && city == null && GameObject.Find("Map1") != null && game.Window<MobFriendUI>("MobFriendUI") != null, 20), game.Show());
             game.Click("closeBtn");
             game.Click("DungeonPoint");
             Assert.True(game.RunUntil(() => game.Window<MobDungeonBoardUI>("MobDungeonBoardUI") != null, 10), game.Show());
