@@ -59,7 +59,7 @@ public class MobShopUI : UiBase
                 text += i + ". " + GetItemText(item.mType, item.mID, item.mItemNum);
                 if (info != null)
                 {
-                    text += info.mBuyGoldPrice > 0 ? "  [ff7f32]" + info.mBuyGoldPrice + "元宝[-]" : "  [ffd130]" + info.mBuyPrice + "银币[-]";
+                    text += info.mBuyPrice > 0 ? "  [ffd130]" + info.mBuyPrice + "银币[-]" : "  [ff7f32]" + info.mBuyGoldPrice + "元宝[-]";
                 }
                 text += "\n";
             }
