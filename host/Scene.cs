@@ -74,6 +74,7 @@ namespace Host
             init.webAPIUrl = http;
             init.updateUrl = http + "static/";
             init.accountType = AccountType.AT_Internal;
+            init.mVersion = "1.0";
             init.mAccount = o.Account;
             init.mPwd = o.Password;
             init.mUICamera = uiCamera;

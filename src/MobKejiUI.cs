@@ -345,6 +345,7 @@ public class MobKejiUI : UiBase
                         if (tobj != null)
                         {
                             MobTipsUI tip = tobj as MobTipsUI;
+                            tip.TipId = null;
                             tip.TipType = MobTipsUI.enToolTipType.enTT_ROLE_SKILL;
                             tip.TipId = iid.ToString();
                         }
@@ -354,6 +355,7 @@ public class MobKejiUI : UiBase
                         if (tobj != null)
                         {
                             MobTipsUI tip = tobj as MobTipsUI;
+                            tip.TipId = null;
                             tip.TipType = MobTipsUI.enToolTipType.enTT_PASSIVE_SKILL;
                             // The passive tip ID carries both the skill ID and its experience
                             // requirement, joined by an underscore.

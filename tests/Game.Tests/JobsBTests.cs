@@ -260,6 +260,15 @@ namespace Game.Tests
                     && ui.mLabelYueLi.text == "[e5f3f2]阅历[-] [ffd130]" + Me.mSophisticate + "[-]" && ui.mLabelCd.text == "00:00:00", 10), game.Show());
                 // Both replies of the refresh are in before the rows are keyed for a tap.
                 game.Frames(0.5);
+                // Each tap on a skill's icon shows that skill's tip, whichever kind was shown before.
+                string roleSkill = ui.mRoleSkill.transform.FindChild("name").GetComponent<UILabel>().text;
+                foreach (string icon in new[] { "rskill/icon", "0/icon", "rskill/icon" })
+                {
+                    game.Click(icon);
+                    MobTipsUI tip = game.Window<MobTipsUI>("MobTipsUI");
+                    Assert.True(tip != null, game.Show());
+                    Assert.Contains(icon == "0/icon" ? "铁壁" : roleSkill, tip.mLabel.text);
+                }
                 int sophisticate = Me.mSophisticate;
                 game.Click("rskill/lvlup/btnlvlup");
                 Assert.True(game.RunUntil(() => Noted("升级成功！") && Me.mSophisticate == sophisticate - 100, 10), game.Show());

@@ -19,6 +19,7 @@ namespace Game.Tests
             {
                 Assert.True(game.RunUntil(() => game.Window<MobLoginUI>("MobLoginUI") != null, 60), "login window\n" + game.Show() + game.Log);
                 game.Frames(1);
+                Assert.Contains("版本号: 1.0", game.Show());
                 game.Click("NewGameBtn");
                 Assert.NotNull(GameClient.Instance.ntModule);
                 Assert.EndsWith("/res/QS_L/", InitGame.Instance.mstrResSIp);
