@@ -269,6 +269,10 @@ namespace Game.Tests
                     Assert.True(tip != null, game.Show());
                     Assert.Contains(icon == "0/icon" ? "铁壁" : roleSkill, tip.mLabel.text);
                 }
+                // A touch on the list closes the tip and gives the scene its touches back.
+                game.Click("skills");
+                Assert.Null(game.Window<MobTipsUI>("MobTipsUI"));
+                Assert.True(UIManager.Instance.m_bSceneWhirl);
                 int sophisticate = Me.mSophisticate;
                 game.Click("rskill/lvlup/btnlvlup");
                 Assert.True(game.RunUntil(() => Noted("升级成功！") && Me.mSophisticate == sophisticate - 100, 10), game.Show());
