@@ -203,18 +203,18 @@ public class ActorManager
                     trans_target.y = trans.position.y;
                     trans.LookAt(trans_target);
 					
-                    // rotation.y here is a quaternion component, not an angle in degrees.
-                    av.rotation = new Vector2(trans.rotation.y * 180f, -45f);
+                    // eulerAngles.y here is the yaw angle in degrees.
+                    av.rotation = new Vector2(trans.eulerAngles.y, -45f);
 				}
 				else {
 					if(Camera.main) {
 						// The camera yaw is read only once, on the first spawn after
 						// RemoveAllPlayer resets it, so respawns keep the same facing.
 						if(!m_bCameraRotationValid) {
-							m_CameraRotationX = Camera.main.transform.rotation.y;
+							m_CameraRotationX = Camera.main.transform.eulerAngles.y;
 							m_bCameraRotationValid = true;
 						}
-						av.rotation = new Vector2(m_CameraRotationX * 180f, -45f );
+						av.rotation = new Vector2(m_CameraRotationX, -45f );
 					}
 				}
 			}
