@@ -233,6 +233,10 @@ public class InitArenaUi : UiBase {
 			
 			if(ladderUi != null)
 			{
+				foreach(UISprite spr in mLadders[index].GetComponentsInChildren<UISprite>())
+				{
+					spr.enabled = true;
+				}
 				ladderUi.mName.gameObject.active = true;
 				ladderUi.mName.text = ladderArenaPlayer.mName;
 				ladderUi.mName.enabled = true;
@@ -256,7 +260,7 @@ public class InitArenaUi : UiBase {
 				}
 				
 				//to resume the right position when continue use hide/show
-				if( j < nums.Count)
+				if( j <= nums.Count)
 				{
 					if(j == 1)
 					{
@@ -269,9 +273,9 @@ public class InitArenaUi : UiBase {
 					}
 					else if(j == 3)
 					{
-						nums[0].transform.localPosition = new Vector3(mPosRight, nums[0].transform.localPosition.y);
+						nums[0].transform.localPosition = new Vector3(mPosLeft, nums[0].transform.localPosition.y);
 						nums[1].transform.localPosition = new Vector3(mPosCenter, nums[1].transform.localPosition.y);
-						nums[2].transform.localPosition = new Vector3(mPosLeft, nums[2].transform.localPosition.y);
+						nums[2].transform.localPosition = new Vector3(mPosRight, nums[2].transform.localPosition.y);
 					}
 					else if(j == 4)
 					{
