@@ -60,8 +60,8 @@ public class InitCultureUi : UiBase
     private UISprite mIBHook;
 
     /// <summary>
-    /// Keeps the player's roles that sit in the current formation, in mRoles order. formationInfo
-    /// stays null if no formation matches the current ID.
+    /// Keeps the player's roles that sit in the current formation, in mRoles order; none if no
+    /// formation matches the current ID.
     /// </summary>
     public void SortRoles()
 	{
@@ -74,6 +74,10 @@ public class InitCultureUi : UiBase
 			{
 				formationInfo = info;
 			}
+		}
+		if (formationInfo == null)
+		{
+			return;
 		}
 		foreach (Role role in GameClient.Instance.MyPlayer.mRoles)
 		{
@@ -372,8 +376,9 @@ public class InitCultureUi : UiBase
 			{
 				// With command maxed, blood's hook is shown unless wise is chosen; wise's hook is
 				// hidden unless wise is chosen.
-				if (mAttriState == TrainPropertyType.TPT_Blood)
+				if (mAttriState != TrainPropertyType.TPT_Wise)
 				{
+					mAttriState = TrainPropertyType.TPT_Blood;
                     mWiseHook.enabled = false;
 				}
 				else
