@@ -532,7 +532,7 @@ public class InitGame : MonoBehaviour {
 		System.Net.HttpWebRequest httpRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://connect.d.cn/open/member/login/");
 		httpRequest.Method="POST";
 		
-		string data = "serverName=zhizunbao&appId=0&needRemember=0&userId="+username+"&password="+password;
+		string data = "serverName=zhizunbao&appId=0&needRemember=0&userId="+System.Uri.EscapeDataString(username)+"&password="+System.Uri.EscapeDataString(password);
 		byte[] bytes= System.Text.Encoding.UTF8.GetBytes(data);
 		
 		httpRequest.ContentType = "application/x-www-form-urlencoded";
@@ -557,8 +557,13 @@ public class InitGame : MonoBehaviour {
 	
 	IEnumerator httpLogin(string uri,string username, string password)
 	{
-		WWW tmp = new WWW(uri+"loginex?username="+username+"&password="+password);
+		WWW tmp = new WWW(uri+"loginex?username="+System.Uri.EscapeDataString(username)+"&password="+System.Uri.EscapeDataString(password));
 		yield return tmp;
+		if (tmp.error != null)
+		{
+			Global.InitState = eInitState.Init_HttpLogin;
+			yield break;
+		}
 		
 		mIdentifyCode = tmp.text;
 	}
