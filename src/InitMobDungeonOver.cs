@@ -212,6 +212,7 @@ public class InitMobDungeonOver : UiBase
 			obj.transform.localScale = new Vector3(1, 1, 1);
 			
 			obj.name = "it";
+			obj.SetActiveRecursively(true);
 			
 			obj.transform.localPosition = new Vector3(m_curIdx  % 5 * 90 - 180, 0, -0.01f);
 			UILabel lb = obj.GetComponentInChildren<UILabel>();
