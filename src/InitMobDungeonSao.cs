@@ -332,8 +332,8 @@ public class InitMobDungeonSao : UiBase
 			UISprite sp = obj.GetComponent<UISprite>();
 			string strName = GetLabelName(sp);
 			
-			// The same button starts or cancels depending on its caption, so the caption must be
-			// kept in step with mbIsStart.
+			// The same button starts or cancels depending on its caption, so the caption must stay
+			// "取消" until the last requested result has printed.
 			if(strName == "扫荡")
 			{
 				if(!mbIsStart)
@@ -347,7 +347,7 @@ public class InitMobDungeonSao : UiBase
 					}
 				}
 			}
-			else
+			else if(mbIsStart)
 			{
 				OnCancel(string.Empty);
 			}
@@ -588,10 +588,10 @@ public class InitMobDungeonSao : UiBase
 				mcurInfoStep = eInfoStep.wait;
 				mnInfoIdx = 0;
 				mRaidCount--;
-				// Cancelling at zero marks this as the last run before its result arrives, which
-				// triggers the summary and OnFinish.
+				// Clearing mbIsStart at zero marks this as the last run before its result arrives,
+				// which triggers the summary and OnFinish; the captions stay until OnFinish.
 				if(mRaidCount == 0)
-					OnCancel(string.Empty);
+					mbIsStart = false;
 			}
 		}
 		else if(mcurInfoStep == eInfoStep.show)
