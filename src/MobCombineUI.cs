@@ -119,7 +119,7 @@ public class MobCombineUI : UiBase
                 DungeonIcon di = mRoleSprDict[i].gameObject.GetComponent<DungeonIcon>();
                 if (di != null)
                 {
-                    Destroy(di);
+                    DestroyImmediate(di);
                 }
             }
 
