@@ -126,9 +126,9 @@ public class MobCreateUI : UiBase
     private void OnChangeFunc(GameObject obj)
     {
         // The description is only redrawn when the drag has actually moved to another page.
-        if (mDragScript.mCurPageNumber != mCurSelPage)
+        if (mDragScript.mCurPageNumber - 1 != mCurSelPage)
         {
-            mCurSelPage = mDragScript.mCurPageNumber;
+            mCurSelPage = mDragScript.mCurPageNumber - 1;
             DisplayJobDesc();
         }
     }
