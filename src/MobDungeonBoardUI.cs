@@ -430,7 +430,7 @@ public class MobDungeonBoardUI : UiBase
 				
 				mTauchScript.PageCount = mTotalPage;
 				mTauchScript.UpdateCurSlot(0, 0);
-				if(UIManager.Instance.m_nDungeonTipNum != -1)
+				if(UIManager.Instance.m_nDungeonTipNum != -1 || UIManager.Instance.m_bShowDungeonTip == false)
 				{
 					// Resets the pager to page 0, then shifts it by a negative count so it lands
 					// on mCurPage.
