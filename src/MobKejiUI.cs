@@ -221,9 +221,10 @@ public class MobKejiUI : UiBase
     public void DisplaySkillInfo(List<PassiveSkillInfo> skills)
     {
         UpdateYueliLabel();
-        // A single-skill reply is treated as the result of one upgrade: the entry whose next ID
-        // equals the new skill is replaced by it. Any other count replaces the whole list.
-        if (skills.Count == 1)
+        // A single-skill reply after the list has loaded is treated as the result of one upgrade:
+        // the entry whose next ID equals the new skill is replaced by it. Any other reply replaces
+        // the whole list.
+        if (skills.Count == 1 && m_PassiveSkillInfoReady)
         {
             foreach(int key in mPassiveSkillInfo.Keys)
             {
