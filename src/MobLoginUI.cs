@@ -106,7 +106,9 @@ public class MobLoginUI : UiBase
 
 					// The host column is resolved by DNS and only the first address is kept; a row
 					// whose host resolves to nothing is dropped.
-					IPAddress[] IPs = Dns.GetHostAddresses(args[2]);
+					IPAddress[] IPs;
+					try { IPs = Dns.GetHostAddresses(args[2]); }
+					catch (System.Net.Sockets.SocketException) { IPs = new IPAddress[0]; }
 					if (IPs.Length != 0)
 					{
 						info.mIP = IPs[0].ToString();
@@ -567,7 +569,8 @@ public class MobLoginUI : UiBase
     {
         Global.DebugLog(loginResult);
 
-        // An empty Error value means success; anything else retries StartLogin at once.
+        // An empty Error value means success; anything else opens the platform's sign-in again,
+        // so refused credentials are not sent again without the player.
         if (loginResult["Error"].Value == string.Empty)
         {
 			CanConnectNow = true;
@@ -614,7 +617,7 @@ public class MobLoginUI : UiBase
         {
             Global.DebugLog(loginResult["Error"].Value);
 
-            StartLogin();
+            StartSwitchAccount();
         }
     }
 }

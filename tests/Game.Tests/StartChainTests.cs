@@ -58,6 +58,17 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => game.Window<MobMainUi>(UIManager.MAINUI_NAME) != null, 30), game.Show() + game.Log);
                 Assert.Equal(1, SceneManager.Instance.CurMapID);
                 Assert.Equal("Hero", GameClient.Instance.MyPlayer.mName);
+
+                // A saved password that the sign-in refuses is sent once: then the platform asks the player.
+                ConfigManager.Instance.Password = "stale";
+                ConfigManager.Instance.SaveConfig();
+                int from = game.Log.Length;
+                game.Restart();
+                Assert.True(game.RunUntil(() => game.Log.Substring(from).Contains("platform sign-in screen"), 60), game.Show() + game.Log);
+                game.Frames(0.5);
+                Assert.Equal(2, game.Log.Substring(from).Split("password=stale").Length);
+                game.Type("again pw");
+                Assert.True(game.RunUntil(() => game.Show().Contains("欢迎回来，again"), 30), game.Show() + game.Log);
             }
         }
 
