@@ -100,7 +100,7 @@ public class MobTargetSystemUI : UiBase
     public void DisplayInfo()
     {
         //total pages
-        int pagecount = mGoalInfo.mGoals.Count / 4;
+        int pagecount = (mGoalInfo.mGoals.Count + 3) / 4;
 
         //first disable all
         mElement.SetActiveRecursively(false);

@@ -62,6 +62,9 @@ namespace Game.Tests
                 Assert.True(game.RunUntil(() => ui.mGoalInfo != null && ui.mGoalInfo.mGoals.Count == 1, 5), game.Show());
                 Assert.Equal("等级达到10级", ui.mGoalInfo.mGoals[0].mTitle);
                 Assert.Equal(GameGoalAwardStatus.GGAS_Finished, ui.mGoalInfo.mGoals[0].mStatus);
+                // The one goal has its page, and the list stays on it.
+                Assert.Equal(1, ui.mTauch.PageCount);
+                Assert.Equal(0, ui.mTauch.CurPage);
                 int money = Me.mMoney;
                 game.Click("0/target/btn/getBtn");
                 Assert.True(Note(game, "领取成功"), game.Show());
