@@ -33,7 +33,8 @@ namespace ObneTra
             {
                 string citedesc = (string)dataList[1].mValue;
                 MobHeroesFightUI wind = UIManager.Instance.getwindowui("MobHeroesFightUI") as MobHeroesFightUI;
-                 wind.UpdataDesc(citedesc);
+                 if (wind != null)
+                     wind.UpdataDesc(citedesc);
 
             }
         }
@@ -519,7 +520,7 @@ namespace ObneTra
         int old_task_id = -1;
         // Remember the selected task's ID before the table is rebuilt, so the same task can stay
         // selected afterwards.
-        if (MobNineTaskUI.mCurSelectTask >= 0 && MobNineTaskUI.mTaskTable.Count > 0)
+        if (MobNineTaskUI.mCurSelectTask >= 0 && MobNineTaskUI.mTaskTable.Count > MobNineTaskUI.mCurSelectTask)
         {
             MobNineTaskUI.Task task = MobNineTaskUI.mTaskTable[MobNineTaskUI.mCurSelectTask];
             old_task_id = task.sTaskID;
