@@ -291,6 +291,9 @@ namespace ObneTra
                     curFormationInfo = formationInfo;
             }
 
+            if (curFormationInfo == null)
+                return;
+
             foreach (var role in m_Player.mRoles)
             {
                 // Membership is checked by mRoleIndex, not mRoleID, so the formation map must be
