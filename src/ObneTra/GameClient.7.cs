@@ -1116,7 +1116,10 @@ namespace ObneTra
             if (ItemManager.Instance.MyBag.mItems.ContainsKey(info.mItemPosition))
                 item = ItemManager.Instance.MyBag.mItems[info.mItemPosition];
             if (item == null)
+            {
                 item = new Item((int)info.mItemType, info.mItemNum, info.mItemID);
+                ItemManager.Instance.MyBag.mItems[info.mItemPosition] = item;
+            }
 
             item.mID = info.mItemID;
             item.mItemIndex = info.mItemIndex;
