@@ -118,11 +118,12 @@ namespace ObneTra
 						string[] mString = System.Text.RegularExpressions.Regex.Split(mChat.mMessage,System.Text.RegularExpressions.Regex.Escape(mChat.mPlayerName),System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 						for(int i = 0;i < mString.Length;i++)
 						{
-							// Empty pieces and a lone colour-close tag are skipped, along with the
-							// link that would follow them.
-							if(mString[i] != "[-]" && mString[i] != string.Empty)
+							// Empty pieces draw no label; a lone colour-close tag is skipped, along
+							// with the link that would follow it.
+							if(mString[i] != "[-]")
 							{
-								mChatUiChatLayout.Label(mString[i], string.Empty, -5);
+								if(mString[i] != string.Empty)
+									mChatUiChatLayout.Label(mString[i], string.Empty, -5);
 								// A link is put between pieces, never after the last one.
 								if(i != mString.Length-1)
 								{
@@ -360,9 +361,10 @@ namespace ObneTra
                                     string[] mString = System.Text.RegularExpressions.Regex.Split(message, System.Text.RegularExpressions.Regex.Escape(name),System.Text.RegularExpressions.RegexOptions.IgnoreCase);
                                     for (int i = 0; i < mString.Length; i++)
                                     {
-                                        if (mString[i] != "[-]" && mString[i] != string.Empty)
+                                        if (mString[i] != "[-]")
 										{
-                                            mChatUiChatLayout.Label(mString[i], string.Empty, -5);
+                                            if (mString[i] != string.Empty)
+                                                mChatUiChatLayout.Label(mString[i], string.Empty, -5);
 											if(i != mString.Length-1)
 											{
 	                                            string playerMessage = "{Player:" + name+";"+
