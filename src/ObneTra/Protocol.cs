@@ -404,12 +404,12 @@ namespace ObneTra
             if(sizeStr.x < count)
             {
                 // Example: count 120, text 60 px wide and spaces 6 px wide gives 10 spaces; with a
-                // 3-character string, totalcount is 13, so it is padded left to 3+6=9 characters
+                // 3-character string, totalcount is 13, so it is padded left to 3+5=8 characters
                 // and then right to 13.
                 int spacecount = (int)((count - sizeStr.x) / sizeSpace.x ) ;
                 
                 float totalcount = spacecount + st.Length;
-                string sttemp = st.PadLeft(st.Length + (int)(totalcount / 2));
+                string sttemp = st.PadLeft(st.Length + spacecount / 2);
                 return sttemp.PadRight(((int)totalcount));
             }
             return st;
