@@ -118,7 +118,7 @@ namespace ObneTra {
 			mName = blocks[idx]; idx++;
 			mMessage = blocks[idx]; idx++;
 			mModelUrl = blocks[idx]; idx++;
-			mModelScale = float.Parse( blocks[idx] ); idx++;
+			mModelScale = float.Parse( blocks[idx], System.Globalization.CultureInfo.InvariantCulture ); idx++;
 			mAtlas = blocks[idx]; idx++;
 			mSpriteName = blocks[idx]; idx++;
 		}
