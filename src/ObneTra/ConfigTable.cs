@@ -37,7 +37,7 @@ namespace ObneTra
                 string[] blocks = line.Split('\t');
                 if (blocks[0] == "FightSpeed")
                 {
-                    FightSpeed = float.Parse(blocks[1]);
+                    FightSpeed = float.Parse(blocks[1], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }
             return true;

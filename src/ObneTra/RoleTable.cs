@@ -99,7 +99,7 @@ namespace ObneTra
             float fMultiply = 0f;
             // The scale column multiplies life, the attacks and the defences below; the products
             // are cut to an int, so 1000 at 1.5 gives 1500 and 7 at 0.5 gives 3.
-            fMultiply = float.Parse(blocks[i] == string.Empty ? "0" : blocks[i]); i++;
+            fMultiply = float.Parse(blocks[i] == string.Empty ? "0" : blocks[i], System.Globalization.CultureInfo.InvariantCulture); i++;
 
             mCommand = int.Parse(blocks[i] == string.Empty ? "0" : blocks[i]); i++;
             mBlood = int.Parse(blocks[i] == string.Empty ? "0" : blocks[i]); i++;
@@ -138,7 +138,7 @@ namespace ObneTra
             mKillSophisticate = int.Parse(blocks[i] == string.Empty ? "0" : blocks[i]); i++;
             mModelUrl = blocks[i]; i++;
             // An empty scale cell gives 0.
-            mModelScale = float.Parse(blocks[i] == string.Empty ? "0" : blocks[i]); i++;
+            mModelScale = float.Parse(blocks[i] == string.Empty ? "0" : blocks[i], System.Globalization.CultureInfo.InvariantCulture); i++;
             mRoleAtlasName = blocks[i]; i++;
             mRoleSpriteName = blocks[i]; i++;
 

@@ -43,8 +43,8 @@ namespace ObneTra
                 string[] subblocks = npc.Split(',');
                 TMapTalkNpc t = new TMapTalkNpc();
                 t.mID = int.Parse(subblocks[0]);
-                t.fPositionX = float.Parse(subblocks[1]);
-                t.fPositionY = float.Parse(subblocks[2]);
+                t.fPositionX = float.Parse(subblocks[1], System.Globalization.CultureInfo.InvariantCulture);
+                t.fPositionY = float.Parse(subblocks[2], System.Globalization.CultureInfo.InvariantCulture);
                 mTalkNpcs.Add(t);
             }
             idx++;

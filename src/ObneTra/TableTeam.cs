@@ -48,9 +48,9 @@ namespace ObneTra {
 			}
 			
 			mModelUrl = blocks[idx]; idx++;
-			mModelScale = float.Parse(blocks[idx]); idx++;
-			mViewRange = float.Parse(blocks[idx]); idx++;
-			mMoveRange = float.Parse(blocks[idx]); idx++;
+			mModelScale = float.Parse(blocks[idx], System.Globalization.CultureInfo.InvariantCulture); idx++;
+			mViewRange = float.Parse(blocks[idx], System.Globalization.CultureInfo.InvariantCulture); idx++;
+			mMoveRange = float.Parse(blocks[idx], System.Globalization.CultureInfo.InvariantCulture); idx++;
 		}
 	}
 	
@@ -293,9 +293,9 @@ namespace ObneTra {
 			szPosition = szPosition.Replace(")", string.Empty);
 			string[] positions = szPosition.Split(new char[]{';'});
 			string[] positionXZ = positions[0].Split(new char[]{','});
-			mPlayerPosX = float.Parse(positionXZ[0]);
-			mPlayerPosZ = float.Parse(positionXZ[1]);
-			mPlayerRotY = float.Parse(positions[1]);
+			mPlayerPosX = float.Parse(positionXZ[0], System.Globalization.CultureInfo.InvariantCulture);
+			mPlayerPosZ = float.Parse(positionXZ[1], System.Globalization.CultureInfo.InvariantCulture);
+			mPlayerRotY = float.Parse(positions[1], System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 
