@@ -315,7 +315,7 @@ public class MobDestinyBagUI : UiBase
 
         foreach (RoleDestinyDetail detail in mRolesDetail)
         {
-            if(mf.mRoleInFormation.ContainsKey(detail.mRoleIndex))
+            if(mf != null && mf.mRoleInFormation.ContainsKey(detail.mRoleIndex))
             {
                 havenum.Add(detail);
             }
