@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules of the UI framework (issue 4): the window registry and the message box.
+    /// The rules of the UI framework: the window registry and the message box.
     /// </summary>
     [Collection("Game")]
     public class FrameworkTests

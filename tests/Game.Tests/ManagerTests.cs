@@ -10,8 +10,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The rules of the state managers (issue 8: TasktraceMsg's task dictionaries and the one-key task), the
-    /// nine-ring task list and the notice popup (issue 9), each through the server message that GameClient
+    /// The rules of the state managers (TasktraceMsg's task dictionaries and the one-key task), the
+    /// nine-ring task list and the notice popup, each through the server message that GameClient
     /// handles; map loads' main window and a waiting NPC link, through the start chain and the taps.
     /// </summary>
     [Collection("Game")]

@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Issue 6: framing on the wire, the receive queue and the dispatch of each message shape.
+    /// Framing on the wire, the receive queue and the dispatch of each message shape.
     /// </summary>
     [Collection("Game")]
     public class NetworkTests

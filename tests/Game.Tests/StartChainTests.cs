@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The start (jobs.md §A) on the phone, with the README's commands: download, login window, the platform's
+    /// The start on the phone, with the README's commands: download, login window, the platform's
     /// sign-in, a new account creates its role (a class picked, then another: the camera clips' events), main
     /// window; a restart and a dropped connection come back into the game.
     /// </summary>

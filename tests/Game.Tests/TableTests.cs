@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The settings tables, the version list, the download queue and the saved settings (issue 7).
+    /// The settings tables, the version list, the download queue and the saved settings.
     /// </summary>
     [Collection("Game")]
     public class TableTests
