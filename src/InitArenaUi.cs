@@ -64,8 +64,8 @@ public class InitArenaUi : UiBase {
 	private float mPos2 = -165f;
 	private float mPos3 = -146f;
 	private float mPosCenter = -175f;
-	private float mPosLeft = -156f;
-	private float mPosRight = -196f;
+	private float mPosRight = -156f;
+	private float mPosLeft = -196f;
 	
 	/// <summary>
 	/// This runs once. The lists are filled here, and the cooldown coroutine runs for as long as
@@ -273,9 +273,9 @@ public class InitArenaUi : UiBase {
 					}
 					else if(j == 3)
 					{
-						nums[0].transform.localPosition = new Vector3(mPosLeft, nums[0].transform.localPosition.y);
+						nums[0].transform.localPosition = new Vector3(mPosRight, nums[0].transform.localPosition.y);
 						nums[1].transform.localPosition = new Vector3(mPosCenter, nums[1].transform.localPosition.y);
-						nums[2].transform.localPosition = new Vector3(mPosRight, nums[2].transform.localPosition.y);
+						nums[2].transform.localPosition = new Vector3(mPosLeft, nums[2].transform.localPosition.y);
 					}
 					else if(j == 4)
 					{
