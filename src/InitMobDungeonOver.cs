@@ -89,11 +89,11 @@ public class InitMobDungeonOver : UiBase
 		
 		if(m_curIdx >= 5)
 		{
-			y = UnityEngine.Random.Range((int)-570,(int)-520);
+			y = UnityEngine.Random.Range(-570,-520);
 		}
 		else
 		{
-			y = UnityEngine.Random.Range((int)-650,(int)-650);
+			y = UnityEngine.Random.Range(-650,-650);
 		}
 		
 		if(m_curIdx % 2 == 0)

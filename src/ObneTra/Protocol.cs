@@ -408,9 +408,9 @@ namespace ObneTra
                 // and then right to 13.
                 int spacecount = (int)((count - sizeStr.x) / sizeSpace.x ) ;
                 
-                float totalcount = spacecount + st.Length;
+                int totalcount = spacecount + st.Length;
                 string sttemp = st.PadLeft(st.Length + spacecount / 2);
-                return sttemp.PadRight(((int)totalcount));
+                return sttemp.PadRight(totalcount);
             }
             return st;
         }
