@@ -79,6 +79,7 @@ public class ActorEnemy : Actor {
 			Actor actor = player.GetComponentInChildren<Actor>();
 			if(actor != null)
 			{
+				actor.ClearFlags();
 				actor.CanMove(false);
 				Vector3 target = (player.transform.position - transform.position).normalized;
 			 	actor.MoveTo(transform.position + target);

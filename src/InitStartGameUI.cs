@@ -468,6 +468,9 @@ public class InitStartGameUI : MonoBehaviour
 		if (www.error != null)
 		{
 			Debug.Log(www.error);
+			// As with a failed resource download, Update probes again and then loads the file anew.
+			m_GetIPResult = eGetIPResult.r_failure;
+			m_bStartDown = false;
 			if (mErrMge.NeedSend(eErrorType.e_edt_www))
 			{
 				mErrMge.SendError(new ErrorInfo(eErrorType.e_edt_www, www.error));

@@ -114,11 +114,11 @@ public class MobGiftUI: UiBase
          {
              if (info.mLoginInfo[i].mCanGetAward && !info.mLoginInfo[i].mIsGotAward)
              {
-                 // The flag is set before OpenUiIfNotVisible because opening may call OpenWindow
-                 // at once, and OpenWindow reads it.
+                 // The flag and the info are set before OpenUiIfNotVisible because opening may
+                 // call OpenWindow at once, and OpenWindow reads them.
                  ms_getFromServer = false;
-                 UIManager.Instance.OpenUiIfNotVisible("MobGiftUI");
                  ms_info = info;
+                 UIManager.Instance.OpenUiIfNotVisible("MobGiftUI");
                  break;
              }
          }

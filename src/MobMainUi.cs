@@ -964,8 +964,12 @@ public class MobMainUi : MainUIBase
                 mTaskBtn.transform.localScale = mTaskBtn.transform.parent.parent.FindChild("board").localScale;
                 icon.mUnLoadAssertWhenDisable = true;
                 // Npc, OpenShop and Dungeon links need a numeric link value, because int.Parse
-                // throws on anything else.
-                icon.DungeonID = int.Parse(mCurlinkvalue);
+                // throws on anything else. An Npc link may have none (the Task button then does
+                // nothing), and the icon's id is left as it was.
+                if (mCurlinkvalue != string.Empty)
+                {
+                    icon.DungeonID = int.Parse(mCurlinkvalue);
+                }
                 icon.TableType = DungeonIcon.enTableType.ett_talknpc;
                 break;
             case "Dungeon":

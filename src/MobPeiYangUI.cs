@@ -165,7 +165,7 @@ public class MobPeiYangUI : UiBase
 			break;
 		case "btn":
 			{
-				// mCanTrain blocks a second request until a reply redraws the role, which sets it
+				// mCanTrain blocks a second request until the train reply comes back, which sets it
 				// back to true.
 				if (UIManager.Instance.mCanTrain)
 				{
@@ -586,6 +586,8 @@ public class MobPeiYangUI : UiBase
 
 	public void DisplayTrainResult(CTrainResult info)
 	{
+		// Training is re-enabled for every result, also a refusal that redraws nothing.
+		UIManager.Instance.mCanTrain = true;
 		switch (info.mResult)
 		{
 		case RoleCTrainResult.RCTR_NotEnoughSophisticate:

@@ -100,6 +100,19 @@ namespace GameServer
         }
 
         /// <summary>
+        /// For tests: sets the account's silver and tells its connected client, as a silver change is told.
+        /// </summary>
+        public void SetMoney(string account, int money)
+        {
+            lock (World)
+            {
+                Account a = World.mAccounts[account];
+                World.Online(a).Notify(Session.MAT_MONEY, money - a.mMoney, money);
+                a.mMoney = money;
+            }
+        }
+
+        /// <summary>
         /// For tests: sets the time the daily events go by (null: the clock's again) and tells the
         /// connected clients the day's activity at once.
         /// </summary>

@@ -245,6 +245,16 @@ namespace Game.Tests
             Assert.True(game.RunUntil(() => (box = game.Window<MobMessageboxUI>(MessageBoxManager.MESSAGEBOX_NAME)) != null, 5), game.Show());
             Assert.Equal("元宝不足，是否进入充值界面获取元宝？", box.mTextLabel.text);
             Assert.Equal(gold - 2, Me.mGoldMoney);
+
+            // Refused for want of silver, the buttons take the next tap.
+            game.Click("cancelBtn");
+            game.Server.SetMoney("jobs", 50);
+            game.Click("btn0/btn");
+            Assert.True(game.RunUntil(() => Noted("没有足够的银币"), 10), game.Show());
+            game.Server.SetMoney("jobs", money);
+            Assert.True(game.RunUntil(() => Me.mMoney == money, 10), game.Show());
+            game.Click("btn0/btn");
+            Assert.True(game.RunUntil(() => Me.mMoney == money - 100, 10), game.Show());
         }
 
         [Fact]
